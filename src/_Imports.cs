@@ -27,7 +27,7 @@ namespace B2BAdmin50;
 /// the compiler.
 /// </summary>
 [Authorize]
-public class _Imports : ComponentBase
+public partial class _Imports : ComponentBase
 {
     [Inject]
     private IStringLocalizer<Admin> Local { get; set; }

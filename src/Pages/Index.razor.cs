@@ -1,5 +1,4 @@
 using B2BAdmin50.Components;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -61,6 +60,8 @@ namespace B2BAdmin50.Pages
                     builder.AddAttribute(9, "href", "#");
                     builder.AddAttribute(10, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this,
                         () => MenuService.SelectSection(MenuService.GetMenuSections().IndexOf(section))));
+                    // Stays on the page: "#" would otherwise navigate to the start page and rebuild the menu.
+                    builder.AddEventPreventDefaultAttribute(22, "onclick", true);
                     builder.OpenElement(11, "div");
                     builder.AddAttribute(12, "class", " mb-1");
                     builder.OpenElement(13, "i");

@@ -1,0 +1,7 @@
+namespace B2BAdmin.Models
+{
+    /// <summary>A platform setting row.</summary>
+    public class SiteSettings
+    {
+    }
+}

@@ -1,0 +1,65 @@
+using B2BAdmin50;
+using B2BAdmin50.Helpers;
+using B2BApi;
+using Blazored.LocalStorage;
+using Blazored.SessionStorage;
+using Bunit;
+using Bunit.TestDoubles;
+using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Syncfusion.Blazor.Popups;
+
+namespace B2BAdmin50.Tests;
+
+/// <summary>
+/// Renders the app's components with the services Program.cs registers, signed in as the API
+/// stand-in's user, with the API stand-in run in-process behind HttpClient.
+/// </summary>
+public abstract class AppTestContext : BunitContext
+{
+    public const string UserId = "5e1f0c3a-7b2d-4e8f-9a6b-0c1d2e3f4a5b";
+    public static readonly string[] Policies = { "General", "Orders", "Transport", "Settings", "Content", "Sync", "Analitic", "CRMUser" };
+
+    protected readonly WebApplicationFactory<Store> Api = new();
+    protected Store Store => Api.Services.GetRequiredService<Store>();
+    protected BunitAuthorizationContext Auth { get; }
+
+    protected AppTestContext()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["BasePath"] = "http://localhost/",
+            ["TransportModule"] = "1",
+        }).Build());
+        Services.AddSingleton(Api.CreateClient());
+        Services.AddLocalization();
+        Services.AddBlazoredLocalStorage();
+        Services.AddBlazoredSessionStorage();
+        Services.AddSingleton<LocalState>();
+        Services.AddSingleton<IBreadcrumbService, BreadcrumbService>();
+        Services.AddSingleton<IMenuService, MenuService>();
+        Services.AddScoped<SfDialogService>();
+        Services.AddScoped<SignOutSessionStateManager>();
+        Services.AddSingleton<IAccessTokenProvider, TestTokenProvider>();
+        Auth = AddAuthorization();
+        Auth.SetAuthorized("Ana Admin");
+        Auth.SetClaims(new System.Security.Claims.Claim("oid", UserId), new System.Security.Claims.Claim("name", "Ana Admin"));
+        Auth.SetPolicies(Policies);
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        base.Dispose(disposing);
+        if (disposing) Api.Dispose();
+    }
+
+    private sealed class TestTokenProvider : IAccessTokenProvider
+    {
+        private static AccessTokenResult Token => new(AccessTokenResultStatus.Success, new AccessToken { Value = "test-token", Expires = DateTimeOffset.Now.AddHours(1) }, null, null);
+        public ValueTask<AccessTokenResult> RequestAccessToken() => ValueTask.FromResult(Token);
+        public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options) => ValueTask.FromResult(Token);
+    }
+}
