@@ -22,6 +22,9 @@ public abstract class AppTestContext : BunitContext
     public const string UserId = "5e1f0c3a-7b2d-4e8f-9a6b-0c1d2e3f4a5b";
     public static readonly string[] Policies = { "General", "Orders", "Transport", "Settings", "Content", "Sync", "Analitic", "CRMUser" };
 
+    /// <summary>How long a test waits for the in-process API to answer.</summary>
+    protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
     protected readonly WebApplicationFactory<Store> Api = new();
     protected Store Store => Api.Services.GetRequiredService<Store>();
     protected BunitAuthorizationContext Auth { get; }

@@ -23,7 +23,7 @@ public class ShellTests : AppTestContext
         Assert.EndsWith("/dashboard", Navigation.Uri);
 
         var display = Render<LoginDisplay>();
-        display.WaitForAssertion(() => Assert.Contains("Ana Admin", display.Markup));
+        display.WaitForAssertion(() => Assert.Contains("Ana Admin", display.Markup), Wait);
         display.FindAll("a.dropdown-item").Single(a => a.TextContent.Contains("Logout")).Click();
         Assert.EndsWith("/authentication/logout", Navigation.Uri);
     }
@@ -47,13 +47,13 @@ public class ShellTests : AppTestContext
     {
         var menu = Render<NavMenu>();
         var dashboard = Render<B2BAdmin50.Pages.Index>();
-        dashboard.WaitForAssertion(() => Assert.Equal(5, dashboard.FindAll("h5").Count), TimeSpan.FromSeconds(5));
+        dashboard.WaitForAssertion(() => Assert.Equal(5, dashboard.FindAll("h5").Count), Wait));
         Assert.Equal(new[] { "MENU_SECION_General_Name", "MENU_SECION_Settings_Name", "MENU_SECION_Content_Name", "MENU_SECION_Analitic_Name", "MENU_SECION_Sync_Name" },
             dashboard.FindAll("h5").Select(h => h.TextContent));
         Assert.Contains("MENU_ITEM_Clients_AllClients", menu.Markup);
 
         dashboard.FindAll("a").Single(a => a.TextContent.Contains("MENU_SECION_Settings_Name")).Click();
-        menu.WaitForAssertion(() => Assert.Contains("MENU_ITEM_Warehouses", menu.Markup));
+        menu.WaitForAssertion(() => Assert.Contains("MENU_ITEM_Warehouses", menu.Markup), Wait);
         Assert.DoesNotContain("MENU_ITEM_Clients_AllClients", menu.Markup);
     }
 
@@ -61,27 +61,27 @@ public class ShellTests : AppTestContext
     public void ChoosingAClientChangesTheHeadersClientAfterReload()
     {
         var display = Render<LoginDisplay>();
-        display.WaitForAssertion(() => Assert.Contains("Demo Trade d.o.o.", display.Markup));
+        display.WaitForAssertion(() => Assert.Contains("Demo Trade d.o.o.", display.Markup), Wait);
 
         var select = Render<SelectClient>();
-        select.WaitForAssertion(() => Assert.Equal(2, select.FindAll("tbody tr").Count));
+        select.WaitForAssertion(() => Assert.Equal(2, select.FindAll("tbody tr").Count), Wait);
         select.FindAll("tbody tr").Single(r => r.TextContent.Contains("Northwind Market")).QuerySelector("button").Click();
-        select.WaitForAssertion(() => Assert.Equal(NorthwindId, Store.SelectedClients[Guid.Parse(UserId)]));
+        select.WaitForAssertion(() => Assert.Equal(NorthwindId, Store.SelectedClients[Guid.Parse(UserId)]), Wait);
         Assert.Equal("Northwind Market", Services.GetRequiredService<LocalState>().SelectedClientName);
 
         var reloaded = Render<LoginDisplay>();
-        reloaded.WaitForAssertion(() => Assert.Contains("Northwind Market", reloaded.Markup));
+        reloaded.WaitForAssertion(() => Assert.Contains("Northwind Market", reloaded.Markup), Wait);
     }
 
     [Fact]
     public void BellShowsNotificationsAndReadAllEmptiesIt()
     {
         var bell = Render<Notify>();
-        bell.WaitForAssertion(() => Assert.Equal("3", bell.Find(".badge-up").TextContent));
+        bell.WaitForAssertion(() => Assert.Equal("3", bell.Find(".badge-up").TextContent), Wait);
         Assert.Equal(3, bell.FindAll(".media-heading").Count);
 
         bell.FindAll("span.cursor-pointer").Single(s => s.TextContent == "NOTIFY_ReadAll").Click();
-        bell.WaitForAssertion(() => Assert.Empty(bell.FindAll(".media-heading")));
+        bell.WaitForAssertion(() => Assert.Empty(bell.FindAll(".media-heading")), Wait);
         Assert.Empty(bell.FindAll(".badge-up"));
     }
 
@@ -89,9 +89,9 @@ public class ShellTests : AppTestContext
     public void ClearCacheSendsTheChosenApplicationsOnceConfirmed()
     {
         var header = Render<Header>();
-        header.WaitForAssertion(() => Assert.NotNull(header.Instance.ModalRemoveCache));
+        header.WaitForAssertion(() => Assert.NotNull(header.Instance.ModalRemoveCache), Wait);
         header.Find("li:has(i.bx-brush)").Click();
-        header.WaitForAssertion(() => Assert.Equal(2, header.FindAll(".e-multiselect input").Count));
+        header.WaitForAssertion(() => Assert.Equal(2, header.FindAll(".e-multiselect input").Count), Wait);
         Assert.True(header.Find(".modal-footer button").HasAttribute("disabled"));
         Assert.True(header.Find(".modal-body > div > input[type=checkbox]").HasAttribute("disabled"));
 
@@ -100,7 +100,7 @@ public class ShellTests : AppTestContext
         header.Find(".modal-body > div > input[type=checkbox]").Change(true);
         header.Find(".modal-footer button").Click();
 
-        header.WaitForAssertion(() => Assert.Contains("Successful", header.Markup));
+        header.WaitForAssertion(() => Assert.Contains("Successful", header.Markup), Wait);
         Assert.Equal(new[] { WebShopId }, Store.LastCalls["RemoveCache"]);
     }
 }
