@@ -47,7 +47,7 @@ public class ShellTests : AppTestContext
     {
         var menu = Render<NavMenu>();
         var dashboard = Render<B2BAdmin50.Pages.Index>();
-        dashboard.WaitForAssertion(() => Assert.Equal(5, dashboard.FindAll("h5").Count), Wait));
+        dashboard.WaitForAssertion(() => Assert.Equal(5, dashboard.FindAll("h5").Count), Wait);
         Assert.Equal(new[] { "MENU_SECION_General_Name", "MENU_SECION_Settings_Name", "MENU_SECION_Content_Name", "MENU_SECION_Analitic_Name", "MENU_SECION_Sync_Name" },
             dashboard.FindAll("h5").Select(h => h.TextContent));
         Assert.Contains("MENU_ITEM_Clients_AllClients", menu.Markup);
