@@ -1,6 +1,5 @@
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Abstractions;
 using B2BAdmin50.Localization;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;

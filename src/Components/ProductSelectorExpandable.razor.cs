@@ -10,7 +10,6 @@ using System.Text.Json;
 using Syncfusion.Blazor.Notifications;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.Navigations;
-using B2BAdmin50.Components.Templates;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using B2BAdmin50.Components;
 using B2BAdmin50.Models;
-using B2BAdmin50.ViewModels.API;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

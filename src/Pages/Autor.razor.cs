@@ -1,6 +1,4 @@
-using B2BAdmin.Codes.Services;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Codes.Utils;
 using B2BAdmin50.Components;
 using B2BAdmin50.Localization;
 using Microsoft.AspNetCore.Authorization;

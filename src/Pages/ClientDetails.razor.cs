@@ -3,7 +3,6 @@ using B2BAdmin50.Components;
 using B2BAdmin50.Components.Clients;
 using B2BAdmin50.Components.Clients.Analytic;
 using B2BAdmin50.Components.ConfigSettings;
-using B2BAdmin50.Components.Dialogs;
 using B2BAdmin50.Localization;
 using B2BAdmin50.Models;
 using Microsoft.AspNetCore.Authorization;

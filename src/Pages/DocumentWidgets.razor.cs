@@ -1,6 +1,4 @@
-using B2BAdmin50.Components.Modals;
 using B2BAdmin50.Localization;
-using B2BAdmin50.Services;
 
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;

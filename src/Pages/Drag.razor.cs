@@ -1,5 +1,4 @@
 using B2BAdmin50.Models;
-using B2BAdmin50.Services;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
 using Microsoft.AspNetCore.Authorization;

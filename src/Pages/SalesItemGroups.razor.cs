@@ -1,6 +1,5 @@
 using B2BAdmin50.Components;
 using B2BAdmin50.Components.SalesItems;
-using B2BAdmin50.Extensions;
 using B2BAdmin50.Localization;
 using B2BAdmin50.Models;
 using Microsoft.AspNetCore.Authorization;

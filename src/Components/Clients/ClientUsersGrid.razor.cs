@@ -1,6 +1,4 @@
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Components.Spinner;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
@@ -15,7 +13,6 @@ using System.Text;
 using System.Net.Http.Headers;
 using Blazored.SessionStorage;
 using Microsoft.Extensions.Localization;
-using B2BAdmin50.B2BHelpers;
 
 namespace B2BAdmin50.Components.Clients
 {

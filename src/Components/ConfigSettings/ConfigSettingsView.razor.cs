@@ -33,7 +33,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using Blazored.SessionStorage;
-using Microsoft.AspNetCore.WebUtilities;
 using System.Text.Json;
 using B2BAdmin.ViewModels;
 using B2BAdmin.ViewModels.Config;

@@ -44,7 +44,6 @@ namespace B2BAdmin50.Components.ConfigSettings
     using System.Net.Http.Headers;
     using System.Net.Http.Json;
     using Blazored.SessionStorage;
-    using Microsoft.AspNetCore.WebUtilities;
     using System.Text.Json;
     using System.Net;
     using B2BAdmin.ViewModels;

@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Authorization;
 
 using B2BAdmin50.Shared;
-using B2BAdmin50.Services;
 using B2BAdmin50.Localization;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Configuration;

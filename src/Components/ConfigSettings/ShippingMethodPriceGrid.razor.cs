@@ -1,5 +1,4 @@
 using B2BAdmin.Models;
-using B2BAdmin50.Components.Assets;
 using Microsoft.Extensions.Localization;
 using B2BAdmin50.Localization;
 using Microsoft.AspNetCore.Authorization;

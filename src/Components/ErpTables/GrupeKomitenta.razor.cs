@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Localization;
-using B2BAdmin.ViewActions;
 using B2BAdmin.ViewModels;
 using Syncfusion.Blazor;
 using Syncfusion.Blazor.Data;

@@ -1,9 +1,7 @@
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Auth.RoleFacade;
 using B2BAdmin50.Helpers;
 using B2BAdmin50.Localization;
-using B2BAdmin50.SignalR;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

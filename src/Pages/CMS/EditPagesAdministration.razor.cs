@@ -1,10 +1,7 @@
 using Blazored.SessionStorage;
-using B2BAdmin.Services;
 using B2BAdmin.ViewModels;
-using B2BAdmin.ViewModels.Helpers;
 using B2BAdmin50.Localization;
 using B2BAdmin50.Models;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;
@@ -30,9 +27,7 @@ using System.IO;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Blazored.LocalStorage;
-using B2BAdmin50.ViewModels;
 using B2BAdmin50.Components;
-using B2BAdmin.ViewModels.CMS;
 
 namespace B2BAdmin50.Pages.CMS
 {

@@ -1,8 +1,5 @@
 using B2BAdmin50.Localization;
-using B2BAdmin50.Models.Common;
 using B2BAdmin50.Shared;
-using B2BAdmin50.Shared.Profile;
-using B2BAdmin50.Utility;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

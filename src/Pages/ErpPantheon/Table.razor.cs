@@ -1,7 +1,5 @@
 using B2BAdmin50.Localization;
 using B2BAdmin50.Shared;
-using B2BAdmin50.Utility;
-using B2BAdmin50.Utility.Pantheon.Class;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

@@ -1,15 +1,8 @@
 using B2BAdmin;
-using B2BAdmin.Enums;
 using B2BAdmin.ViewModels;
 using B2BAdmin50.Components;
-using B2BAdmin50.Components.DataReport;
-using B2BAdmin50.Components.Dialogs;
 using B2BAdmin50.Components.Reports.LiveTracking;
-using B2BAdmin50.Data;
-using B2BAdmin50.Libraries;
 using B2BAdmin50.Models;
-using B2BAdmin50.Providers;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

@@ -1,6 +1,4 @@
-using B2BAdmin50.Data;
 using B2BAdmin50.Localization;
-using B2BAdmin50.ModalService;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

@@ -1,4 +1,3 @@
-using B2BAdmin.EF;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
 using B2BAdmin50.Localization;

@@ -11,13 +11,10 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using B2BAdmin.ViewModels;
-using B2BAdmin50.Authentication;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Blazored.LocalStorage;
 using System.Security.Policy;
 using Syncfusion.Blazor.Data;
-using B2BAdmin50.Interfaces;
 
 namespace B2BAdmin50.Components.ErpTables.InFormo
 {

@@ -25,9 +25,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
     using Microsoft.Extensions.Localization;
     using B2BAdmin50.Localization;
     using Microsoft.AspNetCore.Authorization;
-    using B2BAdmin.DbContext;
     using B2BAdmin.ViewModels;
-    using B2BAdmin.ServicesERP;
     using System.Dynamic;
 
     [Authorize]

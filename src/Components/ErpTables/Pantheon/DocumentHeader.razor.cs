@@ -14,7 +14,6 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using System.Net.Http.Json;
 using B2BAdmin50.Localization;
-using B2BAdmin50.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components.Authorization;
 

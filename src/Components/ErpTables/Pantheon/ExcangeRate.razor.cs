@@ -22,7 +22,6 @@ using System;
 using B2BAdmin.ViewModels;
 using B2BAdmin.Models;
 using System.ComponentModel.DataAnnotations;
-using B2BAdmin50.Pages.Other;
 
 namespace B2BAdmin50.Components.ErpTables.Pantheon
 {

@@ -41,9 +41,6 @@ namespace B2BAdmin50.Pages.Reports.Demo
     using Syncfusion.Blazor.Calendars;
     using System.Security.Claims;
 
-    using B2BAdmin50.Services;
-    using B2BAdmin50.Services.Repositories;
-    using B2BAdmin50.Services.HubServices;
     using B2BAdmin50.Models;
     using Syncfusion.Blazor.DropDowns;
     using Syncfusion.Blazor.Inputs;

@@ -1,7 +1,6 @@
 using B2BAdmin.Models;
 using B2BAdmin50.Components;
 using B2BAdmin50.Components.Reports;
-using B2BAdmin50.Controllers;
 using B2BAdmin50.Localization;
 using B2BAdmin50.Models;
 using Microsoft.AspNetCore.Authorization;
