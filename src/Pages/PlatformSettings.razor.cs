@@ -530,7 +530,7 @@ namespace B2BAdmin50.Pages
             HttpResponseMessage httpResponse = await Http.SendAsync(request);
             using (httpResponse)
             {
-                var oInformationlst = await httpResponse.Content.ReadFromJsonAsync<PlatformConfiguration>();
+                var oInformationlst = await httpResponse.Content.ReadFromJsonAsync<B2BAdmin.ViewModels.PlatformConfiguration>();
                 PlatformConfValues = oInformationlst;
 
                 // The request variable is reused for the second call. The first response's body
@@ -565,7 +565,7 @@ namespace B2BAdmin50.Pages
                 await Grid.ExportToExcelAsync();
             }
         }
-        private PlatformConfiguration PlatformConfValues;
+        private B2BAdmin.ViewModels.PlatformConfiguration PlatformConfValues;
         private SfGrid<SiteSettings> Grid;
         [Inject] private AuthenticationStateProvider AuthenticationStateProvider { get; set; }
         [Inject] private LocalState localState { get; set; }
