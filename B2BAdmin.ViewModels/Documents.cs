@@ -126,3 +126,17 @@ namespace B2BAdmin.ViewModels
         public bool IsErrorMessageExists { get; set; }
     }
 }
+
+namespace B2BAdmin.ViewModels
+{
+    /// <summary>A document type (order, invoice, claim ...) of the portal (owner 0) or of an external system (owner 1).</summary>
+    public class DocumentTypeModel
+    {
+        [System.ComponentModel.DataAnnotations.Key]
+        public Guid Uid { get; set; }
+        public int DocumentType { get; set; }
+        public string Name { get; set; }
+        public short DocumentOwner { get; set; }
+        public bool Active { get; set; }
+    }
+}

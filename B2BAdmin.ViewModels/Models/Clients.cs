@@ -40,9 +40,16 @@ namespace B2BAdmin.Models
         public bool? validated_address { get; set; }
     }
 
-    /// <summary>A location of a client (only listed).</summary>
+    /// <summary>A location of a client: listed on its card and shown as a pin on the daily map.</summary>
     public class ClientLocation
     {
+        [Key]
+        public Guid Uid { get; set; }
+        public Guid ClientUid { get; set; }
+        public string Name { get; set; }
+        public string Address { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
     }
 
     /// <summary>A type of client comment (tab in the communications panel).</summary>
