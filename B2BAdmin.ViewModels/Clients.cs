@@ -70,6 +70,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A user of a client.</summary>
     public class ClientUserModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public Guid UserId { get; set; }
         public string UserName { get; set; }

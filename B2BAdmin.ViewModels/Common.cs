@@ -1,8 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace B2BAdmin.ViewModels
 {
     /// <summary>A generic id/name pair for drop-downs; Id is a string so it can hold any key.</summary>
     public class KeyValueModel
     {
+        [Key]
         public string Id { get; set; }
         public string Name { get; set; }
     }
@@ -10,6 +13,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A Guid/name pair for drop-downs and auto-completes.</summary>
     public class GuidNameModel
     {
+        [Key]
         public Guid uid { get; set; }
         public string name { get; set; }
     }
@@ -33,6 +37,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A platform user (sales person, driver, ...).</summary>
     public class UserModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public string Name { get; set; }
     }
@@ -40,6 +45,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A currency.</summary>
     public class CurrencyModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public string Name { get; set; }
     }
@@ -47,6 +53,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A unit of measure.</summary>
     public class MeasureUnitModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public string Name { get; set; }
     }

@@ -63,6 +63,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A value of an attribute on a sales item.</summary>
     public class SalesItemAttributeValueModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public Guid AttributeUid { get; set; }
         public string AttributeName { get; set; }
@@ -143,7 +144,7 @@ namespace B2BAdmin.ViewModels
     public class SalesListModel
     {
         [Key]
-        public Guid? Uid { get; set; }
+        public Guid Uid { get; set; }
         public string Name { get; set; }
         public string TypeName { get; set; }
         public string TypeUidString { get; set; }

@@ -5,6 +5,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A page (path) of a web application managed in the CMS.</summary>
     public class AspnetPathModel
     {
+        [Key]
         public Guid PathId { get; set; }
         public Guid ApplicationId { get; set; }
         public string ApplicationName { get; set; }
@@ -24,6 +25,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>The book-shop configuration of an application.</summary>
     public class BSConfigModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public Guid ApplicationId { get; set; }
         public string ApplicationName { get; set; }
@@ -83,6 +85,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A notification template with the names of its event and sending service.</summary>
     public class NotificationTemplateModel
     {
+        [Key]
         public Guid Uid { get; set; }
         public Guid? EventUid { get; set; }
         public string EventName { get; set; }

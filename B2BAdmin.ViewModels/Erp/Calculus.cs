@@ -68,6 +68,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>An item (article) with its data.</summary>
     public class Calculus_PodaciArtiklaModel
     {
+        [Key]
         public int ID { get; set; }
         public string Identifer { get; set; }
         public string Name { get; set; }

@@ -7,6 +7,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A promotion.</summary>
     public class InFormo_AkcijaModel
     {
+        [Key]
         public string Broj { get; set; }
         public string BrendSifra { get; set; }
         public string Naziv { get; set; }

@@ -38,6 +38,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A client.</summary>
     public class Pantheon_ClientDataModel
     {
+        [Key]
         public string Id { get; set; }
         public string Name { get; set; }
         public string Email { get; set; }
@@ -57,6 +58,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A movement on a client's account.</summary>
     public class Pantheon_ClientMovementsModel
     {
+        [Key]
         public string Id { get; set; }
         public string DocumentId { get; set; }
         public string ClientId { get; set; }
@@ -72,8 +74,11 @@ namespace B2BAdmin.ViewModels
     /// <summary>A client's price of a product.</summary>
     public class Pantheon_ClientPricegroupModel
     {
+        [Key]
         public string ClientId { get; set; }
+        [Key]
         public string ProductId { get; set; }
+        [Key]
         public string CurrencyId { get; set; }
         public decimal Price { get; set; }
         public decimal Rabat1 { get; set; }
@@ -84,7 +89,9 @@ namespace B2BAdmin.ViewModels
     /// <summary>A client's rebate on a category.</summary>
     public class Pantheon_ClientRabateModel
     {
+        [Key]
         public string ClientId { get; set; }
+        [Key]
         public string CategoryId { get; set; }
         public string Type { get; set; }
         public string Anrebate { get; set; }
@@ -95,6 +102,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>The head of a document.</summary>
     public class Pantheon_DocumentHeaderModel
     {
+        [Key]
         public string Id { get; set; }
         public string ClientId { get; set; }
         public string Type { get; set; }
@@ -109,6 +117,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>An item of a document.</summary>
     public class Pantheon_DocumentItemModel
     {
+        [Key]
         public string Id { get; set; }
         public string DocumentId { get; set; }
         public string ProductId { get; set; }
@@ -154,6 +163,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>An item of a Pantheon document.</summary>
     public class Pantheon_PantheonDokumentiItemModel
     {
+        [Key]
         public string Id { get; set; }
         public string ProductId { get; set; }
         public string ProductName { get; set; }
@@ -189,6 +199,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A price of a product in a price group.</summary>
     public class Pantheon_ProductpriceModel
     {
+        [Key]
         public string Id { get; set; }
         public string PriceGroupId { get; set; }
         public string CurrencyIso { get; set; }
@@ -199,7 +210,9 @@ namespace B2BAdmin.ViewModels
     /// <summary>The stock of a product in a warehouse.</summary>
     public class Pantheon_ProductstockModel
     {
+        [Key]
         public string WarehouseId { get; set; }
+        [Key]
         public string ProductId { get; set; }
         public decimal Stock { get; set; }
         public decimal Available { get; set; }
@@ -228,6 +241,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>A warehouse.</summary>
     public class Pantheon_WarehousesModel
     {
+        [Key]
         public string Id { get; set; }
         public string Name { get; set; }
         public string Address { get; set; }

@@ -73,7 +73,9 @@ namespace B2BAdmin.Models
     /// <summary>Bonus target of a client (view).</summary>
     public class FceBonusesPerClientView
     {
+        [Key]
         public string Name { get; set; }
+        [Key]
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public decimal Target { get; set; }

@@ -5,6 +5,7 @@ namespace B2BAdmin.Models
     /// <summary>An event a notification template is sent on.</summary>
     public class NotificationEvent
     {
+        [Key]
         public Guid uid { get; set; }
         public string name { get; set; }
     }

@@ -43,6 +43,7 @@ namespace B2BAdmin.Models
     /// <summary>A sales price group (price list).</summary>
     public class SalesPriceGroup
     {
+        [Key]
         public Guid uid { get; set; }
         public string name { get; set; }
     }

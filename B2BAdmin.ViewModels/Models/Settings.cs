@@ -5,6 +5,7 @@ namespace B2BAdmin.Models
     /// <summary>A warehouse a shipping method is offered from.</summary>
     public class Warehouse
     {
+        [Key]
         public string ExternalWarehouseID { get; set; }
         public string name { get; set; }
     }
