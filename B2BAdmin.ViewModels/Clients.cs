@@ -17,6 +17,8 @@ namespace B2BAdmin.ViewModels
         public bool IsProvider { get; set; }
         public bool IsPartner { get; set; }
         public bool IsPerson { get; set; }
+        /// <summary>The list is sorted by it, newest first.</summary>
+        public DateTime create_date { get; set; }
     }
 
     /// <summary>A client's id and name.</summary>

@@ -15,6 +15,7 @@ namespace B2BAdmin.ViewModels
         public string DocumentStateColor { get; set; }
         public string AdminCss { get; set; }
         public string ApplicationName { get; set; }
+        public Guid ClientUid { get; set; }
         public string ClientName { get; set; }
         public string CreateUserName { get; set; }
         public DateTime CreateDate { get; set; }

@@ -11,7 +11,11 @@ namespace B2BAdmin.ViewModels
         public string Name { get; set; }
         public string Description { get; set; }
         public bool IsActive { get; set; }
-        public int OnHand { get; set; }
+        public decimal OnHand { get; set; }
+        public bool HaveImages { get; set; }
+        public DateTime CreateDate { get; set; }
+        /// <summary>The text the sales item list searches in.</summary>
+        public string Subname { get; set; }
         public Guid MasterUid { get; set; }
         public string MasterName { get; set; }
         public string GroupName { get; set; }
@@ -95,6 +99,7 @@ namespace B2BAdmin.ViewModels
         /// <summary>The grid's second sort key.</summary>
         public string Name { get; set; }
         public string SalesGroupDescription { get; set; }
+        public Guid SalesItemUid { get; set; }
         public string MetaTitle { get; set; }
         public string MetaDescription { get; set; }
         public int Order { get; set; }
@@ -103,9 +108,13 @@ namespace B2BAdmin.ViewModels
         public string ImageType { get; set; }
     }
 
-    /// <summary>A node of the sales item group tree.</summary>
+    /// <summary>A node of the sales item group tree; ids are strings, as the tree view binds them.</summary>
     public class SalesItemGroupModel
     {
+        public string UidString { get; set; }
+        public string ParentUidString { get; set; }
+        public string Name { get; set; }
+        public bool IsParent { get; set; }
     }
 
     /// <summary>A price of a sales item in a price group.</summary>
