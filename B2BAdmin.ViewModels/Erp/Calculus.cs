@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace B2BAdmin.ViewModels
 {
     // Tables of the Calculus ERP, shown read-only in the ERP pages. Calculus ids are ints.
+    // A table without an id column is keyed by the columns that identify one of its rows.
 
     /// <summary>A price of an item or service in a price list.</summary>
     public class Calculus_CenovnikArtUslModel

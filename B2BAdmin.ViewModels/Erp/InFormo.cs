@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace B2BAdmin.ViewModels
 {
     // Tables of the InFormo ERP, shown read-only in the ERP pages.
+    // A table without an id column is keyed by the columns that identify one of its rows.
 
     /// <summary>A promotion.</summary>
     public class InFormo_AkcijaModel

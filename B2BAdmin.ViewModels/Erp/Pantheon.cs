@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace B2BAdmin.ViewModels
 {
     // Tables of the Pantheon ERP, shown read-only in the ERP pages. Pantheon keys are codes.
+    // A table without an id column is keyed by the columns that identify one of its rows.
 
     /// <summary>An attribute value of a product.</summary>
     public class Pantheon_AtributtesModel

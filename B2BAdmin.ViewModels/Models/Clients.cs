@@ -70,7 +70,7 @@ namespace B2BAdmin.Models
         public string url { get; set; }
     }
 
-    /// <summary>Bonus target of a client (view).</summary>
+    /// <summary>Bonus target of a client in a period (view, keyed by client name and start).</summary>
     public class FceBonusesPerClientView
     {
         [Key]
