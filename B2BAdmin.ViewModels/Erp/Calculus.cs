@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace B2BAdmin.ViewModels
 {
     // Tables of the Calculus ERP, shown read-only in the ERP pages. Calculus ids are ints.
+    // A table without an id column is keyed by the columns that identify one of its rows.
 
     /// <summary>A price of an item or service in a price list.</summary>
     public class Calculus_CenovnikArtUslModel
@@ -68,6 +69,7 @@ namespace B2BAdmin.ViewModels
     /// <summary>An item (article) with its data.</summary>
     public class Calculus_PodaciArtiklaModel
     {
+        [Key]
         public int ID { get; set; }
         public string Identifer { get; set; }
         public string Name { get; set; }

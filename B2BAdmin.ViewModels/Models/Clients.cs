@@ -77,10 +77,12 @@ namespace B2BAdmin.Models
         public string url { get; set; }
     }
 
-    /// <summary>Bonus target of a client (view).</summary>
+    /// <summary>Bonus target of a client in a period (view, keyed by client name and start).</summary>
     public class FceBonusesPerClientView
     {
+        [Key]
         public string Name { get; set; }
+        [Key]
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public decimal Target { get; set; }
