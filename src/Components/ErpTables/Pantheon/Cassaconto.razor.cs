@@ -1,6 +1,5 @@
 using B2BAdmin.ViewModels;
 using Blazored.LocalStorage;
-using BlazorMonaco.Range;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
