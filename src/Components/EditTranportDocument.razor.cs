@@ -19,14 +19,11 @@ using Syncfusion.Blazor.Lists;
 using Syncfusion.Blazor.Calendars;
 using System.Net.Http;
 using System.Net.Http.Json;
-using Syncfusion.Blazor.QueryBuilder;
 using Syncfusion.Blazor.RichTextEditor;
 using Blazored.LocalStorage;
 using System.ComponentModel.DataAnnotations;
 using B2BAdmin.Models;
 using B2BAdmin50.Pages.Admin.PelneVelAdmin;
-using DialogWindow = Syncfusion.Blazor.Popups.DialogWindow;
-using ItemModel = Syncfusion.Blazor.Popups.ItemModel;
 using Microsoft.JSInterop;
 
 namespace B2BAdmin50.Components

@@ -17,7 +17,6 @@ using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Navigations;
 using Syncfusion.Blazor.Notifications;
 using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.Implementation;
 using B2BAdmin50.Localization;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;

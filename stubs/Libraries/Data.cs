@@ -1,5 +1,8 @@
-// Stand-in for Syncfusion.Blazor.Data (not served by any registry): the query builder and data
-// manager that the app's grids and dropdowns name, written from their callers.
+// Stand-in for Syncfusion.Blazor.Data (not served by any registry): the query, the data manager
+// that the app's grids and dropdowns name, and the one place where they get and save their rows,
+// written from their callers.
+using System.Collections;
+using System.Globalization;
 using Microsoft.AspNetCore.Components;
 
 namespace Syncfusion.Blazor.Data
@@ -112,5 +115,108 @@ namespace Syncfusion.Blazor.Data
     public interface IDataBound
     {
         void SetDataManager(SfDataManager manager);
+    }
+
+    /// <summary>One page of rows and the count of all rows that match.</summary>
+    internal sealed class DataResult<T>
+    {
+        public List<T> Items { get; init; } = new();
+        public int Count { get; init; }
+    }
+
+    /// <summary>
+    /// The one place where a grid, a dropdown or a list gets and saves its rows: from its DataSource,
+    /// or from its data manager. Reading a data manager's Url (OData $skip/$top/$count/$filter/$orderby)
+    /// and saving through it (POST url, PUT/PATCH url(key), DELETE url(key)) belong here; until that is
+    /// written a data manager with a Url gives no rows and its rows are saved nowhere.
+    /// </summary>
+    internal static class DataAccess
+    {
+        public static Task<DataResult<T>> ReadAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, DataManagerRequest request)
+        {
+            IEnumerable<T> rows = dataSource ?? Enumerable.Empty<T>();
+            rows = rows.Where(row => request.Where.All(filter => Matches(row, filter)));
+            IOrderedEnumerable<T> sorted = null;
+            foreach (var sort in request.Sorted)
+            {
+                Func<T, object> key = row => FieldValue.Get(row, sort.Name);
+                var descending = string.Equals(sort.Direction, "Descending", StringComparison.OrdinalIgnoreCase);
+                sorted = sorted == null
+                    ? (descending ? rows.OrderByDescending(key, Comparer<object>.Default) : rows.OrderBy(key, Comparer<object>.Default))
+                    : (descending ? sorted.ThenByDescending(key, Comparer<object>.Default) : sorted.ThenBy(key, Comparer<object>.Default));
+            }
+            var all = (sorted ?? rows).ToList();
+            IEnumerable<T> page = all.Skip(request.Skip);
+            if (request.Take > 0) page = page.Take(request.Take);
+            return Task.FromResult(new DataResult<T> { Items = page.ToList(), Count = all.Count });
+        }
+
+        public static Task InsertAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T item)
+        {
+            if (dataSource is IList<T> list && !list.IsReadOnly) list.Add(item);
+            return Task.CompletedTask;
+        }
+
+        public static Task UpdateAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T original, T item)
+        {
+            if (dataSource is IList<T> list && !list.IsReadOnly)
+            {
+                var index = list.IndexOf(original);
+                if (index >= 0) list[index] = item;
+            }
+            return Task.CompletedTask;
+        }
+
+        public static Task RemoveAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T item)
+        {
+            if (dataSource is IList<T> list && !list.IsReadOnly) list.Remove(item);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Whether a row passes a filter (equal, notequal, contains, startswith, endswith, greaterthan...).</summary>
+        public static bool Matches(object row, WhereFilter filter)
+        {
+            if (filter.IsComplex || filter.predicates?.Count > 0)
+            {
+                var parts = filter.predicates ?? new List<WhereFilter>();
+                return string.Equals(filter.Condition, "or", StringComparison.OrdinalIgnoreCase) ? parts.Any(p => Matches(row, p)) : parts.All(p => Matches(row, p));
+            }
+            var actual = FieldValue.Get(row, filter.Field);
+            var expected = filter.value;
+            var op = (filter.Operator ?? "equal").ToLowerInvariant();
+            if (op is "contains" or "startswith" or "endswith" or "like")
+            {
+                var text = Convert.ToString(actual, CultureInfo.CurrentCulture) ?? "";
+                var part = Convert.ToString(expected, CultureInfo.CurrentCulture) ?? "";
+                return op switch
+                {
+                    "startswith" => text.StartsWith(part, StringComparison.OrdinalIgnoreCase),
+                    "endswith" => text.EndsWith(part, StringComparison.OrdinalIgnoreCase),
+                    _ => text.Contains(part, StringComparison.OrdinalIgnoreCase),
+                };
+            }
+            int? order = Compare(actual, expected);
+            return op switch
+            {
+                "notequal" => order != 0,
+                "greaterthan" => order > 0,
+                "greaterthanorequal" => order >= 0,
+                "lessthan" => order < 0,
+                "lessthanorequal" => order <= 0,
+                _ => order == 0,
+            };
+        }
+
+        private static int? Compare(object actual, object expected)
+        {
+            if (actual == null || expected == null) return actual == null && expected == null ? 0 : null;
+            try
+            {
+                var converted = FieldValue.ConvertTo(expected, actual.GetType());
+                if (actual is IComparable comparable && converted != null && converted.GetType() == actual.GetType()) return comparable.CompareTo(converted);
+            }
+            catch (Exception) { }
+            return string.Compare(Convert.ToString(actual, CultureInfo.InvariantCulture), Convert.ToString(expected, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
+        }
     }
 }

@@ -1,13 +1,22 @@
-// Stand-in for Syncfusion.Blazor.DropDowns (not served by any registry): choices over a
-// DataSource with the field settings' Text/Value, written from the app's callers.
+// Stand-in for Syncfusion.Blazor.DropDowns (not served by any registry): dropdown list, combo box,
+// auto-complete, multi-select and list box as plain HTML choices over their rows (DataSource or
+// data manager, read through Syncfusion.Blazor.Data.DataAccess) with the field settings'
+// Text/Value, bound both ways and raising their change events; written from the app's callers.
 using System.Collections;
-using System.Linq.Expressions;
+using System.Globalization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Syncfusion.Blazor.Data;
+using Syncfusion.Blazor.Inputs;
 
 namespace Syncfusion.Blazor.DropDowns
 {
     public enum VisualMode { Default, Box, Delimiter, CheckBox }
+    /// <summary>The filter type a dropdown names: a value of the one FilterType enum (see Names.cs).</summary>
+    public static class FilterType
+    {
+        public const Grids.FilterType StartsWith = Grids.FilterType.StartsWith;
+    }
 
     public class ChangeEventArgs<TValue, TItem>
     {
@@ -17,16 +26,36 @@ namespace Syncfusion.Blazor.DropDowns
         public bool IsInteracted { get; set; }
     }
 
-    /// <summary>Shared parts of the dropdown components: data, field settings and the bound value.</summary>
-    public abstract class DropDownBase<TValue, TItem> : ComponentBase
+    public class MultiSelectChangeEventArgs<TValue>
+    {
+        public TValue Value { get; set; }
+        public TValue OldValue { get; set; }
+    }
+
+    public class ListBoxChangeEventArgs<TValue, TItem>
+    {
+        public TValue Value { get; set; }
+        public IEnumerable<TItem> Items { get; set; }
+    }
+
+    /// <summary>What field settings and event children hand to the dropdown they sit in.</summary>
+    internal interface IDropDown
+    {
+        void SetFields(string text, string value);
+    }
+
+    /// <summary>Shared parts of the dropdown components: rows, field settings, the bound value and the change event.</summary>
+    public abstract class DropDownBase<TValue, TItem> : SfInputBase<TValue>, IDropDown, IDataBound
     {
         [Parameter] public IEnumerable<TItem> DataSource { get; set; }
-        [Parameter] public TValue Value { get; set; }
-        [Parameter] public EventCallback<TValue> ValueChanged { get; set; }
-        [Parameter] public Expression<Func<TValue>> ValueExpression { get; set; }
+        [Parameter] public Query Query { get; set; }
         [Parameter] public string Placeholder { get; set; }
         [Parameter] public bool Enabled { get; set; } = true;
         [Parameter] public bool AllowFiltering { get; set; }
+        [Parameter] public bool EnableVirtualization { get; set; }
+        [Parameter] public FloatLabelType FloatLabelType { get; set; }
+        [Parameter] public string PopupHeight { get; set; }
+        [Parameter] public string PopupWidth { get; set; }
         [Parameter] public string ID { get; set; }
         [Parameter] public string CssClass { get; set; }
         [Parameter] public string Width { get; set; }
@@ -34,113 +63,331 @@ namespace Syncfusion.Blazor.DropDowns
 
         internal string TextField { get; set; }
         internal string ValueField { get; set; }
+        /// <summary>Raised after the value changed (value, previous value, chosen item), set by the events child.</summary>
+        internal Func<TValue, TValue, TItem, Task> Changed { get; set; }
 
-        internal void SetFields(string text, string value)
+        private SfDataManager manager;
+        protected List<TItem> Items { get; private set; } = new();
+
+        public void SetFields(string text, string value)
         {
+            if (TextField == text && ValueField == value) return;
             TextField = text;
             ValueField = value;
             InvokeAsync(StateHasChanged);
         }
 
-        protected IEnumerable<TItem> Items => DataSource ?? Enumerable.Empty<TItem>();
+        public void SetDataManager(SfDataManager dataManager)
+        {
+            if (manager == dataManager) return;
+            manager = dataManager;
+            _ = InvokeAsync(async () => { await LoadAsync(); StateHasChanged(); });
+        }
+
+        private object loadedSource, loadedQuery;
+        private bool loaded;
+
+        /// <summary>Local rows are read at every render; through a data manager, again when Query is another object.</summary>
+        protected override Task OnParametersSetAsync()
+        {
+            if (loaded && manager != null && ReferenceEquals(loadedSource, DataSource) && ReferenceEquals(loadedQuery, Query)) return Task.CompletedTask;
+            loaded = true;
+            loadedSource = DataSource;
+            loadedQuery = Query;
+            return LoadAsync();
+        }
+
+        /// <summary>Reads the rows through DataAccess with the component's query.</summary>
+        private async Task LoadAsync()
+        {
+            var request = new DataManagerRequest();
+            if (Query != null)
+            {
+                request.Where.AddRange(Query.Queries.Where);
+                request.Sorted.AddRange(Query.Queries.Sorted);
+                request.Take = Query.Queries.Take;
+            }
+            Items = (await DataAccess.ReadAsync(DataSource, manager, request)).Items;
+        }
+
         protected string ItemText(TItem item) => FieldValue.Text(item, TextField ?? ValueField);
         protected object ItemValue(TItem item) => FieldValue.Get(item, ValueField);
+        protected static T Convert<T>(object value) => value == null ? default : (T)FieldValue.ConvertTo(value, typeof(T));
+        protected bool IsValue(TItem item, object value) => value != null && System.Convert.ToString(ItemValue(item), CultureInfo.InvariantCulture) == System.Convert.ToString(value is TItem entry ? ItemValue(entry) : value, CultureInfo.InvariantCulture);
+        protected TItem SelectedItem => Items.FirstOrDefault(i => IsValue(i, Value));
 
-        protected void RenderFields(RenderTreeBuilder builder, int sequence)
+        /// <summary>Sets the value chosen by the user and raises the change event.</summary>
+        protected async Task ChooseAsync(TValue value, TItem item)
         {
-            builder.OpenComponent<CascadingValue<DropDownBase<TValue, TItem>>>(sequence);
-            builder.AddAttribute(sequence + 1, "Value", this);
-            builder.AddAttribute(sequence + 2, "IsFixed", true);
-            builder.AddAttribute(sequence + 3, "ChildContent", ChildContent);
+            var previous = Value;
+            await SetValueAsync(value);
+            if (Changed != null) await Changed(value, previous, item);
+        }
+
+        protected Task ChooseItemAsync(TItem item) => ChooseAsync(item == null ? default : Convert<TValue>(ItemValue(item)), item);
+
+        /// <summary>Renders the children (field settings, events, data manager) with this dropdown cascaded to them.</summary>
+        protected void RenderChildren(RenderTreeBuilder builder)
+        {
+            builder.OpenComponent<CascadingValue<DropDownBase<TValue, TItem>>>(0);
+            builder.AddAttribute(1, "Value", this);
+            builder.AddAttribute(2, "IsFixed", true);
+            builder.AddAttribute(3, "ChildContent", ChildContent);
             builder.CloseComponent();
         }
-    }
 
-    public class SfMultiSelect<TValue, TItem> : DropDownBase<TValue, TItem>
-    {
-        [Parameter] public VisualMode Mode { get; set; }
-        [Parameter] public bool EnableVirtualization { get; set; }
-        [Parameter] public bool EnablePersistence { get; set; }
-        [Parameter] public bool ShowSelectAll { get; set; }
-
-        /// <summary>The list's elements are the items themselves, or the values of their Value field.</summary>
-        private Type Element => FieldValue.ElementType(typeof(TValue));
-
-        private object Key(TItem item) => Element != null && Element.IsAssignableFrom(typeof(TItem)) ? item : FieldValue.ConvertTo(ItemValue(item), Element ?? typeof(object));
-
-        private bool IsSelected(TItem item)
+        /// <summary>An input with a datalist of the item texts; a typed text that names an item chooses it.</summary>
+        protected void RenderTextChoice(RenderTreeBuilder builder, string css, Func<string, Task> onText)
         {
-            if (Value is not IEnumerable selected) return false;
-            var value = Convert.ToString(ItemValue(item));
-            foreach (var entry in selected)
+            var listId = "dl-" + GetHashCode().ToString(CultureInfo.InvariantCulture);
+            builder.OpenElement(0, "input");
+            builder.AddAttribute(1, "id", ID);
+            builder.AddAttribute(2, "class", $"e-input form-control {css} {CssClass}");
+            builder.AddAttribute(3, "list", listId);
+            builder.AddAttribute(4, "placeholder", Placeholder);
+            builder.AddAttribute(5, "disabled", !Enabled);
+            builder.AddAttribute(6, "style", Width == null ? null : $"width:{Width}");
+            builder.AddAttribute(7, "value", SelectedItem is { } selected ? ItemText(selected) : ValueText);
+            builder.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => onText(e.Value as string)));
+            builder.CloseElement();
+            builder.OpenElement(9, "datalist");
+            builder.AddAttribute(10, "id", listId);
+            foreach (var item in Items)
             {
-                var entryValue = entry is TItem entryItem ? ItemValue(entryItem) : entry;
-                if (Convert.ToString(entryValue) == value) return true;
+                builder.OpenElement(11, "option");
+                builder.AddAttribute(12, "value", ItemText(item));
+                builder.CloseElement();
             }
-            return false;
+            builder.CloseElement();
         }
 
-        private async Task Toggle(TItem item, bool on)
+        protected TItem ItemByText(string text) => Items.FirstOrDefault(i => string.Equals(ItemText(i), text, StringComparison.CurrentCultureIgnoreCase));
+    }
+
+    public class SfDropDownList<TValue, TItem> : DropDownBase<TValue, TItem>
+    {
+        [Parameter] public Grids.FilterType FilterType { get; set; }
+        [Parameter] public int? Index { get; set; }
+        [Parameter] public EventCallback<int?> IndexChanged { get; set; }
+
+        public async Task ClearAsync()
         {
-            var keys = Items.Where(i => i.Equals(item) ? on : IsSelected(i)).Select(Key).ToList();
-            object value;
-            if (typeof(TValue).IsArray)
-            {
-                var array = Array.CreateInstance(Element, keys.Count);
-                for (var i = 0; i < keys.Count; i++) array.SetValue(keys[i], i);
-                value = array;
-            }
-            else
-            {
-                var list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Element));
-                foreach (var key in keys) list.Add(key);
-                value = list;
-            }
-            Value = (TValue)value;
-            await ValueChanged.InvokeAsync(Value);
+            Index = null;
+            await IndexChanged.InvokeAsync(null);
+            await ChooseAsync(default, default);
+        }
+
+        private async Task OnSelect(string option)
+        {
+            var index = int.TryParse(option, out var i) && i >= 0 && i < Items.Count ? i : (int?)null;
+            Index = index;
+            await IndexChanged.InvokeAsync(index);
+            await ChooseItemAsync(index == null ? default : Items[index.Value]);
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            RenderFields(builder, 0);
-            builder.OpenElement(4, "div");
-            builder.AddAttribute(5, "class", "e-multiselect " + CssClass);
-            builder.AddAttribute(6, "id", ID);
-            builder.AddAttribute(7, "title", Placeholder);
-            foreach (var item in Items)
+            RenderChildren(builder);
+            var selected = Items.FindIndex(i => IsValue(i, Value));
+            if (selected < 0 && Index is { } index && (Value == null || Equals(Value, default(TValue)))) selected = index;
+            builder.OpenElement(4, "select");
+            builder.AddAttribute(5, "id", ID);
+            builder.AddAttribute(6, "class", "e-dropdownlist form-control " + CssClass);
+            builder.AddAttribute(7, "disabled", !Enabled);
+            builder.AddAttribute(8, "style", Width == null ? null : $"width:{Width}");
+            builder.AddAttribute(9, "value", selected.ToString(CultureInfo.InvariantCulture));
+            builder.AddAttribute(10, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => OnSelect(e.Value as string)));
+            builder.OpenElement(11, "option");
+            builder.AddAttribute(12, "value", "-1");
+            builder.AddContent(13, Placeholder);
+            builder.CloseElement();
+            for (var i = 0; i < Items.Count; i++)
             {
-                builder.OpenElement(8, "label");
-                builder.AddAttribute(9, "class", "e-list-item d-block");
-                builder.OpenElement(10, "input");
-                builder.AddAttribute(11, "type", "checkbox");
-                builder.AddAttribute(12, "checked", IsSelected(item));
-                builder.AddAttribute(13, "disabled", !Enabled);
-                builder.AddAttribute(14, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => Toggle(item, e.Value is true || "true".Equals(e.Value as string, StringComparison.OrdinalIgnoreCase))));
-                builder.CloseElement();
-                builder.AddContent(15, " " + ItemText(item));
+                builder.OpenElement(14, "option");
+                builder.AddAttribute(15, "value", i.ToString(CultureInfo.InvariantCulture));
+                builder.AddAttribute(16, "selected", i == selected);
+                builder.AddContent(17, ItemText(Items[i]));
                 builder.CloseElement();
             }
             builder.CloseElement();
         }
     }
 
-    public class MultiSelectFieldSettings : ComponentBase
+    public class SfComboBox<TValue, TItem> : DropDownBase<TValue, TItem>
     {
-        [CascadingParameter] public IComponent Parent { get; set; }
-        [Parameter] public string Text { get; set; }
-        [Parameter] public string Value { get; set; }
-        [Parameter] public string GroupBy { get; set; }
+        [Parameter] public bool IgnoreAccent { get; set; }
 
-        protected override void OnParametersSet() => FieldSettings.Apply(Parent, Text, Value);
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            RenderChildren(builder);
+            RenderTextChoice(builder, "e-combobox", text => ChooseItemAsync(ItemByText(text)));
+        }
     }
 
-    internal static class FieldSettings
+    public class SfAutoComplete<TValue, TItem> : DropDownBase<TValue, TItem>
     {
-        /// <summary>Hands the field names to whichever dropdown cascaded itself.</summary>
-        public static void Apply(object parent, string text, string value)
+        [Parameter] public bool Autofill { get; set; }
+        [Parameter] public bool IgnoreCase { get; set; } = true;
+        [Parameter] public int? Index { get; set; }
+        [Parameter] public EventCallback<int?> IndexChanged { get; set; }
+        [Parameter] public TItem Item { get; set; }
+        [Parameter] public EventCallback<TItem> ItemChanged { get; set; }
+
+        /// <summary>A typed text that names an item chooses it; any other text is the value itself.</summary>
+        private async Task OnText(string text)
         {
-            var method = parent?.GetType().GetMethod("SetFields", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-            method?.Invoke(parent, new object[] { text, value });
+            var item = ItemByText(text);
+            var index = item == null ? (int?)null : Items.IndexOf(item);
+            Index = index;
+            Item = item;
+            await IndexChanged.InvokeAsync(index);
+            await ItemChanged.InvokeAsync(item);
+            if (item != null) await ChooseItemAsync(item);
+            else await ChooseAsync(typeof(TValue) == typeof(string) ? (TValue)(object)text : default, default);
         }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
+        {
+            RenderChildren(builder);
+            RenderTextChoice(builder, "e-autocomplete", OnText);
+        }
+    }
+
+    /// <summary>A list of check boxes; the value is a list or array of the items or of their Value field.</summary>
+    public abstract class MultiChoiceBase<TValue, TItem> : DropDownBase<TValue, TItem>
+    {
+        [Parameter] public string FilterBarPlaceholder { get; set; }
+
+        /// <summary>The value's element type, or null when the value is a single item (list box).</summary>
+        private static Type Element => FieldValue.ElementType(typeof(TValue));
+
+        private object Key(TItem item) => Element.IsAssignableFrom(typeof(TItem)) ? item : FieldValue.ConvertTo(ItemValue(item), Element);
+
+        protected bool IsSelected(TItem item)
+            => Element == null ? IsValue(item, Value) : Value is IEnumerable selected && selected.Cast<object>().Any(entry => IsValue(item, entry));
+
+        protected async Task Toggle(TItem item, bool on)
+        {
+            var previous = Value;
+            if (Element == null)
+            {
+                await ChooseItemAsync(on ? item : default);
+                return;
+            }
+            var keys = Items.Where(i => Equals(i, item) ? on : IsSelected(i)).Select(Key).ToList();
+            IList value = typeof(TValue).IsArray ? Array.CreateInstance(Element, keys.Count) : (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Element));
+            for (var i = 0; i < keys.Count; i++)
+            {
+                if (value.IsFixedSize) value[i] = keys[i];
+                else value.Add(keys[i]);
+            }
+            await SetValueAsync((TValue)value);
+            if (Changed != null) await Changed(Value, previous, item);
+        }
+
+        protected void RenderChoices(RenderTreeBuilder builder, string css)
+        {
+            RenderChildren(builder);
+            builder.OpenElement(4, "div");
+            builder.AddAttribute(5, "class", $"{css} {CssClass}");
+            builder.AddAttribute(6, "id", ID);
+            builder.AddAttribute(7, "title", Placeholder ?? FilterBarPlaceholder);
+            builder.AddAttribute(8, "style", Width == null ? null : $"width:{Width}");
+            foreach (var item in Items)
+            {
+                builder.OpenElement(9, "label");
+                builder.AddAttribute(10, "class", "e-list-item d-block");
+                builder.OpenElement(11, "input");
+                builder.AddAttribute(12, "type", Element == null ? "radio" : "checkbox");
+                builder.AddAttribute(13, "checked", IsSelected(item));
+                builder.AddAttribute(14, "disabled", !Enabled);
+                builder.AddAttribute(15, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => Toggle(item, e.Value is true || "true".Equals(e.Value as string, StringComparison.OrdinalIgnoreCase) || "on".Equals(e.Value as string))));
+                builder.CloseElement();
+                builder.AddContent(16, " " + ItemText(item));
+                builder.CloseElement();
+            }
+            builder.CloseElement();
+        }
+    }
+
+    public class SfMultiSelect<TValue, TItem> : MultiChoiceBase<TValue, TItem>
+    {
+        [Parameter] public VisualMode Mode { get; set; }
+        [Parameter] public bool EnablePersistence { get; set; }
+        [Parameter] public bool ShowSelectAll { get; set; }
+        [Parameter] public bool AllowCustomValue { get; set; }
+        [Parameter] public bool EnableChangeOnBlur { get; set; }
+        [Parameter] public bool EnableGroupCheckBox { get; set; }
+        [Parameter] public bool EnableSelectionOrder { get; set; }
+        [Parameter] public bool ShowDropDownIcon { get; set; }
+        [Parameter] public int MaximumSelectionLength { get; set; }
+
+        protected override void BuildRenderTree(RenderTreeBuilder builder) => RenderChoices(builder, "e-multiselect");
+    }
+
+    public class SfListBox<TValue, TItem> : MultiChoiceBase<TValue, TItem>
+    {
+        protected override void BuildRenderTree(RenderTreeBuilder builder) => RenderChoices(builder, "e-listbox");
+    }
+
+    /// <summary>Hands the Text and Value field names to the dropdown it sits in.</summary>
+    public abstract class FieldSettingsBase : ComponentBase
+    {
+        [CascadingParameter] private IComponent Parent { get; set; }
+        [Parameter] public string Text { get; set; }
+        [Parameter] public string Value { get; set; }
+
+        protected override void OnParametersSet() => (Parent as IDropDown)?.SetFields(Text, Value);
+    }
+
+    public class DropDownListFieldSettings : FieldSettingsBase { }
+    public class ComboBoxFieldSettings : FieldSettingsBase { }
+    public class AutoCompleteFieldSettings : FieldSettingsBase { }
+    public class ListBoxFieldSettings : FieldSettingsBase { }
+
+    public class MultiSelectFieldSettings : FieldSettingsBase
+    {
+        [Parameter] public string GroupBy { get; set; }
+    }
+
+    /// <summary>Hands a change handler to the dropdown it sits in.</summary>
+    public abstract class DropDownEventsBase<TValue, TItem> : ComponentBase
+    {
+        [CascadingParameter] private DropDownBase<TValue, TItem> Parent { get; set; }
+
+        protected abstract Task OnChanged(TValue value, TValue previous, TItem item);
+
+        protected override void OnInitialized()
+        {
+            if (Parent != null) Parent.Changed = OnChanged;
+        }
+    }
+
+    public class DropDownListEvents<TValue, TItem> : DropDownEventsBase<TValue, TItem>
+    {
+        [Parameter] public EventCallback<ChangeEventArgs<TValue, TItem>> ValueChange { get; set; }
+        protected override Task OnChanged(TValue value, TValue previous, TItem item)
+            => ValueChange.InvokeAsync(new ChangeEventArgs<TValue, TItem> { Value = value, PreviousValue = previous, ItemData = item, IsInteracted = true });
+    }
+
+    public class AutoCompleteEvents<TValue, TItem> : DropDownEventsBase<TValue, TItem>
+    {
+        [Parameter] public EventCallback<ChangeEventArgs<TValue, TItem>> ValueChange { get; set; }
+        protected override Task OnChanged(TValue value, TValue previous, TItem item)
+            => ValueChange.InvokeAsync(new ChangeEventArgs<TValue, TItem> { Value = value, PreviousValue = previous, ItemData = item, IsInteracted = true });
+    }
+
+    public class MultiSelectEvents<TValue, TItem> : DropDownEventsBase<TValue, TItem>
+    {
+        [Parameter] public EventCallback<MultiSelectChangeEventArgs<TValue>> ValueChange { get; set; }
+        protected override Task OnChanged(TValue value, TValue previous, TItem item)
+            => ValueChange.InvokeAsync(new MultiSelectChangeEventArgs<TValue> { Value = value, OldValue = previous });
+    }
+
+    public class ListBoxEvents<TValue, TItem> : DropDownEventsBase<TValue, TItem>
+    {
+        [Parameter] public EventCallback<ListBoxChangeEventArgs<TValue, TItem>> ValueChange { get; set; }
+        protected override Task OnChanged(TValue value, TValue previous, TItem item)
+            => ValueChange.InvokeAsync(new ListBoxChangeEventArgs<TValue, TItem> { Value = value, Items = item == null ? Array.Empty<TItem>() : new[] { item } });
     }
 }

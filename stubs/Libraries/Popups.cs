@@ -90,9 +90,11 @@ namespace Syncfusion.Blazor.Popups
 
         protected override void OnParametersSet()
         {
+            var first = Parent.HeaderTemplate == null && Parent.ContentTemplate == null;
             Parent.HeaderTemplate = Header;
             Parent.ContentTemplate = Content;
-            Parent.Refresh();
+            // Only the first time: the templates are new delegates at every render of the dialog.
+            if (first) Parent.Refresh();
         }
     }
 

@@ -8,7 +8,6 @@ using Microsoft.Extensions.Localization;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Lists;
-using Syncfusion.XlsIO.Parser.Biff_Records;
 using System.ComponentModel.Design;
 
 namespace B2BAdmin50.Components.Clients

@@ -9,8 +9,6 @@ using Microsoft.Extensions.Configuration;
 using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Inputs;
-using Syncfusion.Blazor.Internal;
-using Syncfusion.Blazor.Layouts;
 using Newtonsoft.Json;
 using System.Net.Http.Json;
 using Syncfusion.Blazor.DropDowns;

@@ -12,9 +12,7 @@ using B2BAdmin50.Localization;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Calendars;
 using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Layouts;
 using Blazored.LocalStorage;
-using Syncfusion.Blazor.QueryBuilder;
 using Syncfusion.Blazor.Data;
 
 namespace B2BAdmin50.Components.Reports

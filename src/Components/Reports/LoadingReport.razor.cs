@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Calendars;
 using Syncfusion.Blazor.Buttons;
-using Syncfusion.Blazor.Layouts;
 
 
 namespace B2BAdmin50.Components.Reports

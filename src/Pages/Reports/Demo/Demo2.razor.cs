@@ -33,7 +33,6 @@ namespace B2BAdmin50.Pages.Reports.Demo
     using Syncfusion.Blazor.Popups;
     using Syncfusion.Blazor.Spinner;
     using Syncfusion.Blazor.RichTextEditor;
-    using Syncfusion.Blazor.QueryBuilder;
     using Syncfusion.Blazor.Navigations;
     using Syncfusion.Blazor.Buttons;
     using Syncfusion.Blazor.Notifications;
