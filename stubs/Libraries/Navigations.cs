@@ -80,10 +80,11 @@ namespace Syncfusion.Blazor.Navigations
             builder.AddAttribute(20, "role", "tabpanel");
             if (SelectedItem >= 0 && SelectedItem < Items.Count)
             {
-                builder.OpenRegion(21);
+                builder.OpenElement(21, "div");
                 builder.SetKey(Items[SelectedItem]);
-                builder.AddContent(22, Items[SelectedItem].ContentTemplate);
-                builder.CloseRegion();
+                builder.AddAttribute(22, "class", "e-item tab-pane active");
+                builder.AddContent(23, Items[SelectedItem].ContentTemplate);
+                builder.CloseElement();
             }
             builder.CloseElement();
             builder.CloseElement();
