@@ -96,6 +96,58 @@ public class LibraryStandInTests : BunitContext
     }
 
     [Fact]
+    public void GridAddsEditsAndDeletesRowsOfItsDataSourceAndRaisesActionComplete()
+    {
+        var rows = Rows.Select(r => new Row { Id = r.Id, Name = r.Name, Active = r.Active }).ToList();
+        var completed = new List<string>();
+        var grid = Render<SfGrid<Row>>(p => p
+            .Add(g => g.ID, "Grid")
+            .Add(g => g.DataSource, rows)
+            .Add(g => g.Toolbar, new List<string> { "Add", "Edit", "Delete", "Update", "Cancel" })
+            .Add(g => g.ChildContent, b =>
+            {
+                b.OpenComponent<GridEditSettings>(0);
+                b.AddAttribute(1, "AllowAdding", true);
+                b.AddAttribute(2, "AllowEditing", true);
+                b.AddAttribute(3, "AllowDeleting", true);
+                b.AddAttribute(4, "ShowDeleteConfirmDialog", true);
+                b.CloseComponent();
+                b.OpenComponent<GridEvents<Row>>(5);
+                b.AddAttribute(6, "OnActionComplete", EventCallback.Factory.Create<ActionEventArgs<Row>>(this, a => completed.Add(a.RequestType + ":" + a.Action)));
+                b.CloseComponent();
+                b.OpenComponent<GridColumns>(7);
+                b.AddAttribute(8, "ChildContent", (RenderFragment)(c =>
+                {
+                    c.OpenComponent<GridColumn>(0);
+                    c.AddAttribute(1, "Field", "Id");
+                    c.AddAttribute(2, "IsPrimaryKey", true);
+                    c.CloseComponent();
+                    Column(c, "Name", "Name");
+                }));
+                b.CloseComponent();
+            }));
+        grid.WaitForAssertion(() => Assert.Equal(3, grid.FindAll("tbody tr.e-row").Count));
+
+        grid.Find(".grid_add").Click();
+        grid.Find("tr.e-editedrow input[name=Id]").Change("4");
+        grid.Find("tr.e-editedrow input[name=Name]").Change("Delta");
+        grid.Find(".grid_update").Click();
+        Assert.Equal("Delta", rows[3].Name);
+
+        grid.FindAll("tbody tr.e-row")[0].Click();
+        grid.Find(".grid_edit").Click();
+        grid.Find("tr.e-editedrow input[name=Name]").Change("Alef");
+        grid.Find(".grid_update").Click();
+        Assert.Equal("Alef", rows[0].Name);
+
+        grid.FindAll("tbody tr.e-row")[1].Click();
+        grid.Find(".grid_delete").Click();
+        grid.Find(".e-confirm button").Click();
+        Assert.Equal(new[] { "Alef", "Gamma", "Delta" }, rows.Select(r => r.Name));
+        Assert.Equal(new[] { "Save:Add", "Save:Edit", "Delete:Delete" }, completed);
+    }
+
+    [Fact]
     public void DropDownListChoosesAnItemBindsItsValueAndRaisesValueChange()
     {
         int value = 0;
