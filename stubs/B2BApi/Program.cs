@@ -1,11 +1,13 @@
-// Stands in for the B2B backend (API + identity provider) the admin app talks to; see Store, Oidc and ShellApi.
+// Stands in for the B2B backend (API + identity provider) the admin app talks to; see Store, Oidc, ShellApi and EntitySets.
 using B2BApi;
+using Microsoft.AspNetCore.OData;
 
 var builder = WebApplication.CreateBuilder(args);
 var appOrigin = builder.Configuration["AppOrigin"] ?? "http://localhost:5100";
 
 builder.Services.AddSingleton(_ => Store.Load(Store.SeedFolder(builder.Environment.ContentRootPath)));
 builder.Services.AddSingleton<Oidc>();
+builder.Services.AddOData(o => o.EnableAll().SetCaseInsensitive(true));   // OData query options for EntitySets
 builder.Services.ConfigureHttpJsonOptions(o =>
 {
     o.SerializerOptions.PropertyNamingPolicy = null;          // names exactly as written
@@ -20,5 +22,6 @@ var app = builder.Build();
 app.UseCors();
 app.Services.GetRequiredService<Oidc>().Map(app);
 ShellApi.Map(app);
+EntitySets.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
