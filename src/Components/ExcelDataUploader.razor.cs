@@ -157,7 +157,7 @@ namespace B2BAdmin50.Components
 
         private void OnFailure(FailureEventArgs args)
         {
-            this.ErrorMessage = "Došlo je do greške.";
+            ErrorMessage = "Došlo je do greške.";
             this.StopSpinner();
         }
 
@@ -166,7 +166,7 @@ namespace B2BAdmin50.Components
         /// </summary>
         private void OnActionComplete(ActionCompleteEventArgs args)
         {
-            this.ErrorMessage = "";
+            ErrorMessage = "";
             this.StopSpinner();
         }
 

@@ -356,6 +356,7 @@ namespace Syncfusion.Blazor.Grids
 
         /// <summary>Writes the visible columns of every row (all pages) to an .xlsx and hands it to the page's saveAsFile.</summary>
         public Task ExportToExcelAsync() => ExportToExcelAsync(null, default, default, default);
+        public Task ExcelExport() => ExportToExcelAsync();
 
         public async Task ExportToExcelAsync(object properties, bool isMultipleExport, object workbook, bool isAsync)
         {

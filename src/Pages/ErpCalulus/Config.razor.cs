@@ -28,6 +28,7 @@ namespace B2BAdmin50.Pages.ErpCalulus
         [Parameter]
         public int idType { get; set; }
         public SfDataManager dm { get; set; }
+        private SfGrid<InterfaceConfigModel> bbw;
         private bool isVisible { get; set; }
         private bool DeleteConfirm { get; set; }
         public void ToolbarClick(ClickEventArgs args)

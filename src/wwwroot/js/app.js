@@ -19,3 +19,13 @@ window.InitNav = function () {
     });
     return true;
 };
+
+// Called by FileUtils.SaveAs and the grids' Excel export: downloads base64 content as a file.
+window.saveAsFile = function (filename, bytesBase64) {
+    var link = document.createElement('a');
+    link.download = filename;
+    link.href = 'data:application/octet-stream;base64,' + bytesBase64;
+    document.body.appendChild(link);
+    link.click();
+    document.body.removeChild(link);
+};

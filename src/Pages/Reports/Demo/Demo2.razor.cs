@@ -44,7 +44,6 @@ namespace B2BAdmin50.Pages.Reports.Demo
     using Syncfusion.Blazor.DropDowns;
     using Syncfusion.Blazor.Inputs;
 
-    using ViewModels;
 
     /// <summary>
     /// The report layout below is one hand-written render tree. Every number, chart and row in it
