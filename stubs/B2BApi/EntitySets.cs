@@ -46,6 +46,7 @@ public static class EntitySets
         new("ClientsBasicInfo", typeof(ClientBasicInfoModel)),
         new("ClientGroupsBasicInfo", typeof(ClientGroupBasicInfoModel)),
         new("comboclients", typeof(ClientsGridModel), Seed: "client"),
+        new("clientlocation", typeof(ClientLocation)),
         // Sales items
         new("salesitemmodels", typeof(SalesItemModel)),
         new("salesitem", typeof(SalesItem)),
@@ -63,6 +64,7 @@ public static class EntitySets
         new("Autors", typeof(AutorModel)),
         new("PriceGroup", typeof(SalesPriceGroupModel)),
         new("GetSalesList", typeof(SalesListModel)),
+        new("SalesListItems", typeof(SalesItemModel), Segments: "SalesListUid"),
         new("salesdiscount", typeof(GuidNameModel)),
         // Documents and logistics
         new("GetDocuments", typeof(DocumentModel), Seed: "document"),
@@ -71,6 +73,7 @@ public static class EntitySets
         new("DocumentInvoice", typeof(DocumentModel), Segments: "DispatchDocumentUid", Seed: "document"),
         new("DocumentDocumentStatesPerDocumentType", typeof(DocumentState), Segments: "type", Seed: "documentstate"),
         new("DocumentState", typeof(DocumentState)),
+        new("DocumentType", typeof(DocumentTypeModel)),
         new("TransportDocument", typeof(TransportDocumentModel)),
         new("DispatchDocument", typeof(DispatchDocumentModel), Segments: "TransportDocumentUid"),
         new("ClientsForDispatchDocument", typeof(KeyValueModel), Segments: "TransportDocumentUid"),
@@ -86,7 +89,7 @@ public static class EntitySets
             Map: "ShippingMethodPriceUid:terms_shipping_method_uid"),
         new("ShippingMethodClient", typeof(Client), Segments: "ShippingMethodUid"),
         new("ShippingMethodWarehouse", typeof(Warehouse), Segments: "ShippingMethodWarehouseUid"),
-        new("CommentTypesGrid", typeof(ClientCommentType)),
+        new("CommentTypesGrid", typeof(ClientCommentType), Seed: "commenttypes"),
         new("Disclaimers", typeof(Disclaimer)),
         new("SiteSettings", typeof(SiteSettingsModel)),
         new("GetAspnetApplications", typeof(AspnetApplicationModel), Seed: "applications"),

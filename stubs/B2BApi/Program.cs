@@ -23,5 +23,6 @@ app.UseCors();
 app.Services.GetRequiredService<Oidc>().Map(app);
 ShellApi.Map(app);
 EntitySets.Map(app);
+ClientCardApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
