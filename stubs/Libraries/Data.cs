@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion.Blazor.Data (not served by any registry): the query, the data manager
-// that the app's grids and dropdowns name, and the one place where they get and save their rows,
-// written from their callers.
+// that the app's grids and dropdowns name, and the one place where they get and save their rows
+// (a DataSource here, a data manager's Url through DataRemote.cs), written from their callers.
 using System.Collections;
 using System.Globalization;
 using Microsoft.AspNetCore.Components;
@@ -86,6 +86,7 @@ namespace Syncfusion.Blazor.Data
     /// <summary>Names the URL, adaptor and headers that its parent component reads data with.</summary>
     public class SfDataManager : ComponentBase
     {
+        [Inject] private IServiceProvider Services { get; set; }
         [CascadingParameter] public IComponent Parent { get; set; }
         [Parameter] public string Url { get; set; }
         [Parameter] public Adaptors Adaptor { get; set; }
@@ -93,7 +94,13 @@ namespace Syncfusion.Blazor.Data
         [Parameter] public bool CrossDomain { get; set; }
 
         public DataAdaptor DataAdaptor { get; private set; }
+        /// <summary>The app's HttpClient (null when none is registered).</summary>
+        internal HttpClient Http => Services?.GetService(typeof(HttpClient)) as HttpClient;
 
+        private bool told;
+        private string toldUrl;
+
+        /// <summary>Tells its parent about itself the first time and whenever its Url changes; the parent reads again.</summary>
         protected override void OnParametersSet()
         {
             if (DataAdaptor == null)
@@ -107,11 +114,14 @@ namespace Syncfusion.Blazor.Data
                 };
             }
             DataAdaptor.Options.Url = Url;
+            if (told && toldUrl == Url) return;
+            told = true;
+            toldUrl = Url;
             (Parent as IDataBound)?.SetDataManager(this);
         }
     }
 
-    /// <summary>A component that reads its rows through a data manager.</summary>
+    /// <summary>A component that reads its rows through a data manager; told again (and reads again) when its Url changes.</summary>
     public interface IDataBound
     {
         void SetDataManager(SfDataManager manager);
@@ -125,15 +135,31 @@ namespace Syncfusion.Blazor.Data
     }
 
     /// <summary>
-    /// The one place where a grid, a dropdown or a list gets and saves its rows: from its DataSource,
-    /// or from its data manager. Reading a data manager's Url (OData $skip/$top/$count/$filter/$orderby)
-    /// and saving through it (POST url, PUT/PATCH url(key), DELETE url(key)) belong here; until that is
-    /// written a data manager with a Url gives no rows and its rows are saved nowhere.
+    /// The one place where a grid, a dropdown or a list gets and saves its rows: from its DataSource, or,
+    /// when its data manager has a Url, from that Url (see DataRemote.cs).
     /// </summary>
     internal static class DataAccess
     {
+        private static bool IsRemote(SfDataManager manager) => !string.IsNullOrEmpty(manager?.Url);
+
+        /// <summary>A request with everything a query holds: filters, sorts, skip/take, select and parameters.</summary>
+        public static DataManagerRequest Request(Query query)
+        {
+            var request = new DataManagerRequest();
+            if (query == null) return request;
+            var q = query.Queries;
+            request.Where.AddRange(q.Where ?? new());
+            request.Sorted.AddRange(q.Sorted ?? new());
+            request.Skip = q.Skip;
+            request.Take = q.Take;
+            request.Select = q.Select;
+            foreach (var (key, value) in q.Params ?? new Dictionary<string, object>()) request.Params[key] = value;
+            return request;
+        }
+
         public static Task<DataResult<T>> ReadAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, DataManagerRequest request)
         {
+            if (IsRemote(manager)) return Remote.ReadAsync<T>(manager, request);
             IEnumerable<T> rows = dataSource ?? Enumerable.Empty<T>();
             rows = rows.Where(row => request.Where.All(filter => Matches(row, filter)));
             IOrderedEnumerable<T> sorted = null;
@@ -151,14 +177,18 @@ namespace Syncfusion.Blazor.Data
             return Task.FromResult(new DataResult<T> { Items = page.ToList(), Count = all.Count });
         }
 
+        /// <summary>Remote: POST url with the row.</summary>
         public static Task InsertAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T item)
         {
+            if (IsRemote(manager)) return Remote.SaveAsync(manager, HttpMethod.Post, null, item);
             if (dataSource is IList<T> list && !list.IsReadOnly) list.Add(item);
             return Task.CompletedTask;
         }
 
-        public static Task UpdateAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T original, T item)
+        /// <summary>Remote: the adaptor's UpdateType (PATCH unless the app sets PUT) to url(key of the original row).</summary>
+        public static Task UpdateAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, string keyField, T original, T item)
         {
+            if (IsRemote(manager)) return Remote.SaveAsync(manager, manager.DataAdaptor?.Options.UpdateType ?? HttpMethod.Patch, Key(original ?? item, keyField), item);
             if (dataSource is IList<T> list && !list.IsReadOnly)
             {
                 var index = list.IndexOf(original);
@@ -167,11 +197,17 @@ namespace Syncfusion.Blazor.Data
             return Task.CompletedTask;
         }
 
-        public static Task RemoveAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, T item)
+        /// <summary>Remote: DELETE url(key).</summary>
+        public static Task RemoveAsync<T>(IEnumerable<T> dataSource, SfDataManager manager, string keyField, T item)
         {
+            if (IsRemote(manager)) return Remote.SaveAsync(manager, HttpMethod.Delete, Key(item, keyField), null);
             if (dataSource is IList<T> list && !list.IsReadOnly) list.Remove(item);
             return Task.CompletedTask;
         }
+
+        /// <summary>The row's key: its primary-key column's field, else a property named Uid or Id.</summary>
+        private static object Key(object row, string keyField)
+            => FieldValue.Get(row, keyField ?? row?.GetType().GetProperties().FirstOrDefault(p => p.Name.Equals("uid", StringComparison.OrdinalIgnoreCase) || p.Name.Equals("id", StringComparison.OrdinalIgnoreCase))?.Name);
 
         /// <summary>Whether a row passes a filter (equal, notequal, contains, startswith, endswith, greaterthan...).</summary>
         public static bool Matches(object row, WhereFilter filter)

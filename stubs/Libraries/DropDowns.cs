@@ -1,7 +1,8 @@
 // Stand-in for Syncfusion.Blazor.DropDowns (not served by any registry): dropdown list, combo box,
 // auto-complete, multi-select and list box as plain HTML choices over their rows (DataSource or
-// data manager, read through Syncfusion.Blazor.Data.DataAccess) with the field settings'
-// Text/Value, bound both ways and raising their change events; written from the app's callers.
+// data manager, read through Syncfusion.Blazor.Data.DataAccess; a combo box or auto-complete over
+// a data manager reads again with the typed text) with the field settings' Text/Value, bound both
+// ways and raising their change events; written from the app's callers.
 using System.Collections;
 using System.Globalization;
 using Microsoft.AspNetCore.Components;
@@ -77,15 +78,19 @@ namespace Syncfusion.Blazor.DropDowns
             InvokeAsync(StateHasChanged);
         }
 
+        /// <summary>Told when the data manager comes and whenever its Url changes: reads again.</summary>
         public void SetDataManager(SfDataManager dataManager)
         {
-            if (manager == dataManager) return;
             manager = dataManager;
             _ = InvokeAsync(async () => { await LoadAsync(); StateHasChanged(); });
         }
 
         private object loadedSource, loadedQuery;
         private bool loaded;
+        private int loads;
+        /// <summary>The text typed into a combo box or auto-complete over a data manager, and how it matches the Text field.</summary>
+        private string typed, typedOperator;
+        private bool typedIgnoreCase;
 
         /// <summary>Local rows are read at every render; through a data manager, again when Query is another object.</summary>
         protected override Task OnParametersSetAsync()
@@ -97,17 +102,39 @@ namespace Syncfusion.Blazor.DropDowns
             return LoadAsync();
         }
 
-        /// <summary>Reads the rows through DataAccess with the component's query.</summary>
+        /// <summary>
+        /// Reads the rows through DataAccess with the component's query (and the typed text); over a data manager, a
+        /// value not among the rows read is read by itself, so that its text shows. Of reads that overlap, the last one shows.
+        /// </summary>
         private async Task LoadAsync()
         {
-            var request = new DataManagerRequest();
-            if (Query != null)
+            var load = ++loads;
+            var request = DataAccess.Request(Query);
+            if (!string.IsNullOrEmpty(typed))
+                request.Where.Add(new WhereFilter { Field = TextField ?? ValueField, Operator = typedOperator, value = typed, IgnoreCase = typedIgnoreCase });
+            List<TItem> items;
+            try
             {
-                request.Where.AddRange(Query.Queries.Where);
-                request.Sorted.AddRange(Query.Queries.Sorted);
-                request.Take = Query.Queries.Take;
+                items = (await DataAccess.ReadAsync(DataSource, manager, request)).Items;
+                if (!string.IsNullOrEmpty(manager?.Url) && ValueField != null && Value is { } value && !(value is IEnumerable and not string)
+                    && !Equals(value, default(TValue)) && !items.Any(i => IsValue(i, value)))
+                {
+                    var own = DataAccess.Request(null);
+                    own.Where.Add(new WhereFilter { Field = ValueField, Operator = "equal", value = value });
+                    items.AddRange((await DataAccess.ReadAsync(DataSource, manager, own)).Items);
+                }
             }
-            Items = (await DataAccess.ReadAsync(DataSource, manager, request)).Items;
+            catch (Exception) when (manager != null) { items = new(); }   // an unreachable Url shows no choices
+            if (load == loads) Items = items;
+        }
+
+        /// <summary>Over a data manager, reads the rows whose Text field matches what the user typed.</summary>
+        protected async Task TypedAsync(string text, string op, bool ignoreCase)
+        {
+            if (string.IsNullOrEmpty(manager?.Url) || text == typed) return;
+            (typed, typedOperator, typedIgnoreCase) = (text, op, ignoreCase);
+            await LoadAsync();
+            StateHasChanged();
         }
 
         protected string ItemText(TItem item) => FieldValue.Text(item, TextField ?? ValueField);
@@ -137,7 +164,7 @@ namespace Syncfusion.Blazor.DropDowns
         }
 
         /// <summary>An input with a datalist of the item texts; a typed text that names an item chooses it.</summary>
-        protected void RenderTextChoice(RenderTreeBuilder builder, string css, Func<string, Task> onText)
+        protected void RenderTextChoice(RenderTreeBuilder builder, string css, Func<string, Task> onText, Func<string, Task> onTyped = null)
         {
             var listId = "dl-" + GetHashCode().ToString(CultureInfo.InvariantCulture);
             builder.OpenElement(0, "input");
@@ -149,13 +176,14 @@ namespace Syncfusion.Blazor.DropDowns
             builder.AddAttribute(6, "style", Width == null ? null : $"width:{Width}");
             builder.AddAttribute(7, "value", SelectedItem is { } selected ? ItemText(selected) : ValueText);
             builder.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => onText(e.Value as string)));
+            if (onTyped != null) builder.AddAttribute(9, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, e => onTyped(e.Value as string)));
             builder.CloseElement();
-            builder.OpenElement(9, "datalist");
-            builder.AddAttribute(10, "id", listId);
+            builder.OpenElement(10, "datalist");
+            builder.AddAttribute(11, "id", listId);
             foreach (var item in Items)
             {
-                builder.OpenElement(11, "option");
-                builder.AddAttribute(12, "value", ItemText(item));
+                builder.OpenElement(12, "option");
+                builder.AddAttribute(13, "value", ItemText(item));
                 builder.CloseElement();
             }
             builder.CloseElement();
@@ -220,7 +248,8 @@ namespace Syncfusion.Blazor.DropDowns
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             RenderChildren(builder);
-            RenderTextChoice(builder, "e-combobox", text => ChooseItemAsync(ItemByText(text)));
+            RenderTextChoice(builder, "e-combobox", text => ChooseItemAsync(ItemByText(text)),
+                AllowFiltering ? text => TypedAsync(text, "startswith", true) : null);
         }
     }
 
@@ -249,7 +278,7 @@ namespace Syncfusion.Blazor.DropDowns
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             RenderChildren(builder);
-            RenderTextChoice(builder, "e-autocomplete", OnText);
+            RenderTextChoice(builder, "e-autocomplete", OnText, text => TypedAsync(text, "contains", IgnoreCase));
         }
     }
 

@@ -1,7 +1,7 @@
 // Stand-in for Syncfusion.Blazor.Grids (not served by any registry): a grid that renders its
 // columns and rows as a plain table, with paging, sorting, a filter row, selection, a toolbar,
 // inline or dialog editing and an .xlsx export, written from the app's callers. Its rows come
-// from Syncfusion.Blazor.Data.DataAccess (DataSource now, its data manager later).
+// from Syncfusion.Blazor.Data.DataAccess (its DataSource, or its data manager's Url).
 using System.Globalization;
 using System.Reflection;
 using ClosedXML.Excel;
@@ -129,6 +129,8 @@ namespace Syncfusion.Blazor.Grids
         void RemoveColumn(GridColumn column);
         void SetSettings(object settings);
         void AddSort(GridSortColumn column);
+        /// <summary>Renders again (a foreign-key column has read its rows).</summary>
+        void Redraw();
     }
 
     /// <summary>A child that registers itself with its grid and renders nothing of its own.</summary>
@@ -200,6 +202,7 @@ namespace Syncfusion.Blazor.Grids
 
         void IGrid.AddColumn(GridColumn column) { if (!columns.Contains(column)) { columns.Add(column); Changed(); } }
         void IGrid.RemoveColumn(GridColumn column) { columns.Remove(column); Changed(); }
+        void IGrid.Redraw() => Changed();
         void IGrid.AddSort(GridSortColumn column)
         {
             if (sorts.Any(s => s.Name == column.Field)) return;
@@ -222,16 +225,17 @@ namespace Syncfusion.Blazor.Grids
             _ = InvokeAsync(Refresh);
         }
 
+        /// <summary>Told when the data manager comes and whenever its Url changes: reads again.</summary>
         public void SetDataManager(SfDataManager manager)
         {
-            var changed = DataManager != manager;
             DataManager = manager;
-            if (changed) _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Refresh);
         }
 
         private void Changed() => _ = InvokeAsync(StateHasChanged);
 
         private object loadedSource, loadedQuery;
+        private int loads;
 
         /// <summary>Reads again when DataSource or Query is another object; a list changed in place shows after Refresh.</summary>
         protected override Task OnParametersSetAsync()
@@ -243,33 +247,35 @@ namespace Syncfusion.Blazor.Grids
             return LoadAsync();
         }
 
-        /// <summary>Reads the current page through DataAccess: the grid's query, its column filters, sorts and page.</summary>
-        private async Task LoadAsync()
+        /// <summary>The grid's query with its column filters and sorts; with the current page when paged (all pages for the export).</summary>
+        private DataManagerRequest Request(bool paged)
         {
-            var request = new DataManagerRequest();
-            if (Query != null)
-            {
-                request.Where.AddRange(Query.Queries.Where);
-                request.Sorted.AddRange(Query.Queries.Sorted);
-                request.Take = Query.Queries.Take;
-            }
+            var request = DataAccess.Request(Query);
             request.Where.AddRange(columnFilters);
             request.Sorted.InsertRange(0, sorts);
-            if (AllowPaging)
+            if (paged && AllowPaging)
             {
                 request.Skip = (page - 1) * PageSize;
                 request.Take = PageSize;
             }
+            return request;
+        }
+
+        /// <summary>Reads the current page through DataAccess; of reads that overlap, the last one shows.</summary>
+        private async Task LoadAsync()
+        {
+            var load = ++loads;
             DataResult<TValue> result;
             try
             {
-                result = await DataAccess.ReadAsync(DataSource, DataManager, request);
+                result = await DataAccess.ReadAsync(DataSource, DataManager, Request(true));
             }
             catch (Exception error)
             {
-                await Raise(events?.OnActionFailure, new FailureEventArgs { Error = error });
+                if (load == loads) await Raise(events?.OnActionFailure, new FailureEventArgs { Error = error });
                 return;
             }
+            if (load != loads) return;
             view = result.Items;
             TotalItemCount = result.Count;
             if (AllowPaging && view.Count == 0 && page > 1)
@@ -360,11 +366,7 @@ namespace Syncfusion.Blazor.Grids
 
         public async Task ExportToExcelAsync(object properties, bool isMultipleExport, object workbook, bool isAsync)
         {
-            var request = new DataManagerRequest();
-            if (Query != null) request.Where.AddRange(Query.Queries.Where);
-            request.Where.AddRange(columnFilters);
-            request.Sorted.AddRange(sorts);
-            var rows = (await DataAccess.ReadAsync(DataSource, DataManager, request)).Items;
+            var rows = (await DataAccess.ReadAsync(DataSource, DataManager, Request(false))).Items;
             using var book = new XLWorkbook();
             var sheet = book.Worksheets.Add("Export");
             var exported = VisibleColumns.Where(c => !string.IsNullOrEmpty(c.Field)).ToList();
@@ -480,7 +482,7 @@ namespace Syncfusion.Blazor.Grids
             try
             {
                 if (adding) await DataAccess.InsertAsync(DataSource, DataManager, editRow);
-                else await DataAccess.UpdateAsync(DataSource, DataManager, editOriginal, editRow);
+                else await DataAccess.UpdateAsync(DataSource, DataManager, KeyColumn?.Field, editOriginal, editRow);
             }
             catch (Exception error)
             {
@@ -517,7 +519,7 @@ namespace Syncfusion.Blazor.Grids
             var row = deleting;
             try
             {
-                await DataAccess.RemoveAsync(DataSource, DataManager, row);
+                await DataAccess.RemoveAsync(DataSource, DataManager, KeyColumn?.Field, row);
             }
             catch (Exception error)
             {
@@ -870,6 +872,27 @@ namespace Syncfusion.Blazor.Grids
                 b.AddContent(1, column.FormatValue(value));
                 return;
             }
+            if (column.Choices is { } choices)
+            {
+                b.OpenElement(11, "select");
+                b.AddAttribute(12, "name", column.Field);
+                b.AddAttribute(13, "class", "e-dropdownlist form-control form-control-sm");
+                b.AddAttribute(14, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => FieldValue.Set(row, column.Field, e.Value as string)));
+                b.OpenElement(15, "option");
+                b.AddAttribute(16, "value", "");
+                b.CloseElement();
+                foreach (var (key, text) in choices)
+                {
+                    var option = Convert.ToString(key, CultureInfo.InvariantCulture);
+                    b.OpenElement(17, "option");
+                    b.AddAttribute(18, "value", option);
+                    b.AddAttribute(19, "selected", option == Convert.ToString(value, CultureInfo.InvariantCulture));
+                    b.AddContent(20, text);
+                    b.CloseElement();
+                }
+                b.CloseElement();
+                return;
+            }
             b.OpenElement(2, "input");
             b.AddAttribute(3, "name", column.Field);
             if (target == typeof(bool))
@@ -1016,6 +1039,9 @@ namespace Syncfusion.Blazor.Grids
 
         protected override void OnInitialized() => Grid?.AddColumn(this);
 
+        /// <summary>The values an editor offers (a foreign-key column's rows); null for a plain input.</summary>
+        internal virtual IEnumerable<(object Value, string Text)> Choices => null;
+
         internal virtual string FormatValue(object value)
             => value is IFormattable formattable && !string.IsNullOrEmpty(Format) ? formattable.ToString(Format, CultureInfo.CurrentCulture) : Convert.ToString(value, CultureInfo.CurrentCulture);
 
@@ -1041,14 +1067,23 @@ namespace Syncfusion.Blazor.Grids
         private List<TValue> foreignRows = new();
         private SfDataManager manager;
 
+        /// <summary>Told when the data manager comes and whenever its Url changes: reads all its rows, then the grid shows them.</summary>
         public void SetDataManager(SfDataManager dataManager)
         {
-            if (manager == dataManager) return;
             manager = dataManager;
             _ = InvokeAsync(LoadAsync);
         }
 
-        private async Task LoadAsync() => foreignRows = (await DataAccess.ReadAsync<TValue>(null, manager, new DataManagerRequest())).Items;
+        private async Task LoadAsync()
+        {
+            try { foreignRows = (await DataAccess.ReadAsync<TValue>(null, manager, new DataManagerRequest())).Items; }
+            catch (Exception) { foreignRows = new(); }   // the column then shows the bare keys
+            Grid?.Redraw();
+        }
+
+        /// <summary>The key and text of each foreign row, for the editor's choice.</summary>
+        internal override IEnumerable<(object Value, string Text)> Choices
+            => foreignRows.Select(r => (FieldValue.Get(r, ForeignKeyField ?? Field), FieldValue.Text(r, ForeignKeyValue)));
 
         internal override string FormatValue(object value)
         {
