@@ -295,9 +295,8 @@ namespace B2BAdmin50.Pages
             builder.AddAttribute(40, "Width", "180");
             builder.AddAttribute(41, "AllowAdding", false);
             builder.AddAttribute(42, "AllowEditing", false);
-            // No Field is set, so this column is display only. With IsVisible at its default of
-            // true, the column is hidden.
-            builder.AddAttribute(43, "Visible", !IsVisible);
+            // No Field is set, so this column is display only; IsVisible shows it.
+            builder.AddAttribute(43, "Visible", IsVisible);
             builder.AddAttribute(44, "Template", (RenderFragment<object>)(context => templateBuilder =>
             {
                 var settingData = context as PaymentMethodModel;

@@ -326,6 +326,7 @@ namespace Syncfusion.Blazor.Grids
 
         public async Task FilterByColumnAsync(string field, string filterOperator, object filterValue, string predicate = null, bool? matchCase = null, bool? ignoreAccent = null, object actualFilterValue = null, object actualOperator = null, object filterType = null)
         {
+            if (!columns.Any(c => c.Field == field)) return;   // no such column: nothing to filter
             columnFilters.RemoveAll(f => f.Field == field);
             columnFilters.Add(new WhereFilter { Field = field, Operator = filterOperator, value = filterValue, IgnoreCase = matchCase != true });
             await FilteredAsync(field);
@@ -705,7 +706,14 @@ namespace Syncfusion.Blazor.Grids
                 foreach (var column in VisibleColumns)
                 {
                     b.OpenElement(16, "th");
-                    if (column.FilterTemplate != null) b.AddContent(17, column.FilterTemplate(FilterModel(column)));
+                    if (column.FilterTemplate != null)
+                    {
+                        // As the filter menu's Filter button: filters the column by the template's value.
+                        var model = FilterModel(column);
+                        b.AddContent(17, column.FilterTemplate(model));
+                        Button(b, "Filter", "btn-link e-flmenu-okbtn", () => FilterByColumnAsync(column.Field, "equal", model.GetType().GetProperty("Value").GetValue(model)));
+                        Button(b, "Clear", "btn-link e-flmenu-cancelbtn", () => ClearFilteringAsync(new List<string> { column.Field }));
+                    }
                     else if (column.AllowFiltering && !string.IsNullOrEmpty(column.Field) && column.Type != ColumnType.CheckBox)
                     {
                         b.OpenElement(18, "input");

@@ -11,6 +11,10 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Syncfusion.Blazor.Popups;
 
+// The app keeps its messages and signed-in user in static members shared by all components, so
+// tests render one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace B2BAdmin50.Tests;
 
 /// <summary>
@@ -51,6 +55,19 @@ public abstract class AppTestContext : BunitContext
         Auth.SetAuthorized("Ana Admin");
         Auth.SetClaims(new System.Security.Claims.Claim("oid", UserId), new System.Security.Claims.Claim("name", "Ana Admin"));
         Auth.SetPolicies(Policies);
+    }
+
+    /// <summary>
+    /// Runs a UI action again when the component re-rendered between finding the element and
+    /// triggering its event (the API answers on other threads).
+    /// </summary>
+    protected static void Act(Action action)
+    {
+        for (var attempt = 1; ; attempt++)
+        {
+            try { action(); return; }
+            catch (Bunit.Rendering.UnknownEventHandlerIdException) when (attempt < 20) { Thread.Sleep(50); }
+        }
     }
 
     protected override void Dispose(bool disposing)

@@ -18,10 +18,13 @@ public class PageTests : AppTestContext
     {
         var card = Render<ClientDetails>(p => p.Add(c => c.ClientId, NorthwindId).Add(c => c.ClientName, "Northwind Market"));
 
-        card.WaitForAssertion(() => Assert.Equal(2, card.FindAll("#VisitListGrid tbody tr").Count), Wait);
+        card.WaitForAssertion(() =>
+        {
+            Assert.Equal(2, card.FindAll("#VisitListGrid tbody tr").Count);
+            Assert.Contains("orders@northwind.example", card.Find(".client-info").TextContent);
+            Assert.Contains("Asked for the new price list.", card.Markup);
+        }, Wait);
         Assert.All(card.FindAll("#VisitListGrid tbody tr"), row => Assert.Contains("Petar Jovanović", row.TextContent));
-        Assert.Contains("orders@northwind.example", card.Find(".client-info").TextContent);
-        Assert.Contains("Asked for the new price list.", card.Markup);
     }
 
     [Fact]
