@@ -13,8 +13,9 @@ var builder = WebAssemblyHostBuilder.CreateDefault(args);
 builder.RootComponents.Add<App>("#app");
 builder.RootComponents.Add<HeadOutlet>("head::after");
 
-// Plain client: the code adds the access token to each call itself.
-builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(builder.HostEnvironment.BaseAddress) });
+// Plain client: the code adds the access token to each call itself. Its base is the API, so the few relative
+// "api/..." calls reach it as the absolute BasePath ones do.
+builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(new Uri(builder.HostEnvironment.BaseAddress), builder.Configuration["BasePath"]) });
 
 builder.Services.AddOidcAuthentication(options =>
 {

@@ -29,3 +29,29 @@ window.saveAsFile = function (filename, bytesBase64) {
     link.click();
     document.body.removeChild(link);
 };
+
+// Called by the reports, exports and the transport manifest: downloads base64 content as a file of the given
+// content type (a string, or the MediaTypeHeaderValue the code passes).
+window.downloadFile = function (bytesBase64, contentType, filename) {
+    var type = (contentType && (contentType.mediaType || contentType.MediaType)) || contentType || 'application/octet-stream';
+    var link = document.createElement('a');
+    link.download = filename;
+    link.href = 'data:' + type + ';base64,' + bytesBase64;
+    document.body.appendChild(link);
+    link.click();
+    document.body.removeChild(link);
+};
+
+// Called by TransportDocumentComponent: forgets the grid states the grids persisted under these key names.
+window.clearSyncfusionLocalStorageByKeyName = function (keyNames) {
+    Object.keys(localStorage).forEach(function (key) {
+        if (keyNames.some(function (name) { return key.indexOf(name) >= 0; })) localStorage.removeItem(key);
+    });
+};
+
+// Called by ClientUsersGrid: copies the value of the input with this id (or inside the element with this id).
+window.copyToClipboard = function (id) {
+    var el = document.getElementById(id);
+    var input = el && (el.value !== undefined ? el : el.querySelector('input'));
+    if (input) navigator.clipboard.writeText(input.value);
+};
