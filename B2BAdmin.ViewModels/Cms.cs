@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace B2BAdmin.ViewModels
 {
     /// <summary>A structured content item (news, banner, ...) as created or edited.</summary>
@@ -5,6 +7,7 @@ namespace B2BAdmin.ViewModels
     {
         public Guid Uid { get; set; }
         public Guid TypeUid { get; set; }
+        [Required]
         public string Name { get; set; }
         public string Description { get; set; }
         public string Content { get; set; }

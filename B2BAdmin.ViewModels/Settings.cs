@@ -10,6 +10,7 @@ namespace B2BAdmin.ViewModels
         public Guid ApplicationId { get; set; }
         public string ApplicationName { get; set; }
         public string Path { get; set; }
+        [Required]
         public string PageName { get; set; }
         public string CustomRedirect { get; set; }
         public string OrderNo { get; set; }

@@ -451,7 +451,8 @@ namespace B2BAdmin50.Pages.CMS
                     form.AddAttribute(81, "src", imageSource);
                     form.AddAttribute(82, "width", "300");
                     form.CloseElement();
-                    form.OpenElement(84, "button");
+                    form.OpenElement(83, "button");
+                    form.AddAttribute(84, "type", "button");
                     form.AddAttribute(85, "class", "btn btn-outline-danger");
                     form.AddAttribute(86, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, RemoveImage));
                     form.AddMarkupContent(87, "<i class=\"bx bx-trash\"></i> ");
