@@ -4,6 +4,7 @@ using B2BAdmin50.Pages.CMS;
 using Bunit;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -35,6 +36,17 @@ public class CmsTests : AppTestContext
     private IRenderedComponent<StructureContentList> ContentList(Guid type, int kind, string name) =>
         Render<StructureContentList>(p => p.Add(l => l.TypeUid, type).Add(l => l.Type, kind).Add(l => l.Name, name));
 
+    /// <summary>
+    /// Finds and triggers on the renderer's thread, and waits for the handler: the list renders its rows again when its
+    /// second load (the URL set after the first render) answers.
+    /// </summary>
+    private static Task On(IRenderedComponent<StructureContentList> list, Func<IRenderedComponent<StructureContentList>, Task> action) =>
+        list.InvokeAsync(() => action(list));
+
+    private static Task Delete(IRenderedComponent<StructureContentList> list, string title) => On(list, l =>
+        l.FindAll(".StructureContentList").Single(c => c.TextContent.Contains(title)).QuerySelectorAll(".dropdown-item")
+            .Single(i => i.TextContent.Contains("StructureContentList_Delete")).ClickAsync(new MouseEventArgs()));
+
     private static string[] Titles(IRenderedComponent<StructureContentList> list) =>
         list.FindAll(".StructureContentList h4").Select(h => h.TextContent.Trim()).ToArray();
 
@@ -64,7 +76,7 @@ public class CmsTests : AppTestContext
     }
 
     [Fact]
-    public void TheNewsListShowsItsTypesRowsFiltersThemAndDeletesOne()
+    public async Task TheNewsListShowsItsTypesRowsFiltersThemAndDeletesOne()
     {
         var banners = ContentList(BannerType, 1, "Banners");
         banners.WaitForAssertion(() => Assert.Equal(["Spring sale banner", "Free delivery banner", "Winter banner"], Titles(banners)), Wait);
@@ -73,30 +85,28 @@ public class CmsTests : AppTestContext
         news.WaitForAssertion(() => Assert.Equal(["New warehouse in Novi Sad", "Holiday working hours", "Price list update"], Titles(news)), Wait);
         Assert.Contains("StructureContentList_Inactive", news.FindAll(".StructureContentList")[2].TextContent);
 
-        Act(() => news.Find(".e-multiselect input").Change(true));
+        await On(news, l => l.Find(".e-multiselect input").ChangeAsync(new ChangeEventArgs { Value = true }));
         news.WaitForAssertion(() => Assert.Equal(["New warehouse in Novi Sad", "Holiday working hours"], Titles(news)), Wait);
-        Act(() => news.Find(".e-multiselect input").Change(false));
-        Act(() => news.FindAll(".e-listbox input")[1].Change(true));
+        await On(news, l => l.Find(".e-multiselect input").ChangeAsync(new ChangeEventArgs { Value = false }));
+        await On(news, l => l.FindAll(".e-listbox input")[1].ChangeAsync(new ChangeEventArgs { Value = true }));
         news.WaitForAssertion(() => Assert.Equal(["Holiday working hours", "New warehouse in Novi Sad", "Price list update"], Titles(news)), Wait);
 
-        Act(() => news.FindAll(".StructureContentList").Single(c => c.TextContent.Contains("Holiday working hours"))
-            .QuerySelectorAll(".dropdown-item").Single(i => i.TextContent.Contains("StructureContentList_Delete")).Click());
+        await Delete(news, "Holiday working hours");
         news.WaitForAssertion(() => Assert.Equal(["New warehouse in Novi Sad", "Price list update"], Titles(news)), Wait);
         Assert.Null(Row("structuredcontentheadernew", "uid", Guid.Parse("16000000-0000-4000-8000-000000000012")));
     }
 
     [Fact]
-    public void ADeleteThatFailsShowsErrorOccurredAndKeepsTheRow()
+    public async Task ADeleteThatFailsShowsErrorOccurredAndKeepsTheRow()
     {
         Services.AddSingleton(Api.CreateDefaultClient(new OfflineForDeletes()));
         var news = ContentList(NewsType, 0, "News");
         news.WaitForAssertion(() => Assert.Equal(3, Titles(news).Length), Wait);
 
-        Act(() => news.FindAll(".StructureContentList")[0].QuerySelectorAll(".dropdown-item")
-            .Single(i => i.TextContent.Contains("StructureContentList_Delete")).Click());
+        await Delete(news, "New warehouse in Novi Sad");
 
-        var messages = Render(BaseComponent.InfoPanelContent);
-        messages.WaitForAssertion(() => { messages.Render(); Assert.Contains("ErrorOccurred", messages.Find(".alert-danger").TextContent); }, Wait);
+        // The page's messages are static and show in the layout's panel.
+        Assert.Contains("ErrorOccurred", Render(BaseComponent.InfoPanelContent).Find(".alert-danger").TextContent);
         Assert.NotNull(Row("structuredcontentheadernew", "uid", WarehouseNews));
     }
 
