@@ -15,6 +15,7 @@ namespace B2BAdmin50.Pages
 {
     [Authorize]
     [Route("/DocumentPreview/{TransportDocumentUid:guid}/{DispatchDocumentUid:guid}/{DocumentId:guid}/{TransportDocumentName}")]
+    [Route("/DocumentPreview/{DocumentId:guid}")]
     public partial class DocumentPreviewPage : BaseGridComponent<DocumentModel>
     {
         #region Properties

@@ -23,6 +23,7 @@ namespace B2BAdmin50.Pages
     {
         SfQueryBuilder<DocumentModel> Querybuilder;
         SfGrid<DocumentModel> DocumentQueryGrid;
+        Query GridQuery = new Query();
 
         [Inject]
         private HttpClient Http { get; set; }
@@ -56,15 +57,15 @@ namespace B2BAdmin50.Pages
                     // Field strings must match DocumentModel property names, so renaming a
                     // property means updating them here and in the grid. A null label is simply
                     // not passed.
-                    AddQueryColumn(columns, 0, "ClientName", null, QueryColumnType.Number);
+                    AddQueryColumn(columns, 0, "ClientName", null, QueryColumnType.String);
                     AddQueryColumn(columns, 1, "DocumentType", "Document type", QueryColumnType.String);
                     AddQueryColumn(columns, 2, "DocumentState", "Document state", QueryColumnType.String);
-                    AddQueryColumn(columns, 3, "CreateUserName", "CreateUserName", QueryColumnType.Number);
-                    AddQueryColumn(columns, 4, "ApplicationName", "ApplicationName", QueryColumnType.Number);
+                    AddQueryColumn(columns, 3, "CreateUserName", "CreateUserName", QueryColumnType.String);
+                    AddQueryColumn(columns, 4, "ApplicationName", "ApplicationName", QueryColumnType.String);
                     AddQueryColumn(columns, 5, "ID", "ID", QueryColumnType.String);
                     // "d" is the short date format pattern.
                     AddQueryColumn(columns, 6, "Date", "Date", QueryColumnType.Date, "d");
-                    AddQueryColumn(columns, 7, "Reference", "Reference", QueryColumnType.Number);
+                    AddQueryColumn(columns, 7, "Reference", "Reference", QueryColumnType.String);
                     AddQueryColumn(columns, 8, "CreateDate", "CreateDate", QueryColumnType.Date);
                 }));
                 queryContent.CloseComponent();
@@ -92,6 +93,7 @@ namespace B2BAdmin50.Pages
             // The toolbar item adds the button that opens the chooser enabled by
             // ShowColumnChooser.
             builder.AddAttribute(19, "Toolbar", (object)new List<string>() { "ColumnChooser" });
+            builder.AddAttribute(23, "Query", GridQuery);
             builder.AddAttribute(20, "ChildContent", (RenderFragment)(gridContent =>
             {
                 gridContent.OpenComponent<GridEvents<DocumentModel>>(0);
@@ -187,6 +189,7 @@ namespace B2BAdmin50.Pages
             /* GetRules() provides the Query Builder rule in JSON format */
             Console.WriteLine(Newtonsoft.Json.JsonConvert.SerializeObject(Querybuilder.GetRules()));
             DataSource = Querybuilder.GetFilteredRecords();
+            GridQuery = Querybuilder.GetDataManagerQuery();
         }
 
         /* Raised before the ColumnChooser dialog box is opened from the Grid toolbar */

@@ -44,6 +44,8 @@ public static class ClientCardApi
                 var row = s["document"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == Store.GuidOf(document, "Uid"));
                 if (row == null) return ApiError("ItemNotFound", 404);
                 row["DocumentState"] = document["DocumentState"]?.DeepClone();
+                var state = DocumentsApi.StatesOf(s, row).FirstOrDefault(st => st["type"]?.ToJsonString() == row["DocumentState"]?.ToJsonString());
+                if (state != null) DocumentsApi.SetState(row, state);
                 var items = row["DocumentItems"] as JsonArray;
                 var edited = document["DocumentItems"] as JsonArray;
                 for (var i = 0; items != null && edited != null && i < Math.Min(items.Count, edited.Count); i++)

@@ -71,7 +71,7 @@ public static class EntitySets
         new("documentInvoicesAssigningToTransportDocument", typeof(DocumentModel), Seed: "document"),
         new("DocumentsDispatchRelation", typeof(DocumentModel), Seed: "document"),
         new("DocumentInvoice", typeof(DocumentModel), Segments: "DispatchDocumentUid", Seed: "document"),
-        new("DocumentDocumentStatesPerDocumentType", typeof(DocumentState), Segments: "type", Seed: "documentstate"),
+        new("DocumentDocumentStatesPerDocumentType", typeof(DocumentState), Segments: "DocumentType", Seed: "documentstate"),
         new("DocumentState", typeof(DocumentState)),
         new("DocumentType", typeof(DocumentTypeModel)),
         new("TransportDocument", typeof(TransportDocumentModel)),
