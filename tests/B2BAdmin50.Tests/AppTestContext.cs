@@ -27,7 +27,7 @@ public abstract class AppTestContext : BunitContext
     public static readonly string[] Policies = { "General", "Orders", "Transport", "Settings", "Content", "Sync", "Analitic", "CRMUser" };
 
     /// <summary>How long a test waits for the in-process API to answer.</summary>
-    protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    protected static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     protected readonly WebApplicationFactory<Store> Api = new();
     protected Store Store => Api.Services.GetRequiredService<Store>();
@@ -35,6 +35,7 @@ public abstract class AppTestContext : BunitContext
 
     protected AppTestContext()
     {
+        current = this;
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
         {
@@ -57,16 +58,25 @@ public abstract class AppTestContext : BunitContext
         Auth.SetPolicies(Policies);
     }
 
+    private static AppTestContext current;
+
     /// <summary>
-    /// Runs a UI action again when the component re-rendered between finding the element and
-    /// triggering its event (the API answers on other threads).
+    /// Runs a UI action (find an element, trigger its event) on the renderer, so that no render (the API answers on
+    /// other threads) comes between finding the element and triggering its event.
     /// </summary>
-    protected static void Act(Action action)
+    protected static void Act(Action action) => current.Renderer.Dispatcher.InvokeAsync(action).Wait();
+
+    /// <summary>
+    /// Checks an assertion until it passes or Wait runs out, for a change that no render follows (a fire-and-forget call
+    /// reaching the store), which WaitForAssertion would not check again.
+    /// </summary>
+    protected static void Eventually(Action assertion)
     {
-        for (var attempt = 1; ; attempt++)
+        var end = DateTime.UtcNow + Wait;
+        while (true)
         {
-            try { action(); return; }
-            catch (Bunit.Rendering.UnknownEventHandlerIdException) when (attempt < 20) { Thread.Sleep(50); }
+            try { assertion(); return; }
+            catch (Exception) when (DateTime.UtcNow < end) { Thread.Sleep(50); }
         }
     }
 

@@ -87,7 +87,7 @@ public class DocumentsTests : AppTestContext
         On(page, () => page.Find("#qtyInput").Change("5"));
         On(page, () => page.FindAll("div.btn").Single(b => b.TextContent == "POWEREDITOR_CLAIM_btnSubmit").Click());
 
-        page.WaitForAssertion(() => Assert.Equal(5m, StoredDocument(Claim)["DocumentItems"]![0]!["Qty"]!.GetValue<decimal>()), Wait);
+        Eventually(() => Assert.Equal(5m, StoredDocument(Claim)["DocumentItems"]![0]!["Qty"]!.GetValue<decimal>()));
         Assert.Null(StoredDocument(Claim)["Note"]);
     }
 
