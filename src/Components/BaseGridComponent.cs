@@ -181,7 +181,7 @@ namespace B2BAdmin50.Components
 
         public async Task ToolbarClick(ClickEventArgs args)
         {
-            if (args.Item.Id == "Grid_excelexport")
+            if (args.Item.Id == Grid.ID + "_excelexport")
             {
                 await Grid.ExportToExcelAsync();
             }

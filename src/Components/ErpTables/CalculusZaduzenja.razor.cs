@@ -50,6 +50,9 @@ namespace B2BAdmin50.Components.ErpTables
             builder.AddAttribute(8, "Width", "100%");
             builder.AddAttribute(9, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_ZaduzenjeKomitenataModel>>(68);
+                gridContent.AddAttribute(69, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(10);
                 gridContent.AddAttribute(11, "Type", Syncfusion.Blazor.Grids.FilterType.Menu);
                 gridContent.CloseComponent();

@@ -125,13 +125,10 @@ namespace B2BAdmin50.Components.ErpTables
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; }
 
-        /// <summary>
-        /// Only defers to the base initialization, so the URL keeps whatever value a parent sets
-        /// through the public property.
-        /// </summary>
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetCalculusDajAkcijskiPopust";
         }
 
         [Inject]

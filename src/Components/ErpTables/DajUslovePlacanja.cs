@@ -39,6 +39,9 @@ namespace B2BAdmin50.Components.ErpTables
             __builder.AddAttribute(9, "Width", "100%");
             __builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_DajUslovePlacanjaModel>>(57);
+                gridContent.AddAttribute(58, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(11);
                 // The filter menu sends column filters to the server as OData $filter expressions.
                 gridContent.AddAttribute(12, "Type", (object)FilterType.Menu);

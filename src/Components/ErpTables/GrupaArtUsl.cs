@@ -38,6 +38,9 @@ namespace B2BAdmin50.Components.ErpTables
             __builder.AddAttribute(9, "Width", "100%");
             __builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_GrupaArtUslModel>>(57);
+                gridContent.AddAttribute(58, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(11);
                 // Filters set in the menu travel to the server as OData $filter expressions, not
                 // local filtering.

@@ -51,6 +51,9 @@ namespace B2BAdmin50.Components.ErpTables
             builder.AddAttribute(9, "Height", "550");
             builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_GrupeKomitentaModel>>(63);
+                gridContent.AddAttribute(64, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(11);
                 gridContent.AddAttribute(12, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -70,6 +70,9 @@ namespace B2BAdmin50.Components.ErpTables
             builder.AddAttribute(9, "Width", "100%");
             builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_PodaciKomitentaModel>>(29);
+                gridContent.AddAttribute(30, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(11);
                 gridContent.AddAttribute(12, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -69,6 +69,9 @@ namespace B2BAdmin50.Components.ErpTables
             builder.AddAttribute(8, "Width", "100%");
             builder.AddAttribute(9, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Calculus_PodaciKomitentaOstaloModel>>(26);
+                gridContent.AddAttribute(27, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(10);
                 gridContent.AddAttribute(11, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -53,6 +53,9 @@ namespace B2BAdmin50.Components.ErpTables
             builder.AddAttribute(9, "Width", "100%");
             builder.AddAttribute(10, "ChildContent", (RenderFragment)(content =>
             {
+                content.OpenComponent<GridEvents<Calculus_VrednostiSvojstavaArtiklaModel>>(24);
+                content.AddAttribute(25, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                content.CloseComponent();
                 content.OpenComponent<GridFilterSettings>(11);
                 content.AddAttribute(12, "Type", FilterType.Menu);
                 content.CloseComponent();

@@ -87,6 +87,9 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
             builder.AddAttribute(11, "Height", "550");
             builder.AddAttribute(12, "ChildContent", (RenderFragment)(gridBuilder =>
             {
+                gridBuilder.OpenComponent<GridEvents<InFormo_KomitentModel>>(179);
+                gridBuilder.AddAttribute(180, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridBuilder.CloseComponent();
                 gridBuilder.OpenComponent<GridFilterSettings>(13);
                 gridBuilder.AddAttribute(14, "Type", FilterType.Menu);
                 gridBuilder.CloseComponent();

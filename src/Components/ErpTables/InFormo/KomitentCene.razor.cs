@@ -105,6 +105,9 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         private void BuildGridContent(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<GridEvents<InFormo_KomitentCeneModel>>(14);
+            builder.AddAttribute(15, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+            builder.CloseComponent();
             builder.OpenComponent<GridFilterSettings>(0);
             builder.AddAttribute(1, "Type", FilterType.Menu);
             builder.CloseComponent();

@@ -44,6 +44,9 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
             builder.AddAttribute(10, "Height", "550");
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<InFormo_MestoIsporukeModel>>(82);
+                gridContent.AddAttribute(83, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(12);
                 gridContent.AddAttribute(13, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -55,6 +55,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(10, "Height", "550");
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Pantheon_AtributtesModel>>(46);
+                gridContent.AddAttribute(47, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(12);
                 gridContent.AddAttribute(13, "Type", Syncfusion.Blazor.Grids.FilterType.Menu);
                 gridContent.CloseComponent();

@@ -66,6 +66,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(10, "Height", "550");
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Pantheon_CassascontoModel>>(25);
+                gridContent.AddAttribute(26, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(12);
                 gridContent.AddAttribute(13, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -78,6 +78,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         private void BuildGridContent(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<GridEvents<Pantheon_ClientPricegroupModel>>(16);
+            builder.AddAttribute(17, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+            builder.CloseComponent();
             builder.OpenComponent<GridFilterSettings>(0);
             builder.AddAttribute(1, "Type", FilterType.Excel);
             builder.CloseComponent();

@@ -47,6 +47,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(11, "Height", "550");
             builder.AddAttribute(12, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Pantheon_DocumentItemModel>>(89);
+                gridContent.AddAttribute(90, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(13);
                 gridContent.AddAttribute(14, "Type", FilterType.Menu);
                 gridContent.CloseComponent();

@@ -83,6 +83,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         private void BuildGridContent(RenderTreeBuilder builder)
         {
+            builder.OpenComponent<GridEvents<Pantheon_PantheonDokumentiHeadModel>>(16);
+            builder.AddAttribute(17, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+            builder.CloseComponent();
             builder.OpenComponent<GridFilterSettings>(0);
             builder.AddAttribute(1, "Type", FilterType.Menu);
             builder.CloseComponent();

@@ -60,6 +60,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(9, "Height", "550");
             builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridContent =>
             {
+                gridContent.OpenComponent<GridEvents<Pantheon_ProductstockModel>>(24);
+                gridContent.AddAttribute(25, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridContent.CloseComponent();
                 gridContent.OpenComponent<GridFilterSettings>(11);
                 gridContent.AddAttribute(12, "Type", Syncfusion.Blazor.Grids.FilterType.Menu);
                 gridContent.CloseComponent();

@@ -58,6 +58,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(9, "Height", "550");
             builder.AddAttribute(10, "ChildContent", (RenderFragment)(gridBuilder =>
             {
+                gridBuilder.OpenComponent<GridEvents<Pantheon_SalesPersonModel>>(45);
+                gridBuilder.AddAttribute(46, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridBuilder.CloseComponent();
                 gridBuilder.OpenComponent<GridFilterSettings>(11);
                 gridBuilder.AddAttribute(12, "Type", FilterType.Menu);
                 gridBuilder.CloseComponent();

@@ -59,6 +59,9 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             builder.AddAttribute(10, "Height", "550");
             builder.AddAttribute(11, "ChildContent", (RenderFragment)(gridBuilder =>
             {
+                gridBuilder.OpenComponent<GridEvents<Pantheon_SyncLogModel>>(58);
+                gridBuilder.AddAttribute(59, "OnToolbarClick", EventCallback.Factory.Create<Syncfusion.Blazor.Navigations.ClickEventArgs>(this, ToolbarClick));
+                gridBuilder.CloseComponent();
                 gridBuilder.OpenComponent<GridFilterSettings>(12);
                 gridBuilder.AddAttribute(13, "Type", FilterType.Menu);
                 gridBuilder.CloseComponent();
