@@ -109,7 +109,7 @@ public static class EntitySets
         // ERP tables (read-only grids and the Calculus interface-config lookups)
         .. new[]
         {
-            "CalculusZaduzenjeKomitenata", "CalculusCenovnikArtUsl", "CalculusDajUslovePlacanja", "CalculusGrupaArtUsl",
+            "CalculusZaduzenjeKomitenata", "CalculusCenovnikArtUsl", "CalculusDajAkcijskiPopust", "CalculusDajUslovePlacanja", "CalculusGrupaArtUsl",
             "CalculusGrupeKomitenta", "CalculusPodaciArtikla", "CalculusPodaciKomitenta", "CalculusPodaciKomitentaOstalo",
             "CalculusStanjeArtikla", "CalculusVrednostiSvojstavaArtikla", "CalculusPodaciOrgJed", "CalculusTipoviCenovnika",
             "CalculusVrednostiSvojstava", "CalculusVrstaDokumenta", "InFormoAkcija", "InFormoDrzava", "InFormoKomitent",
