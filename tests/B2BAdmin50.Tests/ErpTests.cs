@@ -1,0 +1,163 @@
+using System.Text.Json.Nodes;
+using Bunit;
+using ClosedXML.Excel;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace B2BAdmin50.Tests;
+
+/// <summary>The Sync menu's pages: the ERP tables (Pantheon, Calculus, InFormo), the Calculus config grid and the SmartApi dashboard.</summary>
+public class ErpTests : AppTestContext
+{
+    private const string Rows = "tbody tr.e-row";
+
+    public ErpTests()
+    {
+        Services.AddSingleton<IConfiguration>(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["BasePath"] = "http://localhost/",
+            ["SmartApiBasePath"] = "http://localhost/smartapi/",
+        }).Build());
+    }
+
+    /// <summary>Finds the element and triggers its event on the renderer's thread, so that no render falls between the two.</summary>
+    private static void Do(IRenderedComponent<IComponent> page, Func<Task> trigger) => page.InvokeAsync(trigger).Wait();
+
+    private static void Click(IRenderedComponent<IComponent> page, string selector, string text = null) =>
+        Do(page, () => page.FindAll(selector).Single(e => text == null || e.TextContent.Contains(text)).ClickAsync(new MouseEventArgs()));
+
+    private static void Change(IRenderedComponent<IComponent> page, string selector, object value) =>
+        Do(page, () => page.Find(selector).ChangeAsync(new ChangeEventArgs { Value = value }));
+
+    private static void Filter(IRenderedComponent<IComponent> page, string header, string value) =>
+        Do(page, () => page.FindAll(".e-filterbar th")[page.FindAll("thead tr:first-child th").ToList().FindIndex(h => h.TextContent.Trim() == header)]
+            .QuerySelector("input")!.ChangeAsync(new ChangeEventArgs { Value = value }));
+
+    /// <summary>Clicks the grid's ExcelExport button and reads back the rows of the workbook handed to saveAsFile.</summary>
+    private List<string> Export(IRenderedComponent<IComponent> page, string file)
+    {
+        Click(page, ".e-toolbar button", "ExcelExport");
+        page.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "saveAsFile" && (string)i.Arguments[0] == file), Wait);
+        var saved = JSInterop.Invocations.Last(i => i.Identifier == "saveAsFile");
+        using var book = new XLWorkbook(new MemoryStream(Convert.FromBase64String((string)saved.Arguments[1])));
+        return book.Worksheet(1).RowsUsed().Select(r => string.Join("|", r.CellsUsed().Select(c => c.GetString()))).ToList();
+    }
+
+    [Fact]
+    public void PantheonTableShowsItsRowsNarrowsThemByTheFilterAndExportsTheShownRows()
+    {
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpPantheon.Table>(p => p.Add(t => t.TableName, "Warehouses"));
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+
+        Filter(page, "Name", "North warehouse");
+        page.WaitForAssertion(() => Assert.Contains("W02", Assert.Single(page.FindAll(Rows)).TextContent), Wait);
+
+        var sheet = Export(page, "WarehousesGrid.xlsx");
+        Assert.Equal(["Id|Name|Address", "W02|North warehouse|Temerinski put 2, Novi Sad"], sheet);
+    }
+
+    [Fact]
+    public void CalculusTablePageShowsEachTablesRowsAndExportsThem()
+    {
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpCalulus.Table>(p => p.Add(t => t.TableName, "DajAkcijskiPopust"));
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        Assert.Contains("Clearance", page.Markup);
+
+        page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpCalulus.Table>(p => p.Add(t => t.TableName, "StanjeArtikla"));
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        Filter(page, "WarehouseIdentifier", "MP-01");
+        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(Rows).Count), Wait);
+        var sheet = Export(page, "StanjeArtiklaGrid.xlsx");
+        Assert.Equal(3, sheet.Count);
+        Assert.All(sheet.Skip(1), row => Assert.StartsWith("MP-01|", row));
+    }
+
+    [Fact]
+    public void CalculusConfigGridAddsEditsAndDeletesAnInterfaceConfigRow()
+    {
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpCalulus.Config>();
+        page.WaitForAssertion(() => Assert.NotNull(page.Find(".e-toolbar")), Wait);
+        int stored() { lock (Store.Sync) return Store["InterfaceConfig"].Count; }
+        JsonObject row() { lock (Store.Sync) return Store["InterfaceConfig"].SingleOrDefault(r => (string)r["configKey"] == "PriceListCode"); }
+        var before = stored();
+
+        Click(page, ".e-toolbar button", "Add");
+        Change(page, "input[name=configKey]", "PriceListCode");
+        Change(page, "input[name=configValue]", "VP");
+        Change(page, "input[name=isActive]", true);
+        Change(page, "input[name=Order]", "4");
+        Click(page, "button.e-update");
+        page.WaitForAssertion(() => Assert.Equal(before + 1, stored()), Wait);
+        Assert.True(row()["isActive"]!.GetValue<bool>());
+        Assert.Equal(4, row()["Order"]!.GetValue<int>());
+
+        page.WaitForAssertion(() => Assert.Single(page.FindAll(Rows), r => r.TextContent.Contains("PriceListCode")), Wait);
+        Click(page, Rows, "PriceListCode");
+        Click(page, ".e-toolbar button", "Edit");
+        Change(page, "input[name=configValue]", "MP");
+        Click(page, "button.e-update");
+        page.WaitForAssertion(() => Assert.Equal("MP", (string)row()["configValue"]), Wait);
+
+        page.WaitForAssertion(() => Assert.Single(page.FindAll(Rows), r => r.TextContent.Contains("MP")), Wait);
+        Do(page, () => page.FindAll(Rows).Single(r => r.TextContent.Contains("PriceListCode")) is var row && row.ClassList.Contains("e-active")
+            ? Task.CompletedTask : row.ClickAsync(new MouseEventArgs()));
+        Click(page, ".e-toolbar button", "Delete");
+        Click(page, ".e-confirm button.btn-danger");
+        page.WaitForAssertion(() => Assert.Null(row()), Wait);
+        Assert.Equal(before, stored());
+    }
+
+    [Fact]
+    public void CalculusConfigGridRefusesARowWithoutItsName()
+    {
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpCalulus.Config>();
+        page.WaitForAssertion(() => Assert.NotNull(page.Find(".e-toolbar")), Wait);
+        int stored() { lock (Store.Sync) return Store["InterfaceConfig"].Count; }
+        var before = stored();
+
+        Click(page, ".e-toolbar button", "Add");
+        Change(page, "input[name=configValue]", "VP");
+        Change(page, "input[name=Order]", "2");
+        Click(page, "button.e-update");
+
+        page.WaitForAssertion(() => Assert.Equal("Name: required", Assert.Single(page.FindAll(".e-error")).TextContent), Wait);
+        Assert.Equal(before, stored());
+    }
+
+    [Fact]
+    public void InFormoTablePageShowsItsRowsAndExportsThem()
+    {
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.ErpInFormo.Table>(p => p.Add(t => t.TableName, "Komitent"));
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+
+        Filter(page, "Grad", "Zagreb");
+        page.WaitForAssertion(() => Assert.Contains("Adria Foods", Assert.Single(page.FindAll(Rows)).TextContent), Wait);
+        var sheet = Export(page, "KomitentGrid.xlsx");
+        Assert.Equal(2, sheet.Count);
+        Assert.Contains("Adria Foods", sheet[1]);
+    }
+
+    [Fact]
+    public void SmartApiDashboardListsTheSelectedClientsKeysAndAKeysCallsOfTheChosenMonth()
+    {
+        JSInterop.Setup<string>("localStorage.getItem", "selectedClientUid").SetResult("\"11111111-1111-4111-8111-111111111111\"");
+        var page = (IRenderedComponent<IComponent>)Render<B2BAdmin50.Pages.SmartApi.Dashboard>();
+        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".dashboard-content-left tbody tr").Count), Wait);
+        Assert.Equal("6", page.Find(".dashboard-content-left h1").TextContent);
+        Assert.DoesNotContain("nw-pos-91c0d7", page.Markup);
+        Assert.Contains("Demo Trade d.o.o.", page.Find(".dashboard-content-right").TextContent);
+
+        Click(page, ".dashboard-content-left tbody tr", "dt-erp-7f3a9c");
+        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(".modal-body tbody tr").Count), Wait);
+        Change(page, ".modal-body select", "3");
+        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".modal-body tbody tr").Count), Wait);
+        Change(page, ".modal-body select", "4");
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(".modal-body tbody tr").Count), Wait);
+        Assert.Contains("GetInvoices", page.Find(".modal-body tbody").TextContent);
+        Change(page, ".modal-body select", "5");
+        page.WaitForAssertion(() => Assert.Contains("Za odabani period ne postoje informacije!", page.Find(".modal-body").TextContent), Wait);
+    }
+}
