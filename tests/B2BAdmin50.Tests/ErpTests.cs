@@ -2,7 +2,6 @@ using System.Text.Json.Nodes;
 using Bunit;
 using ClosedXML.Excel;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -23,23 +22,17 @@ public class ErpTests : AppTestContext
         }).Build());
     }
 
-    /// <summary>Finds the element and triggers its event on the renderer's thread, so that no render falls between the two.</summary>
-    private static void Do(IRenderedComponent<IComponent> page, Func<Task> trigger) => page.InvokeAsync(trigger).Wait();
-
-    private static void Click(IRenderedComponent<IComponent> page, string selector, string text = null) =>
-        Do(page, () => page.FindAll(selector).Single(e => text == null || e.TextContent.Contains(text)).ClickAsync(new MouseEventArgs()));
-
-    private static void Change(IRenderedComponent<IComponent> page, string selector, object value) =>
-        Do(page, () => page.Find(selector).ChangeAsync(new ChangeEventArgs { Value = value }));
+    private static void Toolbar(IRenderedComponent<IComponent> grid, string item)
+        => Act(() => grid.FindAll(".e-toolbar button").Single(b => b.TextContent == item).Click());
 
     private static void Filter(IRenderedComponent<IComponent> page, string header, string value) =>
-        Do(page, () => page.FindAll(".e-filterbar th")[page.FindAll("thead tr:first-child th").ToList().FindIndex(h => h.TextContent.Trim() == header)]
-            .QuerySelector("input")!.ChangeAsync(new ChangeEventArgs { Value = value }));
+        Act(() => page.FindAll(".e-filterbar th")[page.FindAll("thead tr:first-child th").ToList().FindIndex(h => h.TextContent.Trim() == header)]
+            .QuerySelector("input")!.Change(value));
 
     /// <summary>Clicks the grid's ExcelExport button and reads back the rows of the workbook handed to saveAsFile.</summary>
     private List<string> Export(IRenderedComponent<IComponent> page, string file)
     {
-        Click(page, ".e-toolbar button", "ExcelExport");
+        Toolbar(page, "ExcelExport");
         page.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "saveAsFile" && (string)i.Arguments[0] == file), Wait);
         var saved = JSInterop.Invocations.Last(i => i.Identifier == "saveAsFile");
         using var book = new XLWorkbook(new MemoryStream(Convert.FromBase64String((string)saved.Arguments[1])));
@@ -84,28 +77,31 @@ public class ErpTests : AppTestContext
         JsonObject row() { lock (Store.Sync) return Store["InterfaceConfig"].SingleOrDefault(r => (string)r["configKey"] == "PriceListCode"); }
         var before = stored();
 
-        Click(page, ".e-toolbar button", "Add");
-        Change(page, "input[name=configKey]", "PriceListCode");
-        Change(page, "input[name=configValue]", "VP");
-        Change(page, "input[name=isActive]", true);
-        Change(page, "input[name=Order]", "4");
-        Click(page, "button.e-update");
+        Toolbar(page, "Add");
+        Act(() => page.Find("input[name=configKey]").Change("PriceListCode"));
+        Act(() => page.Find("input[name=configValue]").Change("VP"));
+        Act(() => page.Find("input[name=isActive]").Change(true));
+        Act(() => page.Find("input[name=Order]").Change("4"));
+        Act(() => page.Find("button.e-update").Click());
         page.WaitForAssertion(() => Assert.Equal(before + 1, stored()), Wait);
         Assert.True(row()["isActive"]!.GetValue<bool>());
         Assert.Equal(4, row()["Order"]!.GetValue<int>());
 
         page.WaitForAssertion(() => Assert.Single(page.FindAll(Rows), r => r.TextContent.Contains("PriceListCode")), Wait);
-        Click(page, Rows, "PriceListCode");
-        Click(page, ".e-toolbar button", "Edit");
-        Change(page, "input[name=configValue]", "MP");
-        Click(page, "button.e-update");
+        Act(() => page.FindAll(Rows).Single(r => r.TextContent.Contains("PriceListCode")).Click());
+        Toolbar(page, "Edit");
+        Act(() => page.Find("input[name=configValue]").Change("MP"));
+        Act(() => page.Find("button.e-update").Click());
         page.WaitForAssertion(() => Assert.Equal("MP", (string)row()["configValue"]), Wait);
 
         page.WaitForAssertion(() => Assert.Single(page.FindAll(Rows), r => r.TextContent.Contains("MP")), Wait);
-        Do(page, () => page.FindAll(Rows).Single(r => r.TextContent.Contains("PriceListCode")) is var row && row.ClassList.Contains("e-active")
-            ? Task.CompletedTask : row.ClickAsync(new MouseEventArgs()));
-        Click(page, ".e-toolbar button", "Delete");
-        Click(page, ".e-confirm button.btn-danger");
+        Act(() =>
+        {
+            var row = page.FindAll(Rows).Single(r => r.TextContent.Contains("PriceListCode"));
+            if (!row.ClassList.Contains("e-active")) row.Click();
+        });
+        Toolbar(page, "Delete");
+        Act(() => page.Find(".e-confirm button.btn-danger").Click());
         page.WaitForAssertion(() => Assert.Null(row()), Wait);
         Assert.Equal(before, stored());
     }
@@ -118,10 +114,10 @@ public class ErpTests : AppTestContext
         int stored() { lock (Store.Sync) return Store["InterfaceConfig"].Count; }
         var before = stored();
 
-        Click(page, ".e-toolbar button", "Add");
-        Change(page, "input[name=configValue]", "VP");
-        Change(page, "input[name=Order]", "2");
-        Click(page, "button.e-update");
+        Toolbar(page, "Add");
+        Act(() => page.Find("input[name=configValue]").Change("VP"));
+        Act(() => page.Find("input[name=Order]").Change("2"));
+        Act(() => page.Find("button.e-update").Click());
 
         page.WaitForAssertion(() => Assert.Equal("Name: required", Assert.Single(page.FindAll(".e-error")).TextContent), Wait);
         Assert.Equal(before, stored());
@@ -150,14 +146,14 @@ public class ErpTests : AppTestContext
         Assert.DoesNotContain("nw-pos-91c0d7", page.Markup);
         Assert.Contains("Demo Trade d.o.o.", page.Find(".dashboard-content-right").TextContent);
 
-        Click(page, ".dashboard-content-left tbody tr", "dt-erp-7f3a9c");
+        Act(() => page.FindAll(".dashboard-content-left tbody tr").Single(r => r.TextContent.Contains("dt-erp-7f3a9c")).Click());
         page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(".modal-body tbody tr").Count), Wait);
-        Change(page, ".modal-body select", "3");
+        Act(() => page.Find(".modal-body select").Change("3"));
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".modal-body tbody tr").Count), Wait);
-        Change(page, ".modal-body select", "4");
+        Act(() => page.Find(".modal-body select").Change("4"));
         page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(".modal-body tbody tr").Count), Wait);
         Assert.Contains("GetInvoices", page.Find(".modal-body tbody").TextContent);
-        Change(page, ".modal-body select", "5");
+        Act(() => page.Find(".modal-body select").Change("5"));
         page.WaitForAssertion(() => Assert.Contains("Za odabani period ne postoje informacije!", page.Find(".modal-body").TextContent), Wait);
     }
 }
