@@ -24,6 +24,7 @@ app.Services.GetRequiredService<Oidc>().Map(app);
 ShellApi.Map(app);
 EntitySets.Map(app);
 ClientCardApi.Map(app);
+SmartApi.Map(app);
 DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
 CmsApi.Map(app);
