@@ -113,12 +113,14 @@ namespace B2BAdmin.ViewModels
     {
         [Key]
         public Guid Uid { get; set; }
+        [Required]
         public string Name { get; set; }
         public DateTime Date { get; set; }
         public short DocumentState { get; set; }
         public string DocumentStateName { get; set; }
         public string ColorClass { get; set; }
         public string CssAdmin { get; set; }
+        [Required]
         public Guid? DeliveryCompanyUid { get; set; }
         public string DeliveryCompanyName { get; set; }
         public bool IsInternalDeliveryCompany { get; set; }

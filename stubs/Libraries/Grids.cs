@@ -478,7 +478,7 @@ namespace Syncfusion.Blazor.Grids
             if (begin.Cancel) return;
             editErrors = columns.Where(c => c.ValidationRules?.Required == true && string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
-            if (editSettings?.Validator != null && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
+            if (EditsInForm && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
             try
             {
@@ -947,7 +947,9 @@ namespace Syncfusion.Blazor.Grids
             b.AddAttribute(6, "IsFixed", true);
             b.AddAttribute(7, "ChildContent", (RenderFragment)(inner =>
             {
+                // Without a Validator the form validates the model's data annotations.
                 if (editSettings.Validator != null) inner.AddContent(8, editSettings.Validator(editRow));
+                else { inner.OpenComponent<DataAnnotationsValidator>(14); inner.CloseComponent(); }
                 if (editSettings.Template != null) inner.AddContent(9, editSettings.Template(editRow));
                 else
                 {

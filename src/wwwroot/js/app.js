@@ -42,8 +42,10 @@ window.downloadFile = function (bytesBase64, contentType, filename) {
     document.body.removeChild(link);
 };
 
-// Called by TransportDocumentComponent: forgets the grid states the grids persisted under these key names.
-window.clearSyncfusionLocalStorageByKeyName = function (keyNames) {
+// Called by TransportDocumentComponent: forgets the grid states the grids persisted under these key names. Its string[]
+// arrives spread as the call's arguments (params object[]), so each argument is a name or an array of names.
+window.clearSyncfusionLocalStorageByKeyName = function () {
+    var keyNames = [].concat.apply([], arguments);
     Object.keys(localStorage).forEach(function (key) {
         if (keyNames.some(function (name) { return key.indexOf(name) >= 0; })) localStorage.removeItem(key);
     });
