@@ -29,7 +29,8 @@ public static class TransportApi
     static List<JsonObject> ShipmentsOf(Store s, Guid? td) => s[Shipments].Where(d => Store.GuidOf(d, "TransportDocumentUid") == td).ToList();
     static JsonObject TransportOf(Store s, JsonObject shipment) => ByUid(s[Transports], Store.GuidOf(shipment, "TransportDocumentUid"));
     static bool IsOpen(JsonObject td) => Int(td, "DocumentState") is 0 or 7 or 60;
-    static bool IsUnassignedInvoice(JsonObject d) => Int(d, "DocumentType") == 0 && Store.GuidOf(d, "DispatchDocumentUid") == null;
+    /// <summary>An open invoice in no shipment.</summary>
+    static bool IsUnassignedInvoice(JsonObject d) => Int(d, "DocumentType") == 0 && Int(d, "DocumentState") == 0 && Store.GuidOf(d, "DispatchDocumentUid") == null;
     static List<KeyValueModel> States(Store s) => s["transportstates"].Select(t => new KeyValueModel { Id = Text(t, "Id"), Name = Text(t, "Name") }).ToList();
 
     /// <summary>Sets a transport document's or shipment's state with its name and badge colour.</summary>
@@ -40,6 +41,15 @@ public static class TransportApi
         row["DocumentStateName"] = Text(known, "Name");
         row["ColorClass"] = Text(known, "ColorClass");
         row["CssAdmin"] = Text(known, "ColorClass");
+    }
+
+    /// <summary>An invoice's state (open 0, assigned to transport 60) with its name and colour from the invoice states.</summary>
+    static void SetInvoiceState(Store s, JsonObject invoice, int state)
+    {
+        var known = s["documentstate"].FirstOrDefault(t => Int(t, "DocumentType") == 0 && Int(t, "type") == state);
+        invoice["DocumentState"] = state;
+        invoice["DocumentStateName"] = Text(known, "name");
+        invoice["AdminCss"] = Text(known, "color");
     }
 
     /// <summary>A transport document's courier, driver and state names.</summary>
@@ -134,8 +144,8 @@ public static class TransportApi
     static void Attach(Store s, JsonObject td, JsonObject invoice)
     {
         var shipment = ShipmentsOf(s, Store.GuidOf(td, "Uid")).FirstOrDefault(d => !Bool(d, "IsSpecialDocument")
-            && Store.GuidOf(d, "ClientUid") == Store.GuidOf(invoice, "ClientUid") && Text(d, "City") == Text(invoice, "ShipAddressCity")
-            && Text(d, "Street") == Text(invoice, "ShipAddressStreet") && Text(d, "StreetNumber") == Text(invoice, "ShipAddressStreetNumber"));
+            && Store.GuidOf(d, "ClientUid") == Store.GuidOf(invoice, "ClientUid") && Text(d, "City") == (Text(invoice, "ShipAddressCity") ?? "")
+            && Text(d, "Street") == (Text(invoice, "ShipAddressStreet") ?? "") && Text(d, "StreetNumber") == (Text(invoice, "ShipAddressStreetNumber") ?? ""));
         if (shipment == null)
         {
             var info = ByUid(s["clientinfo"], Store.GuidOf(invoice, "ClientUid"));
@@ -143,8 +153,8 @@ public static class TransportApi
             {
                 ["Uid"] = Guid.NewGuid().ToString(), ["Name"] = Text(invoice, "ClientName"), ["ClientUid"] = invoice["ClientUid"]?.DeepClone(),
                 ["ClientName"] = Text(invoice, "ClientName"), ["IsPerson"] = false, ["Contact"] = Text(info, "Contact"), ["ContactPhone"] = Text(info, "Phone"),
-                ["City"] = Text(invoice, "ShipAddressCity"), ["Street"] = Text(invoice, "ShipAddressStreet"),
-                ["StreetNumber"] = Text(invoice, "ShipAddressStreetNumber"), ["StreetSubNumber"] = Text(invoice, "ShipAddressStreetSubnumber") ?? "",
+                ["City"] = Text(invoice, "ShipAddressCity") ?? "", ["Street"] = Text(invoice, "ShipAddressStreet") ?? "",
+                ["StreetNumber"] = Text(invoice, "ShipAddressStreetNumber") ?? "", ["StreetSubNumber"] = Text(invoice, "ShipAddressStreetSubnumber") ?? "",
                 ["IsSpecialDocument"] = false, ["PrintState"] = 1,
             };
             Address(s, shipment);
@@ -152,6 +162,7 @@ public static class TransportApi
             s[Shipments].Add(shipment);
         }
         invoice["DispatchDocumentUid"] = shipment["Uid"].DeepClone();
+        SetInvoiceState(s, invoice, 60);
         Recount(s, shipment);
     }
 
@@ -160,6 +171,7 @@ public static class TransportApi
     {
         var shipment = ByUid(s[Shipments], Store.GuidOf(invoice, "DispatchDocumentUid"));
         invoice.Remove("DispatchDocumentUid");
+        SetInvoiceState(s, invoice, 0);
         if (shipment != null) Recount(s, shipment);
     }
 

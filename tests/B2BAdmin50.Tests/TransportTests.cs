@@ -38,25 +38,8 @@ public class TransportTests : AppTestContext
     private static IElement Field(IRenderedComponent<IComponent> page, string label) =>
         page.FindAll(".e-edit-dialog .form-group").First(g => g.QuerySelector("label")?.TextContent == label).QuerySelector("input")!;
 
-    /// <summary>Acts once the page has stopped re-rendering (its grids read several times as they start and after each save).</summary>
-    private static void Do(IRenderedComponent<IComponent> page, Action action)
-    {
-        var markup = page.Markup;
-        var quiet = DateTime.UtcNow;
-        for (var start = DateTime.UtcNow; DateTime.UtcNow - quiet < TimeSpan.FromMilliseconds(300) && DateTime.UtcNow - start < Wait; Thread.Sleep(50))
-            if (page.Markup != markup) (markup, quiet) = (page.Markup, DateTime.UtcNow);
-        Act(action);
-    }
-
-    /// <summary>Waits for what no render announces (a navigation after the last render).</summary>
-    private static void Until(Func<bool> condition, string what)
-    {
-        for (var start = DateTime.UtcNow; !condition(); Thread.Sleep(50))
-            Assert.True(DateTime.UtcNow - start < Wait, "Timed out waiting for " + what);
-    }
-
     private static void Click(IRenderedComponent<IComponent> page, string selector, string text) =>
-        Do(page, () => page.FindAll(selector).First(e => e.TextContent.Contains(text)).Click());
+        Act(() => page.FindAll(selector).First(e => e.TextContent.Contains(text)).Click());
 
     private IRenderedComponent<IComponent> Shipments(Guid td)
     {
@@ -73,16 +56,16 @@ public class TransportTests : AppTestContext
 
         Click(page, ".e-toolbar button", "Add");
         page.WaitForAssertion(() => Assert.Contains("Express Post", page.Find(".e-edit-dialog select").TextContent), Wait);
-        Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        Act(() => page.Find(".e-edit-dialog button.e-update").Click());
         page.WaitForAssertion(() => Assert.Contains("The Name field is required.", page.Find(".e-edit-dialog .validation-message").TextContent), Wait);
         lock (Store.Sync) Assert.Equal(5, Store["TransportDocument"].Count);
 
-        Do(page, () => page.Find(".e-edit-dialog input.e-textbox").Change("TD-2026-101"));
-        Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        Act(() => page.Find(".e-edit-dialog input.e-textbox").Change("TD-2026-101"));
+        Act(() => page.Find(".e-edit-dialog button.e-update").Click());
         page.WaitForAssertion(() => Assert.Contains("Express Post", RowOf(page, "TD-2026-101").TextContent), Wait);
         lock (Store.Sync) Assert.Equal("Open", Store["TransportDocument"].Single(t => t["Name"]!.ToString() == "TD-2026-101")["DocumentStateName"]!.ToString());
 
-        Do(page, () => RowOf(page, "TD-2026-003").QuerySelector("a[title=ExportManifest]")!.Click());
+        Act(() => RowOf(page, "TD-2026-003").QuerySelector("a[title=ExportManifest]")!.Click());
         page.WaitForAssertion(() => Assert.Single(JSInterop.Invocations["downloadFile"]), Wait);
         var download = JSInterop.Invocations["downloadFile"].Single();
         Assert.Equal("Manifest.xlsx", download.Arguments[2]);
@@ -97,16 +80,16 @@ public class TransportTests : AppTestContext
         var page = (IRenderedComponent<IComponent>)Render<TransportDocument>();
         page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(Rows).Count), Wait);
 
-        Do(page, () => RowOf(page, "TD-2026-004").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
+        Act(() => RowOf(page, "TD-2026-004").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
         page.WaitForAssertion(() => Assert.Contains("POWEREDITOR_TRANSPORT_DOCUMENT_ERRORS_MESSAGE", page.Find(".modal.show").TextContent), Wait);
         Assert.DoesNotContain("POWEREDITOR_DOCUMENTLIST_enAction_add", page.Find(".modal.show").TextContent);
 
-        Do(page, () => RowOf(page, "TD-2026-002").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
+        Act(() => RowOf(page, "TD-2026-002").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
         page.WaitForAssertion(() => Assert.Contains("POWEREDITOR_TRANSPORT_DOCUMENT_ERROR_MESSAGE_FOR_PRINT", page.Find(".modal.show").TextContent), Wait);
         Assert.DoesNotContain("POWEREDITOR_DOCUMENTLIST_enAction_add", page.Find(".modal.show").TextContent);
 
         lock (Store.Sync) Store["DispatchDocument"].Single(d => d["Uid"]!.ToString().EndsWith("204"))["PrintState"] = 3;
-        Do(page, () => RowOf(page, "TD-2026-002").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
+        Act(() => RowOf(page, "TD-2026-002").QuerySelector("a[title=TransportDocument_SendRequest]")!.Click());
         page.WaitForAssertion(() => Assert.Contains("TransportDocument_question_SendRequest", page.Find(".modal.show").TextContent), Wait);
         Click(page, ".modal.show button", "POWEREDITOR_DOCUMENTLIST_enAction_add");
 
@@ -122,17 +105,17 @@ public class TransportTests : AppTestContext
     public void AShipmentsAddressIsEditedAndItsLabelPrinted()
     {
         var page = Shipments(Td1);
-        Do(page, () => RowOf(page, "Northwind").DoubleClick());
+        Act(() => RowOf(page, "Northwind").DoubleClick());
         Click(page, ".e-edit-dialog button", "DispatchDocumentList_ChangeAddressButton");
-        Do(page, () => Field(page, "DispatchDocumentList_City").Change("Novi Sad"));
-        Do(page, () => Field(page, "DispatchDocumentList_Street").Change("Zmaj Jovina"));
-        Do(page, () => Field(page, "DispatchDocumentList_StreetNumber").Change("4"));
-        Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        Act(() => Field(page, "DispatchDocumentList_City").Change("Novi Sad"));
+        Act(() => Field(page, "DispatchDocumentList_Street").Change("Zmaj Jovina"));
+        Act(() => Field(page, "DispatchDocumentList_StreetNumber").Change("4"));
+        Act(() => page.Find(".e-edit-dialog button.e-update").Click());
         page.WaitForAssertion(() => Assert.Contains("Zmaj Jovina", RowOf(page, "Northwind").TextContent), Wait);
         var shipment = Row("DispatchDocument", 201);
         Assert.Equal(("4", "21000", "210101"), (shipment["StreetNumber"]!.ToString(), shipment["Zip"]!.ToString(), shipment["Pak"]!.ToString()));
 
-        Do(page, () => RowOf(page, "Northwind").QuerySelector("a[title=DispatchDocument_PrintLabel]")!.Click());
+        Act(() => RowOf(page, "Northwind").QuerySelector("a[title=DispatchDocument_PrintLabel]")!.Click());
         Click(page, ".modal.show button", "Uredu");
         page.WaitForAssertion(() => Assert.Single(JSInterop.Invocations["ZebraPrinter.writeToSelectedPrinter"]), Wait);
         var zpl = (string)JSInterop.Invocations["ZebraPrinter.writeToSelectedPrinter"].Single().Arguments[0]!;
@@ -145,12 +128,12 @@ public class TransportTests : AppTestContext
     public void ARejectedShipmentSaveKeepsTheDialogOpenAndShowsTheReason()
     {
         var page = Shipments(Td1);
-        Do(page, () => RowOf(page, "Northwind").DoubleClick());
+        Act(() => RowOf(page, "Northwind").DoubleClick());
         Click(page, ".e-edit-dialog button", "DispatchDocumentList_ChangeAddressButton");
-        Do(page, () => Field(page, "DispatchDocumentList_City").Change("Novi Sad"));
-        Do(page, () => Field(page, "DispatchDocumentList_Street").Change("Nepoznata"));
-        Do(page, () => Field(page, "DispatchDocumentList_StreetNumber").Change("7"));
-        Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        Act(() => Field(page, "DispatchDocumentList_City").Change("Novi Sad"));
+        Act(() => Field(page, "DispatchDocumentList_Street").Change("Nepoznata"));
+        Act(() => Field(page, "DispatchDocumentList_StreetNumber").Change("7"));
+        Act(() => page.Find(".e-edit-dialog button.e-update").Click());
 
         page.WaitForAssertion(() => Assert.Contains("The street 'Nepoznata' is not known in 'Novi Sad'.", page.Find(".e-toast-danger").TextContent), Wait);
         Assert.NotEmpty(page.FindAll(".e-edit-dialog"));
@@ -161,17 +144,17 @@ public class TransportTests : AppTestContext
     public void MovingShipmentsWaitsForBothTheDateAndTheCourier()
     {
         var page = Shipments(Td1);
-        Do(page, () => RowOf(page, "Demo Trade").QuerySelector("input[type=checkbox]")!.Change(true));
+        Act(() => RowOf(page, "Demo Trade").QuerySelector("input[type=checkbox]")!.Change(true));
         Click(page, ".e-toolbar button", "BTN_ChangeTransportDocument");
         IElement Move() => page.FindAll(".modal.show button").First(b => b.TextContent.Contains("BTN_CHANGE"));
         page.WaitForAssertion(() => Assert.True(Move().HasAttribute("disabled")), Wait);
-        Do(page, () => page.Find(".modal.show input[type=date]").Change("2026-12-16"));
+        Act(() => page.Find(".modal.show input[type=date]").Change("2026-12-16"));
         Assert.True(Move().HasAttribute("disabled"));
         var courier = page.FindAll(".modal.show select option").First(o => o.TextContent == "City Courier").GetAttribute("value");
-        Do(page, () => page.Find(".modal.show select").Change(courier));
+        Act(() => page.Find(".modal.show select").Change(courier));
         Assert.False(Move().HasAttribute("disabled"));
 
-        Do(page, () => Move().Click());
+        Act(() => Move().Click());
         page.WaitForAssertion(() => Assert.DoesNotContain("Demo Trade", page.Find("tbody").TextContent), Wait);
         lock (Store.Sync)
         {
@@ -199,30 +182,30 @@ public class TransportTests : AppTestContext
             .Add(d => d.DocumentUid, Guid.Parse("12000000-0000-4000-8000-000000000208")).Add(d => d.TransportDocumentName, "TD-2026-005"));
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(Rows).Count), Wait);
 
-        Do(page, () => RowOf(page, "F-2026-109").QuerySelector("input[type=checkbox]")!.Change(true));
+        Act(() => RowOf(page, "F-2026-109").QuerySelector("input[type=checkbox]")!.Change(true));
         Click(page, ".e-toolbar button", "BTN_DropDocumentInvoice");
         page.WaitForAssertion(() => Assert.Single(page.FindAll(Rows)), Wait);
         Assert.Null(Row("document", 309)["DispatchDocumentUid"]);
         Assert.Equal(1900m, Row("DispatchDocument", 208)["Total"]!.GetValue<decimal>());
 
-        Do(page, () => RowOf(page, "F-2026-110").QuerySelector("input[type=checkbox]")!.Change(true));
+        Act(() => RowOf(page, "F-2026-110").QuerySelector("input[type=checkbox]")!.Change(true));
         Click(page, ".e-toolbar button", "BTN_DropDocumentInvoice");
         var navigation = Services.GetRequiredService<NavigationManager>();
-        Until(() => navigation.Uri.EndsWith("/DispatchDocumentList/" + Td5), "the shipment list");
+        Eventually(() => Assert.EndsWith("/DispatchDocumentList/" + Td5, navigation.Uri));
     }
 
     [Fact]
     public void AnInvoiceIsRelatedToAnOpenTransportDocumentAndJoinsItsShipments()
     {
         var page = (IRenderedComponent<IComponent>)Render<DocumentDispatchRelation>();
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(Rows).Count), Wait);
         page.WaitForAssertion(() => Assert.Contains("TD-2026-005", RowOf(page, "F-2026-111").QuerySelector("select")!.TextContent), Wait);
         var td5 = RowOf(page, "F-2026-111").QuerySelectorAll("option").First(o => o.TextContent == "TD-2026-005").GetAttribute("value");
-        Do(page, () => RowOf(page, "F-2026-111").QuerySelector("select")!.Change(td5));
+        Act(() => RowOf(page, "F-2026-111").QuerySelector("select")!.Change(td5));
         Click(page, ".modal.show button", "Dodeli");
 
         var navigation = Services.GetRequiredService<NavigationManager>();
-        Until(() => navigation.Uri.EndsWith("/DocumentDispatchRelationList"), "the reload");
+        Eventually(() => Assert.EndsWith("/DocumentDispatchRelationList", navigation.Uri));
         JsonObject shipment;
         lock (Store.Sync)
         {
