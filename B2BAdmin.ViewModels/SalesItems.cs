@@ -154,6 +154,7 @@ namespace B2BAdmin.ViewModels
     {
         [Key]
         public Guid Uid { get; set; }
+        [Required]
         public string Name { get; set; }
         public string TypeName { get; set; }
         public string TypeUidString { get; set; }

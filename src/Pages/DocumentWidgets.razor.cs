@@ -27,6 +27,7 @@ namespace B2BAdmin50.Pages
     /// </summary>
     [Authorize]
     [Route("/DocumentWidgets")]
+    [Route("/SalesLists")]
     public class DocumentWidgets : ComponentBase
     {
 

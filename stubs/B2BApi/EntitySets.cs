@@ -65,6 +65,7 @@ public static class EntitySets
         new("PriceGroup", typeof(SalesPriceGroupModel)),
         new("GetSalesList", typeof(SalesListModel)),
         new("SalesListItems", typeof(SalesItemModel), Segments: "SalesListUid"),
+        new("GetListTypeForCbx", typeof(KeyValueModel)),
         new("salesdiscount", typeof(GuidNameModel)),
         // Documents and logistics
         new("GetDocuments", typeof(DocumentModel), Seed: "document"),

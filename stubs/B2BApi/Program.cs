@@ -29,5 +29,7 @@ DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
 CmsApi.Map(app);
 TransportApi.Map(app);
+ImportsApi.Map(app);
+SalesListsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();

@@ -180,6 +180,8 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(20, "OnToolbarClick", EventCallback.Factory.Create<ClickEventArgs>(this, ToolbarClickHandler));
             // OnGridSuccess from the base component runs when each grid action completes.
             builder.AddAttribute(21, "OnActionComplete", EventCallback.Factory.Create<ActionEventArgs<SalesListModel>>(this, OnGridSuccess<SalesListModel>));
+            // Picking a row picks that list.
+            builder.AddAttribute(22, "RowSelected", EventCallback.Factory.Create<RowSelectEventArgs<SalesListModel>>(this, args => SalesListUid = args.Data.Uid));
             builder.CloseComponent();
 
             builder.OpenComponent<GridFilterSettings>(23);
