@@ -19,7 +19,9 @@ public static class ClientCardApi
         {
             lock (s.Sync)
             {
-                var row = s["clientinfo"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == client);
+                // A client without an overview row shows its row of the clients list and form.
+                var row = s["clientinfo"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == client)
+                    ?? s["client"].FirstOrDefault(r => Store.GuidOf(r, "uid") == client);
                 return row == null ? ApiError("ItemNotFound", 404) : Results.Json(row);
             }
         });

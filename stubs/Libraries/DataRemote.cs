@@ -60,6 +60,9 @@ namespace Syncfusion.Blazor.Data
 
         private static async Task<string> SendAsync(SfDataManager manager, HttpMethod method, string url, object row)
         {
+            // As with the real data manager, the request is composed once the caller's synchronous work is done (a grid whose Url
+            // is set just before its Headers reads with both).
+            await Task.Yield();
             var http = manager.Http ?? throw new InvalidOperationException("The data manager needs an HttpClient among the app's services.");
             using var request = new HttpRequestMessage(method, url);
             foreach (var (name, value) in manager.Headers ?? new Dictionary<string, string>()) request.Headers.TryAddWithoutValidation(name, value);

@@ -854,12 +854,19 @@ namespace Syncfusion.Blazor.Grids
         {
             b.OpenElement(0, "tr");
             b.AddAttribute(1, "class", "e-editedrow");
-            foreach (var column in VisibleColumns)
+            // As in the edit form, the editors (and a template's validators) sit inside the row's EditContext.
+            b.OpenComponent<CascadingValue<EditContext>>(4);
+            b.AddAttribute(5, "Value", editContext);
+            b.AddAttribute(6, "ChildContent", (RenderFragment)(cells =>
             {
-                b.OpenElement(2, "td");
-                RenderEditor(b, column, row);
-                b.CloseElement();
-            }
+                foreach (var column in VisibleColumns)
+                {
+                    cells.OpenElement(2, "td");
+                    RenderEditor(cells, column, row);
+                    cells.CloseElement();
+                }
+            }));
+            b.CloseComponent();
             b.OpenElement(3, "td");
             Button(b, "Update", "btn-primary e-update", SaveAsync);
             Button(b, "Cancel", "btn-secondary e-cancel", CancelEditAsync);

@@ -37,6 +37,8 @@ namespace B2BAdmin50.Components.Clients
             await base.OnInitializedAsync();
             await GetClientApiKey();
             ApiUrl = Configuration["BasePath"] + "api/ClientApiKeyCalls";
+            // The call log holds the calls of this client's key.
+            HeaderData["ClientId"] = ClientId.ToString();
         }
 
         private async Task CreateClientApiKey()

@@ -193,7 +193,7 @@ namespace B2BAdmin50.Components.Clients
         public async Task ToolbarClickHandler(Syncfusion.Blazor.Navigations.ClickEventArgs args)
         {
             // Only the Add button reloads the choices; Delete works on rows already in the grid.
-            if ((args.Item.Id == "Grid_add"))
+            if ((args.Item.Id == "ClientPaymentMethodsGrid_add"))
             {
                 // Awaited so the list is replaced before the handler returns.
                 await GetPeymentMethods();

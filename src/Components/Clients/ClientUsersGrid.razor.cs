@@ -88,6 +88,8 @@ namespace B2BAdmin50.Components.Clients
 
             await base.OnInitializedAsync();
 
+            // The list holds this client's users (the portal's own with Guid.Empty), as the add does.
+            HeaderData["ClientId"] = ClientId.ToString();
             // BasePath is concatenated directly, so it must end with a slash, e.g. "x/" +
             // "api/clientusers".
             ApiUrl = Configuration["BasePath"] + $"api/clientusers";
