@@ -23,10 +23,7 @@ public class ClientsTests : AppTestContext
 
     /// <summary>Clicks the element once it is there and enabled (the page renders again as the API answers).</summary>
     private static void Click(IRenderedComponent<IComponent> page, string selector, string text = null) =>
-        page.WaitForAssertion(() => Dispatch(page, () => page.FindAll(selector).First(e => (text == null || e.TextContent.Contains(text)) && !e.HasAttribute("disabled")).Click()), Wait);
-
-    /// <summary>Finds and fires on the renderer's dispatcher, so no render comes between the two.</summary>
-    private static void Dispatch(IRenderedComponent<IComponent> page, Action fire) => page.InvokeAsync(fire).GetAwaiter().GetResult();
+        page.WaitForAssertion(() => Act(() => page.FindAll(selector).First(e => (text == null || e.TextContent.Contains(text)) && !e.HasAttribute("disabled")).Click()), Wait);
 
     private static void Tab(IRenderedComponent<IComponent> card, string key) => Click(card, ".e-tab-header a", key);
 
@@ -35,9 +32,9 @@ public class ClientsTests : AppTestContext
     {
         Click(page, ".e-toolbar button", "Add");
         page.WaitForElement("tr.e-editedrow", Wait);
-        Dispatch(page, () => page.Find("tr.e-editedrow input[name=UserName]").Change(name));
-        Dispatch(page, () => page.Find("tr.e-editedrow input[name=UserEmail]").Change(email));
-        Dispatch(page, () => page.Find("tr.e-editedrow select").Change("1"));
+        Act(() => page.Find("tr.e-editedrow input[name=UserName]").Change(name));
+        Act(() => page.Find("tr.e-editedrow input[name=UserEmail]").Change(email));
+        Act(() => page.Find("tr.e-editedrow select").Change("1"));
         var roles = page.FindAll("tr.e-editedrow select option").Select(o => o.TextContent).ToList();
         Click(page, "tr.e-editedrow button.e-update");
         return roles;
@@ -58,10 +55,10 @@ public class ClientsTests : AppTestContext
         list.WaitForAssertion(() => Assert.Equal(Math.Min(clients - 15, 15), list.FindAll(Rows).Count), Wait);
 
         AngleSharp.Dom.IElement PartnerFilter() => list.FindAll(".e-filterbar th")[list.FindAll("thead tr:first-child th").ToList().FindIndex(h => h.TextContent == "ClientList_IsPartner")];
-        Dispatch(list, () => PartnerFilter().QuerySelector("select")!.Change("0"));
-        list.WaitForAssertion(() => Dispatch(list, () => PartnerFilter().QuerySelector("button.e-flmenu-okbtn")!.Click()), Wait);
+        Act(() => PartnerFilter().QuerySelector("select")!.Change("0"));
+        list.WaitForAssertion(() => Act(() => PartnerFilter().QuerySelector("button.e-flmenu-okbtn")!.Click()), Wait);
         list.WaitForAssertion(() => Assert.Equal(Count(c => (int?)c["ClientType"] == 0 && (bool?)c["IsPartner"] == true), list.FindAll(Rows).Count), Wait);
-        Dispatch(list, () => list.FindAll(".e-filterbar th")[1].QuerySelector("input")!.Change("delta"));
+        Act(() => list.FindAll(".e-filterbar th")[1].QuerySelector("input")!.Change("delta"));
         list.WaitForAssertion(() => Assert.Contains("Delta Sport", Assert.Single(list.FindAll(Rows)).TextContent), Wait);
         Assert.EndsWith("ClientDetails/Delta+Sport/eeeeeeee-0000-4000-8000-000000000004", list.Find($"{Rows} a").GetAttribute("href"));
 
@@ -93,7 +90,7 @@ public class ClientsTests : AppTestContext
         Tab(card, "ClientDetails_BasicInfo");
         card.WaitForAssertion(() => Assert.Equal("orders@northwind.example", card.Find("input[name=ClientEmail]").GetAttribute("value")), Wait);
 
-        Dispatch(card, () => card.Find("input[name=ClientName]").Change("Northwind Market Novi Sad"));
+        Act(() => card.Find("input[name=ClientName]").Change("Northwind Market Novi Sad"));
         Click(card, "div.btn", "BTN_SAVE");
 
         card.WaitForAssertion(() => Assert.Equal("Northwind Market Novi Sad", (string)Client(NorthwindId)["Name"]), Wait);
@@ -107,14 +104,14 @@ public class ClientsTests : AppTestContext
         Tab(card, "ClientDetails_BasicInfo");
         card.WaitForAssertion(() => Assert.Equal("Demo Trade d.o.o.", card.Find("input[name=ClientName]").GetAttribute("value")), Wait);
 
-        Dispatch(card, () => card.Find("input[name=ClientName]").Change(""));
+        Act(() => card.Find("input[name=ClientName]").Change(""));
         Click(card, "div.btn", "BTN_SAVE");
         card.WaitForAssertion(() => Assert.Contains("The Name field is required.", card.Find(".validation-message").TextContent), Wait);
         Assert.Empty(card.FindAll(".alert-danger"));
         Assert.Equal("Demo Trade d.o.o.", (string)Client(DemoTradeId)["Name"]);
 
         lock (Store.Sync) Store["client"].Remove(Client(DemoTradeId));
-        Dispatch(card, () => card.Find("input[name=ClientName]").Change("Demo Trade"));
+        Act(() => card.Find("input[name=ClientName]").Change("Demo Trade"));
         Click(card, "div.btn", "BTN_SAVE");
         card.WaitForAssertion(() => Assert.Contains("MSG_ERROR_SERVER_ERROR", card.Find(".alert-danger").TextContent), Wait);
     }
@@ -132,7 +129,7 @@ public class ClientsTests : AppTestContext
         var user = Users(NorthwindId).Single(u => (string)u["UserName"] == "northwind.buyer");
         Assert.Equal(2, (int)user["UserType"]);
         card.WaitForAssertion(() => Assert.Contains(card.FindAll(Rows), r => r.TextContent.Contains("northwind.buyer")), Wait);
-        card.WaitForAssertion(() => Dispatch(card, () => card.FindAll(".modal-body button")[1].Click()), Wait);
+        card.WaitForAssertion(() => Act(() => card.FindAll(".modal-body button")[1].Click()), Wait);
         card.WaitForAssertion(() => Assert.Equal("user-password", JSInterop.VerifyInvoke("copyToClipboard").Arguments.Single()), Wait);
     }
 
