@@ -44,7 +44,7 @@ namespace B2BAdmin.ViewModels
         public Guid? MeasureUnitId { get; set; }
         [Required]
         public bool IsActive { get; set; }
-        public List<byte[]> ProductImages { get; set; }
+        public List<byte[]> ProductImages { get; set; } = new List<byte[]>();
     }
 
     /// <summary>A sales item as created or edited, with its groups and images.</summary>
