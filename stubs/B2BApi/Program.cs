@@ -25,5 +25,7 @@ ShellApi.Map(app);
 EntitySets.Map(app);
 ClientCardApi.Map(app);
 SalesItemsApi.Map(app);
+DocumentsApi.Map(app);
+SalesPeopleApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
