@@ -62,7 +62,7 @@ public class SalesItemsTests : AppTestContext
         Act(() => card.FindAll("input.form-control")[0].Change("Apple Juice Premium 1L"));
         Act(() => card.Find("div.btn-success").Click());
 
-        card.WaitForAssertion(() => Assert.EndsWith("/SalesItems", Services.GetRequiredService<NavigationManager>().Uri), Wait);
+        Eventually(() => Assert.EndsWith("/SalesItems", Services.GetRequiredService<NavigationManager>().Uri));
         Assert.Equal("Apple Juice Premium 1L", StoreRow("salesitemmodels", "Uid", AppleJuice)["Name"]!.ToString());
     }
 
@@ -127,8 +127,6 @@ public class SalesItemsTests : AppTestContext
         Act(() => group.FindAll("input.form-control")[0].Change("Drinks"));
         Act(() => group.Find("button.btn-success").Click());
 
-        // The save re-renders nothing, so the store is polled.
-        for (var end = DateTime.Now + Wait; StoreRow("salesitemgroup", "Uid", Beverages)["SalesGroupName"]!.ToString() != "Drinks" && DateTime.Now < end;) Thread.Sleep(50);
-        Assert.Equal("Drinks", StoreRow("salesitemgroup", "Uid", Beverages)["SalesGroupName"]!.ToString());
+        Eventually(() => Assert.Equal("Drinks", StoreRow("salesitemgroup", "Uid", Beverages)["SalesGroupName"]!.ToString()));
     }
 }
