@@ -28,5 +28,6 @@ SalesItemsApi.Map(app);
 SmartApi.Map(app);
 DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
+CmsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
