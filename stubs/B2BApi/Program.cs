@@ -29,5 +29,6 @@ SmartApi.Map(app);
 DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
 CmsApi.Map(app);
+TransportApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
