@@ -1,9 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace B2BAdmin.ViewModels
 {
     /// <summary>A task as created or edited in the task list.</summary>
     public class PMNewTask
     {
         public Guid? Uid { get; set; }
+        [Required]
         public string TaskName { get; set; }
         public string Description { get; set; }
         public DateTime StartDate { get; set; }

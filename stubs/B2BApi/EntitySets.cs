@@ -105,7 +105,7 @@ public static class EntitySets
             Map: "Type:Type.structured_content_type"),
         new("report/bySalesPerson", typeof(ReportBySalesPersonModel)),
         new("PowerBIReports", typeof(PowerBIReportByClientModel)),
-        new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid"),
+        new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid;ClientUid:ClientUid", Seed: "tasks"),
         // ERP tables (read-only grids and the Calculus interface-config lookups)
         .. new[]
         {

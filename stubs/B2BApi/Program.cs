@@ -26,5 +26,7 @@ EntitySets.Map(app);
 ClientCardApi.Map(app);
 DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
+SellerVisitsApi.Map(app);
+TasksApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();

@@ -33,7 +33,8 @@ namespace Syncfusion.Blazor.Calendars
             builder.AddAttribute(2, "class", css + " e-input form-control");
             builder.AddAttribute(3, "placeholder", placeholder);
             builder.AddAttribute(4, "title", placeholder);
-            builder.AddAttribute(5, "min", Text(min));
+            // A value before Min stays as it is and does not stop its form (as in Syncfusion): then no native min, which would.
+            builder.AddAttribute(5, "min", value is DateTime shown && shown.Date < min?.Date ? null : Text(min));
             builder.AddAttribute(6, "disabled", !enabled);
             builder.AddAttribute(7, "value", Text(value));
             builder.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(receiver, e => onChange(e.Value as string)));

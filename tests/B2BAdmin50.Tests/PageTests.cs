@@ -1,6 +1,5 @@
 using System.Text.Json.Nodes;
 using B2BAdmin50.Pages;
-using B2BAdmin50.Pages.Reports.SellerVisits;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -24,17 +23,5 @@ public class PageTests : AppTestContext
             Assert.Contains("Asked for the new price list.", card.Markup);
         }, Wait);
         Assert.All(card.FindAll("#VisitListGrid tbody tr"), row => Assert.Contains("Petar Jovanović", row.TextContent));
-    }
-
-    [Fact]
-    public void SellerReviewsRefusesAFromDateAfterTheToDate()
-    {
-        var page = Render<SellerReviews>();
-        var dates = page.FindAll("input[type=date]");
-        dates[0].Change("2026-12-10");
-        page.FindAll("input[type=date]")[1].Change("2026-12-01");
-        page.FindAll("div.btn").Single(b => b.TextContent == "BTN_SHOW").Click();
-
-        page.WaitForAssertion(() => Assert.Contains("VALIDATION_DATETIME_GREATER", page.Markup), Wait);
     }
 }

@@ -183,6 +183,8 @@ namespace B2BAdmin50.Pages.ProjectManagment
             else
                 NewTask.ClientName = string.Empty;
             ShowNewTaskSidebar = true;
+            // The row template's handler belongs to a closure, not to this page, so the page does not re-render by itself.
+            StateHasChanged();
         }
         private async Task CloseSidebar()
         {

@@ -268,6 +268,8 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
                 SelectedClient = Guid.Empty;
             }
 
+            ErrorMessage = "";
+
             // LoadingData hides the report markup while Visits is being rebuilt, so a half-built
             // tree is never rendered.
             LoadingData = true;
