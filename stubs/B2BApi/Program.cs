@@ -31,5 +31,7 @@ DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
 CmsApi.Map(app);
 TransportApi.Map(app);
+SellerVisitsApi.Map(app);
+TasksApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
