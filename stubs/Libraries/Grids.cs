@@ -854,12 +854,19 @@ namespace Syncfusion.Blazor.Grids
         {
             b.OpenElement(0, "tr");
             b.AddAttribute(1, "class", "e-editedrow");
-            foreach (var column in VisibleColumns)
+            // As in the edit form, the editors (and a template's validators) sit inside the row's EditContext.
+            b.OpenComponent<CascadingValue<EditContext>>(4);
+            b.AddAttribute(5, "Value", editContext);
+            b.AddAttribute(6, "ChildContent", (RenderFragment)(cells =>
             {
-                b.OpenElement(2, "td");
-                RenderEditor(b, column, row);
-                b.CloseElement();
-            }
+                foreach (var column in VisibleColumns)
+                {
+                    cells.OpenElement(2, "td");
+                    RenderEditor(cells, column, row);
+                    cells.CloseElement();
+                }
+            }));
+            b.CloseComponent();
             b.OpenElement(3, "td");
             Button(b, "Update", "btn-primary e-update", SaveAsync);
             Button(b, "Cancel", "btn-secondary e-cancel", CancelEditAsync);
@@ -875,7 +882,7 @@ namespace Syncfusion.Blazor.Grids
             var target = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type;
             if (column.EditTemplate != null) { b.AddContent(0, column.EditTemplate(row)); return; }
             if (string.IsNullOrEmpty(column.Field) || column.Type == ColumnType.CheckBox || column.Commands.Count > 0) return;
-            if (!column.AllowEditing || (adding ? !column.AllowAdding : column.IsPrimaryKey) || target == null)
+            if ((adding ? !column.AllowAdding : !column.AllowEditing || column.IsPrimaryKey) || target == null)
             {
                 b.AddContent(1, column.FormatValue(value));
                 return;
