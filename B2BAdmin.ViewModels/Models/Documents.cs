@@ -26,10 +26,15 @@ namespace B2BAdmin.Models
 
     /// <summary>
     /// Kinds of document state. The state grid lists every value by its numeric value and shows
-    /// the translation of its member name.
+    /// the translation of its member name. A state's type is the document type whose states it
+    /// lists (api/DocumentDocumentStatesPerDocumentType/{type}), named by that type's resource key.
     /// </summary>
     public enum enDocumentStateType
     {
+        DOCUMENT_TYPE_INVOICES = 0,
+        DOCUMENT_TYPE_ORDERS = 6,
+        DOCUMENT_TYPE_SUBSCRIPTION = 11,
+        DOCUMENT_TYPE_CLAIMS = 1901,
     }
 
     /// <summary>Links a child document (invoice) to a master document (transport document).</summary>

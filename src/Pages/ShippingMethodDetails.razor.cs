@@ -107,6 +107,9 @@ public class ShippingMethodDetails : B2BAdmin50.Components.BaseGridComponent<Shi
                     content.AddContent(33, Local[""].Value);
                     // The four closes must match the four nested opens above, innermost first.
                     content.CloseElement();
+                    content.OpenComponent<ShippingMethodByWarehouseGrid>(44);
+                    content.AddAttribute(45, "ShippingMethodWarehouseUid", shippingMethodUid);
+                    content.CloseComponent();
                     content.CloseElement();
                     content.CloseElement();
                     content.CloseElement();

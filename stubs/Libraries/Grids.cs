@@ -186,6 +186,8 @@ namespace Syncfusion.Blazor.Grids
         private bool editing, adding;
         private EditContext editContext;
         private List<string> editErrors = new();
+        /// <summary>Fields whose input was cleared: a number field then holds its default, but is empty to the required rule.</summary>
+        private readonly HashSet<string> clearedFields = new();
         private TValue deleting;
         private bool confirmingDelete;
         private TValue detailRow;
@@ -207,7 +209,7 @@ namespace Syncfusion.Blazor.Grids
         {
             if (sorts.Any(s => s.Name == column.Field)) return;
             sorts.Add(new Sort { Name = column.Field, Direction = column.Direction.ToString() });
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Reload);
         }
 
         void IGrid.SetSettings(object settings)
@@ -222,14 +224,15 @@ namespace Syncfusion.Blazor.Grids
                 case GridTemplates s: templates = s; break;
                 case GridEvents<TValue> s: events = s; break;
             }
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Reload);
         }
 
-        /// <summary>Told when the data manager comes and whenever its Url changes: reads again.</summary>
+        /// <summary>Told when the data manager comes and whenever its Url changes: reads again once the page's code that set
+        /// the Url has run on (a header it adds next goes with the read).</summary>
         public void SetDataManager(SfDataManager manager)
         {
             DataManager = manager;
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(async () => { await Task.Yield(); await Reload(); });
         }
 
         private void Changed() => _ = InvokeAsync(StateHasChanged);
@@ -303,7 +306,14 @@ namespace Syncfusion.Blazor.Grids
 
         private static Task Raise<T>(EventCallback<T>? callback, T args) => callback is { HasDelegate: true } c ? c.InvokeAsync(args) : Task.CompletedTask;
 
+        /// <summary>The page's own Refresh: as Syncfusion does, the selection goes (with its deselect events) unless PersistSelection.</summary>
         public async Task Refresh()
+        {
+            if (selectionSettings?.PersistSelection != true && SelectedRecords.Count > 0) await ClearSelectionAsync();
+            await Reload();
+        }
+
+        private async Task Reload()
         {
             await LoadAsync();
             StateHasChanged();
@@ -343,7 +353,7 @@ namespace Syncfusion.Blazor.Grids
         private async Task FilteredAsync(string field)
         {
             page = 1;
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Filtering, ColumnName = field });
         }
 
@@ -423,7 +433,7 @@ namespace Syncfusion.Blazor.Grids
             if (begin.Cancel) return;
             sorts.Clear();
             if (direction != null) sorts.Add(new Sort { Name = column.Field, Direction = direction.ToString() });
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Sorting, ColumnName = column.Field, Direction = begin.Direction });
         }
 
@@ -431,7 +441,7 @@ namespace Syncfusion.Blazor.Grids
         {
             var pages = Math.Max(1, (TotalItemCount + PageSize - 1) / PageSize);
             page = Math.Clamp(number, 1, pages);
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Paging });
         }
 
@@ -465,6 +475,7 @@ namespace Syncfusion.Blazor.Grids
             editing = true;
             adding = isNew;
             editErrors = new();
+            clearedFields.Clear();
             editContext = row == null ? null : new EditContext(row);
             StateHasChanged();
         }
@@ -476,7 +487,7 @@ namespace Syncfusion.Blazor.Grids
             var begin = new ActionEventArgs<TValue> { RequestType = Action.Save, Action = action, Data = editRow };
             await Raise(events?.OnActionBegin, begin);
             if (begin.Cancel) return;
-            editErrors = columns.Where(c => c.ValidationRules?.Required == true && string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))))
+            editErrors = columns.Where(c => c.ValidationRules?.Required == true && (string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))) || clearedFields.Contains(c.Field)))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
             if (editSettings?.Validator != null && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
@@ -492,7 +503,7 @@ namespace Syncfusion.Blazor.Grids
             }
             var saved = editRow;
             editing = adding = false;
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Save, Action = action, Data = saved });
         }
 
@@ -528,7 +539,7 @@ namespace Syncfusion.Blazor.Grids
                 return;
             }
             SelectedRecords.RemoveAll(s => Equals(Key(s), Key(row)));
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Delete, Action = "Delete", Data = row });
         }
 
@@ -918,6 +929,7 @@ namespace Syncfusion.Blazor.Grids
                 b.AddAttribute(9, "value", isDate && value is IFormattable date ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture));
                 b.AddAttribute(10, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e =>
                 {
+                    if (e.Value as string == "") clearedFields.Add(column.Field); else clearedFields.Remove(column.Field);
                     try { FieldValue.Set(row, column.Field, e.Value as string); } catch (FormatException) { }
                 }));
             }
@@ -954,6 +966,7 @@ namespace Syncfusion.Blazor.Grids
                     foreach (var column in VisibleColumns.Where(c => !string.IsNullOrEmpty(c.Field) && c.Type != ColumnType.CheckBox))
                     {
                         inner.OpenElement(10, "div");
+                        inner.SetKey(column);   // a column shown later (ShowColumns) gets its own editor, not another's
                         inner.AddAttribute(11, "class", "form-group");
                         inner.OpenElement(12, "label");
                         inner.AddContent(13, column.HeaderText);

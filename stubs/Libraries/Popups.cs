@@ -157,6 +157,8 @@ namespace Syncfusion.Blazor.Popups
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "class", "e-dialog e-confirm-dialog");
             builder.AddAttribute(2, "role", "dialog");
+            // Modal, as the real one: above the page's fixed header and menu.
+            builder.AddAttribute(17, "style", "position:fixed;top:30%;left:40%;z-index:2000;background:#fff;border:1px solid #888;padding:1rem");
             builder.OpenElement(3, "div");
             builder.AddAttribute(4, "class", "e-dlg-header");
             builder.AddContent(5, pending.Title);
