@@ -10,8 +10,9 @@ public static class CatalogueApi
 {
     static IResult ApiError(string message, int status) => Results.Json(new { errorType = 2, message }, statusCode: status);
 
-    /// <summary>A stored value as text (a JSON string without its quotes).</summary>
-    static string Text(object value) => value is JsonNode node ? node.ToJsonString().Trim('"') : value?.ToString();
+    /// <summary>A stored value as text: a string as it is, another value (a Guid, a number) as its JSON without quotes.</summary>
+    static string Text(object value) => value is JsonValue v && v.TryGetValue(out string text) ? text
+        : value is JsonNode node ? node.ToJsonString().Trim('"') : value?.ToString();
 
     static JsonObject ById(Store s, string set, string key, object id) =>
         s[set].FirstOrDefault(r => id != null && string.Equals(Text(r[key]), Text(id), StringComparison.OrdinalIgnoreCase));
@@ -61,7 +62,7 @@ public static class CatalogueApi
 
     static IResult Combo(Store s, string set, string id, string name)
     {
-        lock (s.Sync) return Results.Json(s[set].Select(r => new { Id = r[id]?.ToString(), Name = r[name]?.ToString() }).ToList());
+        lock (s.Sync) return Results.Json(s[set].Select(r => new { Id = Text(r[id]), Name = Text(r[name]) }).ToList());
     }
 
     public static void Map(WebApplication app)

@@ -98,11 +98,13 @@ namespace Syncfusion.Blazor.Data
         internal HttpClient Http => Services?.GetService(typeof(HttpClient)) as HttpClient;
 
         private bool told;
-        private string toldUrl;
+        private string toldUrl, toldHeaders;
 
-        /// <summary>Tells its parent about itself the first time and whenever its Url changes; the parent reads again.</summary>
+        /// <summary>Tells its parent about itself the first time and whenever its Url or its Headers' content changes (a header
+        /// the page adds after setting the Url); the parent reads again.</summary>
         protected override void OnParametersSet()
         {
+            var headers = string.Join("\n", (Headers ?? new Dictionary<string, string>()).Select(h => h.Key + ":" + h.Value));
             if (DataAdaptor == null)
             {
                 DataAdaptor = Adaptor switch
@@ -114,9 +116,10 @@ namespace Syncfusion.Blazor.Data
                 };
             }
             DataAdaptor.Options.Url = Url;
-            if (told && toldUrl == Url) return;
+            if (told && toldUrl == Url && toldHeaders == headers) return;
             told = true;
             toldUrl = Url;
+            toldHeaders = headers;
             (Parent as IDataBound)?.SetDataManager(this);
         }
     }

@@ -227,12 +227,11 @@ namespace Syncfusion.Blazor.Grids
             _ = InvokeAsync(Reload);
         }
 
-        /// <summary>Told when the data manager comes and whenever its Url changes: reads again once the page's code that set
-        /// the Url has run on (a header it adds next goes with the read).</summary>
+        /// <summary>Told when the data manager comes and whenever its Url changes: reads again.</summary>
         public void SetDataManager(SfDataManager manager)
         {
             DataManager = manager;
-            _ = InvokeAsync(async () => { await Task.Yield(); await Reload(); });
+            _ = InvokeAsync(Reload);
         }
 
         private void Changed() => _ = InvokeAsync(StateHasChanged);
@@ -359,7 +358,7 @@ namespace Syncfusion.Blazor.Grids
 
         public Task ShowColumns(string keys, string showBy)
         {
-            foreach (var column in columns.Where(c => (showBy == "HeaderText" ? c.HeaderText : c.Field) == keys)) column.Visible = true;
+            foreach (var column in columns.Where(c => (showBy == "HeaderText" ? c.HeaderText : c.Field) == keys)) column.Show(true);
             StateHasChanged();
             return Task.CompletedTask;
         }
@@ -667,7 +666,7 @@ namespace Syncfusion.Blazor.Grids
                     b.OpenElement(5, "input");
                     b.AddAttribute(6, "type", "checkbox");
                     b.AddAttribute(7, "checked", column.Visible);
-                    b.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => column.Visible = e.Value is true));
+                    b.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => column.Show(e.Value is true)));
                     b.CloseElement();
                     b.AddContent(9, " " + column.HeaderText + " ");
                     b.CloseElement();
@@ -1036,7 +1035,11 @@ namespace Syncfusion.Blazor.Grids
         [Parameter] public string HeaderText { get; set; }
         [Parameter] public string Width { get; set; }
         [Parameter] public ValidationRules ValidationRules { get; set; }
-        [Parameter] public bool Visible { get; set; } = true;
+        /// <summary>Taken when the page declares another value, so a ShowColumns or the column chooser holds over the page's
+        /// re-renders, as Syncfusion's columns keep their state.</summary>
+        [Parameter] public bool Visible { get => shown; set { if (value != declaredVisible) shown = declaredVisible = value; } }
+        private bool shown = true, declaredVisible = true;
+        internal void Show(bool on) => shown = on;
         [Parameter] public bool IsPrimaryKey { get; set; }
         [Parameter] public TextAlign TextAlign { get; set; }
         [Parameter] public ColumnType Type { get; set; }
