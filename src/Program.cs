@@ -37,6 +37,7 @@ builder.Services.AddSingleton<LocalState>();
 builder.Services.AddSingleton<IBreadcrumbService, BreadcrumbService>();
 builder.Services.AddSingleton<IMenuService, MenuService>();
 builder.Services.AddScoped<SfDialogService>();
+builder.Services.AddScoped<B2BAdmin.ViewModels.CreateDiscountWizardModel>();
 
 var host = builder.Build();
 

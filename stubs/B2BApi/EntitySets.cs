@@ -103,6 +103,10 @@ public static class EntitySets
         new("report/bySalesPerson", typeof(ReportBySalesPersonModel)),
         new("PowerBIReports", typeof(PowerBIReportByClientModel)),
         new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid"),
+        // The Calculus lookups of the interface-configuration view (/testpage)
+        new("GetCalculusAllTipoviCenovnika", typeof(Calculus_TipoviCenovnika)),
+        new("GetCalculusAllVrsteDokumenata", typeof(Calculus_VrstaDokumenta)),
+        new("GetCalculusAllWarehouses", typeof(Calculus_PodaciOrgJed)),
         // ERP tables (read-only grids and the Calculus interface-config lookups)
         .. new[]
         {

@@ -29,5 +29,6 @@ DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
 CmsApi.Map(app);
 TransportApi.Map(app);
+DiscountsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();

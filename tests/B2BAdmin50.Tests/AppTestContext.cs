@@ -50,6 +50,7 @@ public abstract class AppTestContext : BunitContext
         Services.AddSingleton<IBreadcrumbService, BreadcrumbService>();
         Services.AddSingleton<IMenuService, MenuService>();
         Services.AddScoped<SfDialogService>();
+        Services.AddScoped<B2BAdmin.ViewModels.CreateDiscountWizardModel>();
         Services.AddScoped<SignOutSessionStateManager>();
         Services.AddSingleton<IAccessTokenProvider, TestTokenProvider>();
         Auth = AddAuthorization();
