@@ -64,6 +64,10 @@ namespace Syncfusion.Blazor.Data
         public Query Select(List<string> fields) { Queries.Select = fields; return this; }
         public Query RequiresCount() { Queries.RequiresCounts = true; return this; }
         public Query AddParams(string key, object value) { Queries.Params[key] = value; return this; }
+
+        /// <summary>Whether two queries ask for the same rows: a query written anew at each render is the same query.</summary>
+        public static bool Same(Query a, Query b) => ReferenceEquals(a, b)
+            || a != null && b != null && System.Text.Json.JsonSerializer.Serialize(a.Queries) == System.Text.Json.JsonSerializer.Serialize(b.Queries);
     }
 
     public class RemoteOptions

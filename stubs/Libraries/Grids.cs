@@ -2,6 +2,7 @@
 // columns and rows as a plain table, with paging, sorting, a filter row, selection, a toolbar,
 // inline or dialog editing and an .xlsx export, written from the app's callers. Its rows come
 // from Syncfusion.Blazor.Data.DataAccess (its DataSource, or its data manager's Url).
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Reflection;
 using ClosedXML.Excel;
@@ -237,15 +238,23 @@ namespace Syncfusion.Blazor.Grids
         private object loadedSource, loadedQuery;
         private int loads;
 
-        /// <summary>Reads again when DataSource or Query is another object; a list changed in place shows after Refresh.</summary>
+        /// <summary>Reads again when DataSource is another object or Query asks for other rows; a list changed in place shows after Refresh.</summary>
         protected override Task OnParametersSetAsync()
         {
-            if (loaded && ReferenceEquals(loadedSource, DataSource) && ReferenceEquals(loadedQuery, Query)) return Task.CompletedTask;
+            if (loaded && ReferenceEquals(loadedSource, DataSource) && Query.Same(loadedQuery as Query, Query)) return Task.CompletedTask;
             loaded = true;
+            if (!ReferenceEquals(loadedSource, DataSource))
+            {
+                if (loadedSource is INotifyCollectionChanged before) before.CollectionChanged -= SourceChanged;
+                if (DataSource is INotifyCollectionChanged observed) observed.CollectionChanged += SourceChanged;
+            }
             loadedSource = DataSource;
             loadedQuery = Query;
             return LoadAsync();
         }
+
+        /// <summary>A DataSource that reports its changes (ObservableCollection) shows them at once.</summary>
+        private void SourceChanged(object sender, NotifyCollectionChangedEventArgs e) => _ = InvokeAsync(Refresh);
 
         /// <summary>The grid's query with its column filters and sorts; with the current page when paged (all pages for the export).</summary>
         private DataManagerRequest Request(bool paged)
