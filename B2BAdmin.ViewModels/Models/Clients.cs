@@ -103,11 +103,13 @@ namespace B2BAdmin.Models
         public DateTime valid_from { get; set; }
     }
 
-    /// <summary>A platform user.</summary>
+    /// <summary>A platform user; a salesperson's last GPS position goes to the live map's markers (ReadMarkerts).</summary>
     public class User
     {
         [Key]
         public Guid uid { get; set; }
         public string Name { get; set; }
+        public double? last_latitude { get; set; }
+        public double? last_longitude { get; set; }
     }
 }

@@ -27,5 +27,6 @@ ClientCardApi.Map(app);
 SmartApi.Map(app);
 DocumentsApi.Map(app);
 SalesPeopleApi.Map(app);
+AnalyticsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();

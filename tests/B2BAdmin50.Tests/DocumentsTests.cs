@@ -30,12 +30,14 @@ public class DocumentsTests : AppTestContext
     [Fact]
     public void OrdersListPagesSortsFiltersAndChangesAStateFromItsIcon()
     {
+        int orders;
+        lock (Store.Sync) orders = Store["document"].Count(d => (int?)d["DocumentType"] == 6);
         var page = (IRenderedComponent<IComponent>)Render<AllDocuments>(p => p.Add(d => d.Type, 6));
-        page.WaitForAssertion(() => Assert.Contains("1 / 2 (17)", page.Find(".e-pagecountmsg").TextContent), Wait);
+        page.WaitForAssertion(() => Assert.Contains($"1 / 2 ({orders})", page.Find(".e-pagecountmsg").TextContent), Wait);
         Assert.Equal(15, page.FindAll(Rows).Count);
 
         On(page, () => page.Find(".e-pager button.e-next").Click());
-        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(orders - 15, page.FindAll(Rows).Count), Wait);
 
         On(page, () => page.FindAll("thead tr:first-child th")[Column(page, "GRID_Reference")].QuerySelector(".e-headertext")!.Click());
         page.WaitForAssertion(() => Assert.Contains("WEB-1116", page.FindAll(Rows)[^1].TextContent), Wait);

@@ -55,3 +55,47 @@ window.copyToClipboard = function (id) {
     var input = el && (el.value !== undefined ? el : el.querySelector('input'));
     if (input) navigator.clipboard.writeText(input.value);
 };
+
+// The maps of live tracking and the daily GPS report: what the page gives (salespeople at their last position, a day's
+// GPS layers, client pins) is kept and drawn into #map by the map renderer (MapRenderer). initMap comes before #map is
+// rendered on the live page, so drawing waits for the element.
+var mapLayers = { markers: [], features: [], pins: [] };
+
+function drawMap(tries) {
+    var el = document.getElementById('map');
+    if (!el) {
+        if ((tries || 0) < 50) setTimeout(function () { drawMap((tries || 0) + 1); }, 100);
+        return;
+    }
+    var shapes = mapLayers.markers.concat(mapLayers.features.map(function (f) {
+        var line = f.geometry.type === 'LineString';
+        return { type: line ? 'line' : 'point', kind: line ? 'track' : 'fix', label: f.properties && f.properties.name,
+            points: (line ? f.geometry.coordinates : [f.geometry.coordinates]).map(function (c) { return [c[1], c[0]]; }) };
+    }), mapLayers.pins);
+    MapRenderer.draw(el, shapes);
+}
+
+window.initMap = function () {
+    mapLayers = { markers: [], features: [], pins: [] };
+    drawMap();
+};
+
+// Salespeople (User: uid, name, last_latitude, last_longitude); those with no position are left off.
+window.ReadMarkerts = function (users) {
+    mapLayers.markers = (users || []).filter(function (u) { return u.last_latitude && u.last_longitude; })
+        .map(function (u) { return { type: 'point', kind: 'seller', label: u.name, points: [[u.last_latitude, u.last_longitude]] }; });
+    drawMap();
+};
+
+// A day's GPS layers (GeoJSON features: the track and its timed points) in place of the previous day's, pins included.
+window.AddMapLayers = function (features) {
+    mapLayers.features = features || [];
+    mapLayers.pins = [];
+    drawMap();
+};
+
+// Client pins (ClientLocation: name, latitude, longitude).
+window.AddClientPins = function (pins) {
+    mapLayers.pins = (pins || []).map(function (p) { return { type: 'point', kind: 'pin', label: p.name, points: [[p.latitude, p.longitude]] }; });
+    drawMap();
+};
