@@ -37,10 +37,10 @@ public static class EntitySets
         new("allclientgroups", typeof(ClientGroup)),
         new("combopartners", typeof(ClientsGridModel), Seed: "client"),
         new("clientdirrection", typeof(ClientDirrection), Map: "ClientId:client_uid"),
-        new("clientusers", typeof(ClientUserModel)),
+        new("clientusers", typeof(ClientUserModel), Map: "ClientId:ClientId"),
         new("PaymentMethodBySpecificClient", typeof(PaymentMethodModel), Map: "ClientId:ClientUid"),
         new("ShippingMethodBySpecificClient", typeof(ShippingMethodModel), Map: "ClientId:ClientUid"),
-        new("ClientApiKeyCalls", typeof(ApiKeyCall)),
+        new("ClientApiKeyCalls", typeof(ApiKeyCall), Map: "ClientId:client_uid"),
         new("ClientTargetBonus", typeof(ClientTargetBonusModel)),
         new("BonusesPerClient", typeof(FceBonusesPerClientView)),
         new("ClientsBasicInfo", typeof(ClientBasicInfoModel)),
@@ -68,15 +68,12 @@ public static class EntitySets
         new("salesdiscount", typeof(GuidNameModel)),
         // Documents and logistics
         new("GetDocuments", typeof(DocumentModel), Seed: "document"),
-        new("documentInvoicesAssigningToTransportDocument", typeof(DocumentModel), Seed: "document"),
-        new("DocumentsDispatchRelation", typeof(DocumentModel), Seed: "document"),
         new("DocumentInvoice", typeof(DocumentModel), Segments: "DispatchDocumentUid", Seed: "document"),
         new("DocumentDocumentStatesPerDocumentType", typeof(DocumentState), Segments: "DocumentType", Seed: "documentstate"),
         new("DocumentState", typeof(DocumentState)),
         new("DocumentType", typeof(DocumentTypeModel)),
         new("TransportDocument", typeof(TransportDocumentModel)),
         new("DispatchDocument", typeof(DispatchDocumentModel), Segments: "TransportDocumentUid"),
-        new("ClientsForDispatchDocument", typeof(KeyValueModel), Segments: "TransportDocumentUid"),
         new("Settlements", typeof(KeyValueModel)),
         new("Streets", typeof(KeyValueModel), Segments: "City"),
         new("Routes", typeof(B2BAdmin.Models.Route)),
@@ -105,7 +102,7 @@ public static class EntitySets
             Map: "Type:Type.structured_content_type"),
         new("report/bySalesPerson", typeof(ReportBySalesPersonModel)),
         new("PowerBIReports", typeof(PowerBIReportByClientModel)),
-        new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid"),
+        new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid;ClientUid:ClientUid", Seed: "tasks"),
         // ERP tables (read-only grids and the Calculus interface-config lookups)
         .. new[]
         {

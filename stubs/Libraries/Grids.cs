@@ -478,7 +478,7 @@ namespace Syncfusion.Blazor.Grids
             if (begin.Cancel) return;
             editErrors = columns.Where(c => c.ValidationRules?.Required == true && string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
-            if (editSettings?.Validator != null && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
+            if (EditsInForm && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
             try
             {
@@ -854,12 +854,19 @@ namespace Syncfusion.Blazor.Grids
         {
             b.OpenElement(0, "tr");
             b.AddAttribute(1, "class", "e-editedrow");
-            foreach (var column in VisibleColumns)
+            // As in the edit form, the editors (and a template's validators) sit inside the row's EditContext.
+            b.OpenComponent<CascadingValue<EditContext>>(4);
+            b.AddAttribute(5, "Value", editContext);
+            b.AddAttribute(6, "ChildContent", (RenderFragment)(cells =>
             {
-                b.OpenElement(2, "td");
-                RenderEditor(b, column, row);
-                b.CloseElement();
-            }
+                foreach (var column in VisibleColumns)
+                {
+                    cells.OpenElement(2, "td");
+                    RenderEditor(cells, column, row);
+                    cells.CloseElement();
+                }
+            }));
+            b.CloseComponent();
             b.OpenElement(3, "td");
             Button(b, "Update", "btn-primary e-update", SaveAsync);
             Button(b, "Cancel", "btn-secondary e-cancel", CancelEditAsync);
@@ -875,7 +882,7 @@ namespace Syncfusion.Blazor.Grids
             var target = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type;
             if (column.EditTemplate != null) { b.AddContent(0, column.EditTemplate(row)); return; }
             if (string.IsNullOrEmpty(column.Field) || column.Type == ColumnType.CheckBox || column.Commands.Count > 0) return;
-            if (!column.AllowEditing || (adding ? !column.AllowAdding : column.IsPrimaryKey) || target == null)
+            if ((adding ? !column.AllowAdding : !column.AllowEditing || column.IsPrimaryKey) || target == null)
             {
                 b.AddContent(1, column.FormatValue(value));
                 return;
@@ -947,7 +954,9 @@ namespace Syncfusion.Blazor.Grids
             b.AddAttribute(6, "IsFixed", true);
             b.AddAttribute(7, "ChildContent", (RenderFragment)(inner =>
             {
+                // Without a Validator the form validates the model's data annotations.
                 if (editSettings.Validator != null) inner.AddContent(8, editSettings.Validator(editRow));
+                else { inner.OpenComponent<DataAnnotationsValidator>(14); inner.CloseComponent(); }
                 if (editSettings.Template != null) inner.AddContent(9, editSettings.Template(editRow));
                 else
                 {
