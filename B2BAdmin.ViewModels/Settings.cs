@@ -87,8 +87,10 @@ namespace B2BAdmin.ViewModels
     {
         [Key]
         public Guid Uid { get; set; }
+        [Required]
         public Guid? EventUid { get; set; }
         public string EventName { get; set; }
+        [Required]
         public Guid? SendingServiceUid { get; set; }
         public string SendingServiceName { get; set; }
         public string Template { get; set; }

@@ -69,12 +69,11 @@ public class NotificationDetails : BaseComponent
         }
     }
 
-    protected override async Task OnInitializedAsync()
+    protected override async Task OnParametersSetAsync()
     {
-        await base.OnInitializedAsync();
-
-        // The fetch runs once per component instance, so a later change to NotificationUid on the
-        // same instance does not reload it.
+        // The fetch runs on every parameter set (after the base initialization has read the token),
+        // so opening another notification on the same page loads that one.
+        NotificationArea = null;
         NotificationD = await Http.GetFromJsonAsync<NotificationModel>("api/Notification/" + NotificationUid.ToString(), tokenString);
 
         // The result view is picked by a substring match, checked in this order, and gets the

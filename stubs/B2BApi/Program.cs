@@ -24,5 +24,6 @@ app.Services.GetRequiredService<Oidc>().Map(app);
 ShellApi.Map(app);
 EntitySets.Map(app);
 ClientCardApi.Map(app);
+SettingsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();

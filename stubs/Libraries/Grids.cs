@@ -875,7 +875,8 @@ namespace Syncfusion.Blazor.Grids
             var target = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type;
             if (column.EditTemplate != null) { b.AddContent(0, column.EditTemplate(row)); return; }
             if (string.IsNullOrEmpty(column.Field) || column.Type == ColumnType.CheckBox || column.Commands.Count > 0) return;
-            if (!column.AllowEditing || (adding ? !column.AllowAdding : column.IsPrimaryKey) || target == null)
+            // A primary key column is entered when adding, even where AllowEditing is false.
+            if ((!column.AllowEditing && !(adding && column.IsPrimaryKey)) || (adding ? !column.AllowAdding : column.IsPrimaryKey) || target == null)
             {
                 b.AddContent(1, column.FormatValue(value));
                 return;

@@ -77,8 +77,9 @@ public class ShellTests : AppTestContext
     public void BellShowsNotificationsAndReadAllEmptiesIt()
     {
         var bell = Render<Notify>();
-        bell.WaitForAssertion(() => Assert.Equal("3", bell.Find(".badge-up").TextContent), Wait);
-        Assert.Equal(3, bell.FindAll(".media-heading").Count);
+        var count = Store["notifications"].Count;
+        bell.WaitForAssertion(() => Assert.Equal(count.ToString(), bell.Find(".badge-up").TextContent), Wait);
+        Assert.Equal(count, bell.FindAll(".media-heading").Count);
 
         bell.FindAll("span.cursor-pointer").Single(s => s.TextContent == "NOTIFY_ReadAll").Click();
         bell.WaitForAssertion(() => Assert.Empty(bell.FindAll(".media-heading")), Wait);

@@ -36,10 +36,9 @@ namespace B2BAdmin50.Components.ConfigSettings
 
         protected override void OnParametersSet()
         {
-            // Both lists are recreated on every parameter change, so the previous service filter
-            // and sort never pile up on the shared query.
-            GridQuery.Queries.Where = new System.Collections.Generic.List<Syncfusion.Blazor.Data.WhereFilter>();
-            GridQuery.Queries.Sorted = new System.Collections.Generic.List<Syncfusion.Blazor.Data.Sort>();
+            // A new query on every parameter change, so the previous service filter never piles up
+            // and the grid, given another query, reads again with the new filter.
+            GridQuery = new Syncfusion.Blazor.Data.Query();
             if(ServiceUid.HasValue)
             {
                 // Without a ServiceUid no filter is added and templates for every sending service
