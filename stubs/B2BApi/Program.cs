@@ -34,5 +34,6 @@ TransportApi.Map(app);
 SellerVisitsApi.Map(app);
 TasksApi.Map(app);
 AnalyticsApi.Map(app);
+SettingsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
