@@ -33,6 +33,8 @@ CmsApi.Map(app);
 TransportApi.Map(app);
 SellerVisitsApi.Map(app);
 TasksApi.Map(app);
+AnalyticsApi.Map(app);
+SettingsApi.Map(app);
 DiscountsApi.Map(app);
 app.MapGet("/", () => "B2BApi stand-in is running.");
 app.Run();
