@@ -10,6 +10,7 @@ namespace B2BAdmin.ViewModels
         public Guid ApplicationId { get; set; }
         public string ApplicationName { get; set; }
         public string Path { get; set; }
+        [Required]
         public string PageName { get; set; }
         public string CustomRedirect { get; set; }
         public string OrderNo { get; set; }
@@ -87,8 +88,10 @@ namespace B2BAdmin.ViewModels
     {
         [Key]
         public Guid Uid { get; set; }
+        [Required]
         public Guid? EventUid { get; set; }
         public string EventName { get; set; }
+        [Required]
         public Guid? SendingServiceUid { get; set; }
         public string SendingServiceName { get; set; }
         public string Template { get; set; }

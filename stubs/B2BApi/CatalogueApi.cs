@@ -29,16 +29,16 @@ public static class CatalogueApi
         ["RouteClients"] = (s, r) => r["Client"] = ById(s, "client", "uid", r["client_uid"]) is { } c ? ClientOf(c) : null,
         ["ShippingMethodClient"] = (s, r) =>
         {
-            if (ById(s, "client", "uid", r["uid"]) is { } c) foreach (var (name, value) in ClientOf(c)) r[name] = value?.DeepClone();
+            if (ById(s, "client", "uid", r["uid"]) is { } c) foreach (var (name, value) in ClientOf(c)) r[name] ??= value?.DeepClone();
         },
         ["PriceGroup"] = (s, r) => r["CurrencyName"] = ById(s, "currency", "Uid", r["CurrencyUidString"])?["Name"]?.DeepClone(),
-        ["documentstate"] = (s, r) => r["TypeName"] = ((enDocumentStateType)(int.TryParse(Text(r["type"]), out var type) ? type : 0)).ToString(),
+        ["documentstate"] = (s, r) => r["TypeName"] ??= ((enDocumentStateType)(int.TryParse(Text(r["type"]), out var type) ? type : 0)).ToString(),
     };
 
     static JsonObject ClientOf(JsonObject c) => new()
     {
         ["uid"] = c["uid"]?.DeepClone(), ["name"] = c["Name"]?.DeepClone(), ["code"] = c["code"]?.DeepClone(),
-        ["external_uid"] = c["ExternalUid"]?.DeepClone(), ["giro"] = c["giro"]?.DeepClone(),
+        ["external_uid"] = c["ExternalUid"]?.DeepClone(), ["giro"] = c["Giro"]?.DeepClone(),
     };
 
     static void Join(Store s, HttpContext http)

@@ -19,7 +19,9 @@ public static class ClientCardApi
         {
             lock (s.Sync)
             {
-                var row = s["clientinfo"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == client);
+                // A client without an overview row shows its row of the clients list and form.
+                var row = s["clientinfo"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == client)
+                    ?? s["client"].FirstOrDefault(r => Store.GuidOf(r, "uid") == client);
                 return row == null ? ApiError("ItemNotFound", 404) : Results.Json(row);
             }
         });
@@ -44,6 +46,8 @@ public static class ClientCardApi
                 var row = s["document"].FirstOrDefault(r => Store.GuidOf(r, "Uid") == Store.GuidOf(document, "Uid"));
                 if (row == null) return ApiError("ItemNotFound", 404);
                 row["DocumentState"] = document["DocumentState"]?.DeepClone();
+                var state = DocumentsApi.StatesOf(s, row).FirstOrDefault(st => st["type"]?.ToJsonString() == row["DocumentState"]?.ToJsonString());
+                if (state != null) DocumentsApi.SetState(row, state);
                 var items = row["DocumentItems"] as JsonArray;
                 var edited = document["DocumentItems"] as JsonArray;
                 for (var i = 0; items != null && edited != null && i < Math.Min(items.Count, edited.Count); i++)

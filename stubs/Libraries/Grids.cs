@@ -2,6 +2,7 @@
 // columns and rows as a plain table, with paging, sorting, a filter row, selection, a toolbar,
 // inline or dialog editing and an .xlsx export, written from the app's callers. Its rows come
 // from Syncfusion.Blazor.Data.DataAccess (its DataSource, or its data manager's Url).
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Reflection;
 using ClosedXML.Excel;
@@ -239,15 +240,23 @@ namespace Syncfusion.Blazor.Grids
         private object loadedSource, loadedQuery;
         private int loads;
 
-        /// <summary>Reads again when DataSource or Query is another object; a list changed in place shows after Refresh.</summary>
+        /// <summary>Reads again when DataSource is another object or Query asks for other rows; a list changed in place shows after Refresh.</summary>
         protected override Task OnParametersSetAsync()
         {
-            if (loaded && ReferenceEquals(loadedSource, DataSource) && ReferenceEquals(loadedQuery, Query)) return Task.CompletedTask;
+            if (loaded && ReferenceEquals(loadedSource, DataSource) && Query.Same(loadedQuery as Query, Query)) return Task.CompletedTask;
             loaded = true;
+            if (!ReferenceEquals(loadedSource, DataSource))
+            {
+                if (loadedSource is INotifyCollectionChanged before) before.CollectionChanged -= SourceChanged;
+                if (DataSource is INotifyCollectionChanged observed) observed.CollectionChanged += SourceChanged;
+            }
             loadedSource = DataSource;
             loadedQuery = Query;
             return LoadAsync();
         }
+
+        /// <summary>A DataSource that reports its changes (ObservableCollection) shows them at once.</summary>
+        private void SourceChanged(object sender, NotifyCollectionChangedEventArgs e) => _ = InvokeAsync(Reload);
 
         /// <summary>The grid's query with its column filters and sorts; with the current page when paged (all pages for the export).</summary>
         private DataManagerRequest Request(bool paged)
@@ -488,7 +497,7 @@ namespace Syncfusion.Blazor.Grids
             if (begin.Cancel) return;
             editErrors = columns.Where(c => c.ValidationRules?.Required == true && (string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))) || clearedFields.Contains(c.Field)))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
-            if (editSettings?.Validator != null && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
+            if (EditsInForm && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
             try
             {
@@ -864,12 +873,19 @@ namespace Syncfusion.Blazor.Grids
         {
             b.OpenElement(0, "tr");
             b.AddAttribute(1, "class", "e-editedrow");
-            foreach (var column in VisibleColumns)
+            // As in the edit form, the editors (and a template's validators) sit inside the row's EditContext.
+            b.OpenComponent<CascadingValue<EditContext>>(4);
+            b.AddAttribute(5, "Value", editContext);
+            b.AddAttribute(6, "ChildContent", (RenderFragment)(cells =>
             {
-                b.OpenElement(2, "td");
-                RenderEditor(b, column, row);
-                b.CloseElement();
-            }
+                foreach (var column in VisibleColumns)
+                {
+                    cells.OpenElement(2, "td");
+                    RenderEditor(cells, column, row);
+                    cells.CloseElement();
+                }
+            }));
+            b.CloseComponent();
             b.OpenElement(3, "td");
             Button(b, "Update", "btn-primary e-update", SaveAsync);
             Button(b, "Cancel", "btn-secondary e-cancel", CancelEditAsync);
@@ -885,7 +901,7 @@ namespace Syncfusion.Blazor.Grids
             var target = Nullable.GetUnderlyingType(type ?? typeof(string)) ?? type;
             if (column.EditTemplate != null) { b.AddContent(0, column.EditTemplate(row)); return; }
             if (string.IsNullOrEmpty(column.Field) || column.Type == ColumnType.CheckBox || column.Commands.Count > 0) return;
-            if (!column.AllowEditing || (adding ? !column.AllowAdding : column.IsPrimaryKey) || target == null)
+            if ((adding ? !column.AllowAdding : !column.AllowEditing || column.IsPrimaryKey) || target == null)
             {
                 b.AddContent(1, column.FormatValue(value));
                 return;
@@ -958,7 +974,9 @@ namespace Syncfusion.Blazor.Grids
             b.AddAttribute(6, "IsFixed", true);
             b.AddAttribute(7, "ChildContent", (RenderFragment)(inner =>
             {
+                // Without a Validator the form validates the model's data annotations.
                 if (editSettings.Validator != null) inner.AddContent(8, editSettings.Validator(editRow));
+                else { inner.OpenComponent<DataAnnotationsValidator>(14); inner.CloseComponent(); }
                 if (editSettings.Template != null) inner.AddContent(9, editSettings.Template(editRow));
                 else
                 {

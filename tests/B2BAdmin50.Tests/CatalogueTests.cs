@@ -14,7 +14,7 @@ namespace B2BAdmin50.Tests;
 public class CatalogueTests : AppTestContext
 {
     private const string Rows = "tbody tr.e-row";
-    private const string Eur = "15000000-0000-4000-8000-000000000202";
+    private const string Eur = "09000000-0000-4000-8000-000000000602";
     private static readonly Guid Beograd = Guid.Parse("15000000-0000-4000-8000-000000000701");
     private static readonly Guid Courier = Guid.Parse("15000000-0000-4000-8000-000000000901");
     private static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAIAAACQkWg2AAAAFklEQVR42mM4oaFBEmIY1TCqYfhqAAB8MxgQ+iSj5QAAAABJRU5ErkJggg==");
@@ -77,8 +77,9 @@ public class CatalogueTests : AppTestContext
     [Fact]
     public void ManufacturerIsAddedWithAnImageThatIsRemovedOnEditAndIsDeleted()
     {
+        var seeded = Count("Autors");
         var page = Render<Autor>();
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded, page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
         Input(page, "input[placeholder=Autor_Title]", "Geopoetika");
@@ -89,7 +90,7 @@ public class CatalogueTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(Png, Convert.FromBase64String(Row("Autors", "Name", "Geopoetika")["AutorImage"]!.GetValue<string>())), Wait);
         Assert.Equal("png", Text(Row("Autors", "Name", "Geopoetika")["ImageType"]));
 
-        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded + 1, page.FindAll(Rows).Count), Wait);
         Edit(page, "Geopoetika");
         Do(page, () => page.Find(".e-edit-dialog .image button").Click());
         page.WaitForAssertion(() => Assert.Null(Row("Autors", "Name", "Geopoetika")["AutorImage"]), Wait);
@@ -109,7 +110,7 @@ public class CatalogueTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(".e-edit-dialog datalist option").Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(Count("currency"), page.FindAll(".e-edit-dialog datalist option").Count), Wait);
         Input(page, "input.e-combobox", "EUR");
         Input(page, "input[name=Name]", "Distributor");
         Input(page, "input[name=Type]", "3");
@@ -128,13 +129,14 @@ public class CatalogueTests : AppTestContext
     [Fact]
     public void CommentTypesAreAddedEditedAndDeleted()
     {
+        var seeded = Count("commenttypes");
         var page = Render<SettingsCommentTypes>();
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded, page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
         Input(page, "input[name=name]", "COMMENT_TYPE_Visit");
         Save(page);
-        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded + 1, page.FindAll(Rows).Count), Wait);
 
         Edit(page, "COMMENT_TYPE_Visit");
         Input(page, "input[name=name]", "COMMENT_TYPE_Call");
@@ -142,7 +144,7 @@ public class CatalogueTests : AppTestContext
         page.WaitForAssertion(() => Assert.NotNull(Row("commenttypes", "name", "COMMENT_TYPE_Call")), Wait);
 
         Delete(page, "COMMENT_TYPE_Call");
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        Assert.Equal(seeded, page.FindAll(Rows).Count);
         Assert.Null(Row("commenttypes", "name", "COMMENT_TYPE_Call"));
     }
 
@@ -173,23 +175,25 @@ public class CatalogueTests : AppTestContext
     }
 
     [Fact]
-    public void DocumentStatesAreAddedWithTheirDocumentTypeEditedAndDeleted()
+    public void DocumentStatesAreAddedWithTheirTypeEditedAndDeleted()
     {
         var page = Render<DocumentStatues>();
-        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(Rows)), Wait);
+        Do(page, () => page.Find(".e-pagesizes").Change("50"));
+        page.WaitForAssertion(() => Assert.Equal(Count("documentstate"), page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
         Input(page, "input[name=name]", "Delivered");
-        Input(page, "input[name=color]", "#008000");
-        Do(page, () => page.Find(".e-edit-dialog select").Change("1"));   // DOCUMENT_TYPE_ORDERS
+        Input(page, "input[name=color]", "badge-light-success");
+        Do(page, () => page.Find(".e-edit-dialog select").Change("1"));   // ActAssigned
         Save(page);
-        page.WaitForAssertion(() => Assert.Contains("DOCUMENT_TYPE_ORDERS", page.FindAll(Rows).Single(r => r.TextContent.Contains("Delivered")).TextContent), Wait);
-        Assert.Equal("6", Text(Row("documentstate", "name", "Delivered")["type"]));
+        page.WaitForAssertion(() => Assert.Contains("ActAssigned", page.FindAll(Rows).Single(r => r.TextContent.Contains("Delivered")).TextContent), Wait);
+        Assert.Equal("60", Text(Row("documentstate", "name", "Delivered")["type"]));
 
         Edit(page, "Delivered");
-        Input(page, "input[name=color]", "#006400");
+        Input(page, "input[name=color]", "badge-light-info");
         Save(page);
-        page.WaitForAssertion(() => Assert.Equal("#006400", Text(Row("documentstate", "name", "Delivered")["color"])), Wait);
+        page.WaitForAssertion(() => Assert.Equal("badge-light-info", Text(Row("documentstate", "name", "Delivered")["color"])), Wait);
 
         Delete(page, "Delivered");
         page.WaitForAssertion(() => Assert.Null(Row("documentstate", "name", "Delivered")), Wait);
@@ -199,30 +203,31 @@ public class CatalogueTests : AppTestContext
     public void DocumentStateTypeIsChosenWhenAddingAndLockedOnceSaved()
     {
         var page = Render<DocumentStatues>();
-        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(Rows)), Wait);
 
         Toolbar(page, "Add");
         Assert.False(page.Find(".e-edit-dialog select").HasAttribute("disabled"));
         Do(page, () => page.Find(".e-edit-dialog button.e-cancel").Click());
 
-        Edit(page, "Claim received");
+        Edit(page, "Assigned to transport");
         var type = page.Find(".e-edit-dialog select");
         Assert.True(type.HasAttribute("disabled"));
-        Assert.Equal("DOCUMENT_TYPE_CLAIMS", type.QuerySelector("option[selected]")!.TextContent);
+        Assert.Equal("ActAssigned", type.QuerySelector("option[selected]")!.TextContent);
     }
 
     [Fact]
     public void AttributeDefinitionsAreAddedEditedAndDeleted()
     {
+        var seeded = Count("attributedefinition");
         var page = Render<AttributeDefinitions>();
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded, page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
         Input(page, "input[name=Name]", "Binding");
         Input(page, "input[name=Order]", "4");
         Input(page, "input[name=Active]", true);
         Save(page);
-        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        page.WaitForAssertion(() => Assert.Equal(seeded + 1, page.FindAll(Rows).Count), Wait);
         Assert.Equal("4", Text(Row("attributedefinition", "Name", "Binding")["Order"]));
 
         Edit(page, "Binding");
@@ -297,7 +302,7 @@ public class CatalogueTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
-        page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(".e-edit-dialog datalist option").Count), Wait);
+        page.WaitForAssertion(() => Assert.Contains(page.FindAll(".e-edit-dialog datalist option"), o => o.GetAttribute("value") == "Gama Distribucija"), Wait);
         Input(page, "input.e-combobox", "Gama Distribucija");
         Save(page);
         page.WaitForAssertion(() => Assert.Contains("K-0004", page.FindAll(Rows).Single(r => r.TextContent.Contains("Gama Distribucija")).TextContent), Wait);
@@ -361,30 +366,29 @@ public class CatalogueTests : AppTestContext
     [Fact]
     public void EmptyRequiredFieldsAreRefusedAndNothingIsSaved()
     {
+        var (autors, states, bands) = (Count("Autors"), Count("documentstate"), Count("ShippingMethodPriceRange"));
         var autor = Render<Autor>();
-        autor.WaitForAssertion(() => Assert.Equal(3, autor.FindAll(Rows).Count), Wait);
+        autor.WaitForAssertion(() => Assert.NotEmpty(autor.FindAll(Rows)), Wait);
         Toolbar(autor, "Add");
         Input(autor, "input[placeholder=Autor_Description]", "No name");
         SaveRefused(autor);
         autor.WaitForAssertion(() => Assert.Contains("Autor_Name: required", autor.Find(".e-error").TextContent), Wait);
 
-        var states = Render<DocumentStatues>();
-        states.WaitForAssertion(() => Assert.Equal(4, states.FindAll(Rows).Count), Wait);
-        Toolbar(states, "Add");
-        Input(states, "input[name=name]", "Without colour");
-        SaveRefused(states);
-        states.WaitForAssertion(() => Assert.Equal("DocumentState_Color: required", Assert.Single(states.FindAll(".e-error")).TextContent), Wait);
+        var state = Render<DocumentStatues>();
+        state.WaitForAssertion(() => Assert.NotEmpty(state.FindAll(Rows)), Wait);
+        Toolbar(state, "Add");
+        Input(state, "input[name=name]", "Without colour");
+        SaveRefused(state);
+        state.WaitForAssertion(() => Assert.Equal("DocumentState_Color: required", Assert.Single(state.FindAll(".e-error")).TextContent), Wait);
 
-        var bands = Render<ShippingMethodDetails>(p => p.Add(s => s.shippingMethodUid, Courier).Add(s => s.shippingMethodName, "Courier"));
-        bands.WaitForAssertion(() => Assert.Equal(3, bands.FindAll(Rows).Count), Wait);
-        Toolbar(bands, "Add", "#ShippingMethodPriceGrid");
-        Input(bands, "input[name=price]", "");
-        Input(bands, "input[name=discount]", "");
-        SaveRefused(bands);
-        bands.WaitForAssertion(() => Assert.Equal(2, bands.FindAll(".e-error").Count), Wait);
+        var band = Render<ShippingMethodDetails>(p => p.Add(s => s.shippingMethodUid, Courier).Add(s => s.shippingMethodName, "Courier"));
+        band.WaitForAssertion(() => Assert.Equal(3, band.FindAll(Rows).Count), Wait);
+        Toolbar(band, "Add", "#ShippingMethodPriceGrid");
+        Input(band, "input[name=price]", "");
+        Input(band, "input[name=discount]", "");
+        SaveRefused(band);
+        band.WaitForAssertion(() => Assert.Equal(2, band.FindAll(".e-error").Count), Wait);
 
-        Assert.Equal(3, Count("Autors"));
-        Assert.Equal(4, Count("documentstate"));
-        Assert.Equal(4, Count("ShippingMethodPriceRange"));
+        Assert.Equal((autors, states, bands), (Count("Autors"), Count("documentstate"), Count("ShippingMethodPriceRange")));
     }
 }
