@@ -26,10 +26,12 @@ namespace B2BAdmin.Models
 
     /// <summary>
     /// Kinds of document state. The state grid lists every value by its numeric value and shows
-    /// the translation of its member name.
+    /// the translation of its member name. The kinds are those DocumentStateType names.
     /// </summary>
     public enum enDocumentStateType
     {
+        Open = DocumentStateType.Open,
+        ActAssigned = DocumentStateType.ActAssigned,
     }
 
     /// <summary>Links a child document (invoice) to a master document (transport document).</summary>

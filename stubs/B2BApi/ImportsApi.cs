@@ -154,15 +154,32 @@ public static class ImportsApi
                 });
         }));
 
-        // Discounts: each row (its name and its other columns) is stored as a sales discount, offered by the discount wizard.
-        api.MapPost("UploadDiscounts", (HttpRequest request, Store s) => Upload(request, s, f => SheetRows(f).Select(row =>
+        // Discounts: the items (Identifier) of the rows of a campaign (Campaign: a new campaign of that name if none has it)
+        // become one discount of that campaign, for the users DiscountUsageTypeId names (all B2C users unless given), as the
+        // discount wizard stores them. An unknown item or user type refuses the file.
+        api.MapPost("UploadDiscounts", (HttpRequest request, Store s) => Upload(request, s, f =>
         {
-            var name = row.FirstOrDefault(c => c.Key.Equals("name", StringComparison.OrdinalIgnoreCase));
-            if (string.IsNullOrWhiteSpace(name.Value?.ToString())) throw new InvalidDataException("name");
-            var discount = new JsonObject { ["uid"] = Guid.NewGuid().ToString() };
-            foreach (var (column, value) in row) discount[column == name.Key ? "name" : column] = value?.DeepClone();
-            return discount;
-        }).ToList(), rows => s["salesdiscount"].AddRange(rows)));
+            var rows = Read<DiscountRow>(f, "Campaign", "Identifier");
+            lock (s.Sync)
+                if (rows.Any(r => Product(s, r["Identifier"]) == null || r["DiscountUsageTypeId"] is { } type && !Enum.TryParse<DiscountUsageType>((string)type, out _)))
+                    throw new InvalidDataException("Identifier");
+            return rows;
+        }, rows =>
+        {
+            foreach (var group in rows.GroupBy(r => (string)r["Campaign"]))
+            {
+                var campaign = s["salesdiscount"].FirstOrDefault(c => (string)c["name"] == group.Key);
+                if (campaign == null) s["salesdiscount"].Add(campaign = new JsonObject { ["uid"] = Guid.NewGuid().ToString(), ["name"] = group.Key });
+                if (campaign["Discounts"] is not JsonArray discounts) campaign["Discounts"] = discounts = new JsonArray();
+                discounts.Add(new JsonObject
+                {
+                    ["uid"] = Guid.NewGuid().ToString(), ["DiscountUsageTypeId"] = (string)group.First()["DiscountUsageTypeId"] ?? nameof(DiscountUsageType.AllB2CUsers),
+                    ["SelectAllProducts"] = false, ["AddedClients"] = new JsonArray(),
+                    ["ProductList"] = new JsonArray(group.Select(r => Product(s, r["Identifier"])).DistinctBy(p => (string)p["uid"])
+                        .Select(p => (JsonNode)new JsonObject { ["uid"] = p["uid"]?.DeepClone(), ["name"] = p["name"]?.DeepClone(), ["identifier"] = p["identifier"]?.DeepClone() }).ToArray()),
+                });
+            }
+        }));
 
         api.MapGet("ExportToExcelLoyaltyPoints", (Store s) =>
         {
@@ -195,6 +212,13 @@ public static class ImportsApi
                     client["LoyaltyClientPoints"] = row["LoyaltyClientPoints"]?.DeepClone();
         }));
     }
+
+    /// <summary>A sales item as the product pickers (and the discounts) hold it.</summary>
+    static JsonObject Product(Store s, JsonNode identifier) => s["salesitem"]
+        .FirstOrDefault(i => string.Equals((string)i["identifier"], identifier?.ToString(), StringComparison.OrdinalIgnoreCase));
+
+    /// <summary>A row of the discounts' sheet.</summary>
+    record DiscountRow(string Campaign, string Identifier, string DiscountUsageTypeId);
 
     /// <summary>A row of the new accounts' sheet.</summary>
     record Account(string UserName, string UserEmail, short? UserType, Guid? ClientId);

@@ -64,6 +64,10 @@ namespace Syncfusion.Blazor.Data
         public Query Select(List<string> fields) { Queries.Select = fields; return this; }
         public Query RequiresCount() { Queries.RequiresCounts = true; return this; }
         public Query AddParams(string key, object value) { Queries.Params[key] = value; return this; }
+
+        /// <summary>Whether two queries ask for the same rows: a query written anew at each render is the same query.</summary>
+        public static bool Same(Query a, Query b) => ReferenceEquals(a, b)
+            || a != null && b != null && System.Text.Json.JsonSerializer.Serialize(a.Queries) == System.Text.Json.JsonSerializer.Serialize(b.Queries);
     }
 
     public class RemoteOptions
@@ -98,11 +102,13 @@ namespace Syncfusion.Blazor.Data
         internal HttpClient Http => Services?.GetService(typeof(HttpClient)) as HttpClient;
 
         private bool told;
-        private string toldUrl;
+        private string toldUrl, toldHeaders;
 
-        /// <summary>Tells its parent about itself the first time and whenever its Url changes; the parent reads again.</summary>
+        /// <summary>Tells its parent about itself the first time and whenever its Url or its Headers' content changes (a header
+        /// the page adds after setting the Url); the parent reads again.</summary>
         protected override void OnParametersSet()
         {
+            var headers = string.Join("\n", (Headers ?? new Dictionary<string, string>()).Select(h => h.Key + ":" + h.Value));
             if (DataAdaptor == null)
             {
                 DataAdaptor = Adaptor switch
@@ -114,9 +120,10 @@ namespace Syncfusion.Blazor.Data
                 };
             }
             DataAdaptor.Options.Url = Url;
-            if (told && toldUrl == Url) return;
+            if (told && toldUrl == Url && toldHeaders == headers) return;
             told = true;
             toldUrl = Url;
+            toldHeaders = headers;
             (Parent as IDataBound)?.SetDataManager(this);
         }
     }

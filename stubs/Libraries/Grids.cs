@@ -2,6 +2,7 @@
 // columns and rows as a plain table, with paging, sorting, a filter row, selection, a toolbar,
 // inline or dialog editing and an .xlsx export, written from the app's callers. Its rows come
 // from Syncfusion.Blazor.Data.DataAccess (its DataSource, or its data manager's Url).
+using System.Collections.Specialized;
 using System.Globalization;
 using System.Reflection;
 using ClosedXML.Excel;
@@ -186,6 +187,8 @@ namespace Syncfusion.Blazor.Grids
         private bool editing, adding;
         private EditContext editContext;
         private List<string> editErrors = new();
+        /// <summary>Fields whose input was cleared: a number field then holds its default, but is empty to the required rule.</summary>
+        private readonly HashSet<string> clearedFields = new();
         private TValue deleting;
         private bool confirmingDelete;
         private TValue detailRow;
@@ -207,7 +210,7 @@ namespace Syncfusion.Blazor.Grids
         {
             if (sorts.Any(s => s.Name == column.Field)) return;
             sorts.Add(new Sort { Name = column.Field, Direction = column.Direction.ToString() });
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Reload);
         }
 
         void IGrid.SetSettings(object settings)
@@ -222,14 +225,14 @@ namespace Syncfusion.Blazor.Grids
                 case GridTemplates s: templates = s; break;
                 case GridEvents<TValue> s: events = s; break;
             }
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Reload);
         }
 
         /// <summary>Told when the data manager comes and whenever its Url changes: reads again.</summary>
         public void SetDataManager(SfDataManager manager)
         {
             DataManager = manager;
-            _ = InvokeAsync(Refresh);
+            _ = InvokeAsync(Reload);
         }
 
         private void Changed() => _ = InvokeAsync(StateHasChanged);
@@ -237,15 +240,23 @@ namespace Syncfusion.Blazor.Grids
         private object loadedSource, loadedQuery;
         private int loads;
 
-        /// <summary>Reads again when DataSource or Query is another object; a list changed in place shows after Refresh.</summary>
+        /// <summary>Reads again when DataSource is another object or Query asks for other rows; a list changed in place shows after Refresh.</summary>
         protected override Task OnParametersSetAsync()
         {
-            if (loaded && ReferenceEquals(loadedSource, DataSource) && ReferenceEquals(loadedQuery, Query)) return Task.CompletedTask;
+            if (loaded && ReferenceEquals(loadedSource, DataSource) && Query.Same(loadedQuery as Query, Query)) return Task.CompletedTask;
             loaded = true;
+            if (!ReferenceEquals(loadedSource, DataSource))
+            {
+                if (loadedSource is INotifyCollectionChanged before) before.CollectionChanged -= SourceChanged;
+                if (DataSource is INotifyCollectionChanged observed) observed.CollectionChanged += SourceChanged;
+            }
             loadedSource = DataSource;
             loadedQuery = Query;
             return LoadAsync();
         }
+
+        /// <summary>A DataSource that reports its changes (ObservableCollection) shows them at once.</summary>
+        private void SourceChanged(object sender, NotifyCollectionChangedEventArgs e) => _ = InvokeAsync(Reload);
 
         /// <summary>The grid's query with its column filters and sorts; with the current page when paged (all pages for the export).</summary>
         private DataManagerRequest Request(bool paged)
@@ -303,7 +314,14 @@ namespace Syncfusion.Blazor.Grids
 
         private static Task Raise<T>(EventCallback<T>? callback, T args) => callback is { HasDelegate: true } c ? c.InvokeAsync(args) : Task.CompletedTask;
 
+        /// <summary>The page's own Refresh: as Syncfusion does, the selection goes (with its deselect events) unless PersistSelection.</summary>
         public async Task Refresh()
+        {
+            if (selectionSettings?.PersistSelection != true && SelectedRecords.Count > 0) await ClearSelectionAsync();
+            await Reload();
+        }
+
+        private async Task Reload()
         {
             await LoadAsync();
             StateHasChanged();
@@ -343,13 +361,13 @@ namespace Syncfusion.Blazor.Grids
         private async Task FilteredAsync(string field)
         {
             page = 1;
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Filtering, ColumnName = field });
         }
 
         public Task ShowColumns(string keys, string showBy)
         {
-            foreach (var column in columns.Where(c => (showBy == "HeaderText" ? c.HeaderText : c.Field) == keys)) column.Visible = true;
+            foreach (var column in columns.Where(c => (showBy == "HeaderText" ? c.HeaderText : c.Field) == keys)) column.Show(true);
             StateHasChanged();
             return Task.CompletedTask;
         }
@@ -423,7 +441,7 @@ namespace Syncfusion.Blazor.Grids
             if (begin.Cancel) return;
             sorts.Clear();
             if (direction != null) sorts.Add(new Sort { Name = column.Field, Direction = direction.ToString() });
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Sorting, ColumnName = column.Field, Direction = begin.Direction });
         }
 
@@ -431,7 +449,7 @@ namespace Syncfusion.Blazor.Grids
         {
             var pages = Math.Max(1, (TotalItemCount + PageSize - 1) / PageSize);
             page = Math.Clamp(number, 1, pages);
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Paging });
         }
 
@@ -465,6 +483,7 @@ namespace Syncfusion.Blazor.Grids
             editing = true;
             adding = isNew;
             editErrors = new();
+            clearedFields.Clear();
             editContext = row == null ? null : new EditContext(row);
             StateHasChanged();
         }
@@ -476,7 +495,7 @@ namespace Syncfusion.Blazor.Grids
             var begin = new ActionEventArgs<TValue> { RequestType = Action.Save, Action = action, Data = editRow };
             await Raise(events?.OnActionBegin, begin);
             if (begin.Cancel) return;
-            editErrors = columns.Where(c => c.ValidationRules?.Required == true && string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))))
+            editErrors = columns.Where(c => c.ValidationRules?.Required == true && (string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))) || clearedFields.Contains(c.Field)))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
             if (EditsInForm && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
@@ -492,7 +511,7 @@ namespace Syncfusion.Blazor.Grids
             }
             var saved = editRow;
             editing = adding = false;
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Save, Action = action, Data = saved });
         }
 
@@ -528,7 +547,7 @@ namespace Syncfusion.Blazor.Grids
                 return;
             }
             SelectedRecords.RemoveAll(s => Equals(Key(s), Key(row)));
-            await Refresh();
+            await Reload();
             await Raise(events?.OnActionComplete, new ActionEventArgs<TValue> { RequestType = Action.Delete, Action = "Delete", Data = row });
         }
 
@@ -656,7 +675,7 @@ namespace Syncfusion.Blazor.Grids
                     b.OpenElement(5, "input");
                     b.AddAttribute(6, "type", "checkbox");
                     b.AddAttribute(7, "checked", column.Visible);
-                    b.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => column.Visible = e.Value is true));
+                    b.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => column.Show(e.Value is true)));
                     b.CloseElement();
                     b.AddContent(9, " " + column.HeaderText + " ");
                     b.CloseElement();
@@ -925,6 +944,7 @@ namespace Syncfusion.Blazor.Grids
                 b.AddAttribute(9, "value", isDate && value is IFormattable date ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : Convert.ToString(value, CultureInfo.InvariantCulture));
                 b.AddAttribute(10, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e =>
                 {
+                    if (e.Value as string == "") clearedFields.Add(column.Field); else clearedFields.Remove(column.Field);
                     try { FieldValue.Set(row, column.Field, e.Value as string); } catch (FormatException) { }
                 }));
             }
@@ -963,6 +983,7 @@ namespace Syncfusion.Blazor.Grids
                     foreach (var column in VisibleColumns.Where(c => !string.IsNullOrEmpty(c.Field) && c.Type != ColumnType.CheckBox))
                     {
                         inner.OpenElement(10, "div");
+                        inner.SetKey(column);   // a column shown later (ShowColumns) gets its own editor, not another's
                         inner.AddAttribute(11, "class", "form-group");
                         inner.OpenElement(12, "label");
                         inner.AddContent(13, column.HeaderText);
@@ -1032,7 +1053,11 @@ namespace Syncfusion.Blazor.Grids
         [Parameter] public string HeaderText { get; set; }
         [Parameter] public string Width { get; set; }
         [Parameter] public ValidationRules ValidationRules { get; set; }
-        [Parameter] public bool Visible { get; set; } = true;
+        /// <summary>Taken when the page declares another value, so a ShowColumns or the column chooser holds over the page's
+        /// re-renders, as Syncfusion's columns keep their state.</summary>
+        [Parameter] public bool Visible { get => shown; set { if (value != declaredVisible) shown = declaredVisible = value; } }
+        private bool shown = true, declaredVisible = true;
+        internal void Show(bool on) => shown = on;
         [Parameter] public bool IsPrimaryKey { get; set; }
         [Parameter] public TextAlign TextAlign { get; set; }
         [Parameter] public ColumnType Type { get; set; }
