@@ -373,8 +373,7 @@ public static class EntitySets
     static JsonNode NewKey(Type type, List<JsonObject> rows, string name)
     {
         type = Nullable.GetUnderlyingType(type) ?? type;
-        if (type == typeof(Guid)) return JsonValue.Create(Guid.NewGuid());
-        if (type == typeof(string)) return JsonValue.Create(Guid.NewGuid().ToString());
+        if (type == typeof(Guid) || type == typeof(string)) return JsonNode.Parse($"\"{Guid.NewGuid()}\"");   // as a seed row holds it
         return JsonValue.Create(rows.Select(r => long.TryParse(Text(r[name]), out var n) ? n : 0).DefaultIfEmpty(0).Max() + 1);
     }
 

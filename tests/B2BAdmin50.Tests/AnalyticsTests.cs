@@ -38,6 +38,7 @@ public class AnalyticsTests : AppTestContext
             Assert.Equal(3, page.FindAll(".commercial-list .card").Count);
             Assert.Equal(5, page.FindAll(".notification-container li").Count);
         }, Wait);
+        Eventually(() => Assert.NotEmpty(JSInterop.Invocations["ReadMarkerts"]));   // the map drew its first markers
         return page;
     }
 
