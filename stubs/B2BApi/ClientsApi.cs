@@ -1,15 +1,12 @@
 // Stands in for the backend endpoints of the client area: the client form (api/getclient, api/addclient with the activation
 // of a registration, the logo), the comment thread, the client and portal users, a client's payment and shipping methods,
 // the target-bonus import, the client's API key and the client reports, over the store's rows.
-using System.Globalization;
-using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using B2BAdmin.Models;
 using B2BAdmin.ViewModels;
-using ClosedXML.Excel;
 using Microsoft.AspNetCore.Mvc;
 
 namespace B2BApi;
@@ -24,43 +21,6 @@ public static class ClientsApi
     static JsonObject Client(Store s, Guid uid) => s["client"].FirstOrDefault(r => Store.GuidOf(r, "uid") == uid);
 
     static Guid? HeaderGuid(HttpRequest request, string name) => Guid.TryParse(request.Headers[name], out var g) ? g : null;
-
-    /// <summary>The workbooks of an upload: the .xlsx itself, or each .xlsx inside a .zip.</summary>
-    static IEnumerable<XLWorkbook> Workbooks(IFormFile file)
-    {
-        if (!file.FileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase)) { yield return new XLWorkbook(file.OpenReadStream()); yield break; }
-        using var zip = new ZipArchive(file.OpenReadStream());
-        foreach (var entry in zip.Entries.Where(e => e.Name.EndsWith(".xlsx", StringComparison.OrdinalIgnoreCase)))
-        {
-            var copy = new MemoryStream();
-            using (var stream = entry.Open()) stream.CopyTo(copy);
-            yield return new XLWorkbook(copy);
-        }
-    }
-
-    /// <summary>Each row under the first sheet's header row, as a JSON object named by the headers.</summary>
-    static IEnumerable<JsonObject> SheetRows(XLWorkbook book)
-    {
-        var sheet = book.Worksheet(1);
-        var headers = sheet.Row(1).CellsUsed().ToDictionary(c => c.Address.ColumnNumber, c => c.GetString().Trim());
-        foreach (var row in sheet.RowsUsed().Skip(1))
-        {
-            var item = new JsonObject();
-            foreach (var (column, name) in headers)
-            {
-                var value = row.Cell(column).Value;
-                item[name] = value.Type switch
-                {
-                    XLDataType.DateTime => JsonValue.Create(value.GetDateTime()),
-                    XLDataType.Number => JsonValue.Create(value.GetNumber()),
-                    XLDataType.Boolean => JsonValue.Create(value.GetBoolean()),
-                    XLDataType.Blank => null,
-                    _ => JsonValue.Create(value.ToString(CultureInfo.InvariantCulture)),
-                };
-            }
-            yield return item;
-        }
-    }
 
     /// <summary>The invoices (type 0) of a client, or of every client; the reports are computed from them.</summary>
     static List<DocumentModel> Invoices(Store s, Guid? client) =>
@@ -247,16 +207,14 @@ public static class ClientsApi
             var bonuses = new List<JsonObject>();
             try
             {
-                foreach (var book in Workbooks(file))
-                    using (book)
-                        foreach (var item in SheetRows(book))
-                        {
-                            var bonus = item.Deserialize<ClientTargetBonusModel>(Json);
-                            if (!item.Any(p => p.Key.Equals("Active", StringComparison.OrdinalIgnoreCase))) bonus.Active = true;
-                            bonus.Uid = Guid.NewGuid();
-                            bonus.ClientUid = client;
-                            bonuses.Add(JsonSerializer.SerializeToNode(bonus).AsObject());
-                        }
+                foreach (var item in ImportsApi.SheetRows(file))
+                {
+                    var bonus = item.Deserialize<ClientTargetBonusModel>(Json);
+                    if (!item.Any(p => p.Key.Equals("Active", StringComparison.OrdinalIgnoreCase))) bonus.Active = true;
+                    bonus.Uid = Guid.NewGuid();
+                    bonus.ClientUid = client;
+                    bonuses.Add(JsonSerializer.SerializeToNode(bonus).AsObject());
+                }
             }
             catch (Exception e) when (e is JsonException or InvalidDataException or ArgumentException or InvalidOperationException)
             {

@@ -39,7 +39,7 @@ public static class ImportsApi
     }
 
     /// <summary>Each row under the header row of the first sheet of each workbook, named by the headers; numbers as text.</summary>
-    static IEnumerable<JsonObject> SheetRows(IFormFile file)
+    internal static IEnumerable<JsonObject> SheetRows(IFormFile file)
     {
         foreach (var (_, content) in Files(file))
         {

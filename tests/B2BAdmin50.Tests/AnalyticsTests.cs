@@ -99,18 +99,6 @@ public class AnalyticsTests : AppTestContext
         Assert.All(pins, p => Assert.Equal("Demo Trade d.o.o.", p.Name));
     }
 
-    /// <summary>Hands out the token as the browser's provider does: only after the page has rendered once.</summary>
-    private sealed class BrowserTokenProvider : IAccessTokenProvider
-    {
-        public async ValueTask<AccessTokenResult> RequestAccessToken()
-        {
-            await Task.Yield();
-            return new(AccessTokenResultStatus.Success, new AccessToken { Value = "test-token", Expires = DateTimeOffset.Now.AddHours(1) }, null, null);
-        }
-
-        public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options) => RequestAccessToken();
-    }
-
     [Fact]
     public void DailySalesShowTheDaysOrdersByApplicationAndSalespersonAndShowAllOrdersOnRequest()
     {

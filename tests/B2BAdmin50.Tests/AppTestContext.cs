@@ -87,6 +87,18 @@ public abstract class AppTestContext : BunitContext
         if (disposing) Api.Dispose();
     }
 
+    /// <summary>Hands out the token as the browser's provider does: only after the page has rendered once.</summary>
+    protected sealed class BrowserTokenProvider : IAccessTokenProvider
+    {
+        public async ValueTask<AccessTokenResult> RequestAccessToken()
+        {
+            await Task.Yield();
+            return new(AccessTokenResultStatus.Success, new AccessToken { Value = "test-token", Expires = DateTimeOffset.Now.AddHours(1) }, null, null);
+        }
+
+        public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options) => RequestAccessToken();
+    }
+
     private sealed class TestTokenProvider : IAccessTokenProvider
     {
         private static AccessTokenResult Token => new(AccessTokenResultStatus.Success, new AccessToken { Value = "test-token", Expires = DateTimeOffset.Now.AddHours(1) }, null, null);

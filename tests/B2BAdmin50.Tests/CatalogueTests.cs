@@ -29,38 +29,34 @@ public class CatalogueTests : AppTestContext
 
     private int Count(string set) { lock (Store.Sync) return Store[set].Count; }
 
-    /// <summary>Finds and triggers on the renderer's dispatcher, so no render of the grids' reads falls in between.</summary>
-    private static void Do<T>(IRenderedComponent<T> page, Action action) where T : IComponent
-        => page.InvokeAsync(action).GetAwaiter().GetResult();
-
     private static void Toolbar<T>(IRenderedComponent<T> page, string item, string grid = "") where T : IComponent
-        => Do(page, () => page.FindAll(grid + " .e-toolbar button").Single(b => b.TextContent.Trim() == item).Click());
+        => Act(() => page.FindAll(grid + " .e-toolbar button").Single(b => b.TextContent.Trim() == item).Click());
 
     private static void Select<T>(IRenderedComponent<T> page, string text, string grid = "") where T : IComponent
-        => Do(page, () =>
+        => Act(() =>
         {
             var row = page.FindAll(grid + " " + Rows).Single(r => r.TextContent.Contains(text));
             if (!row.ClassList.Contains("e-active")) row.Click();
         });
 
     private static void Input<T>(IRenderedComponent<T> page, string selector, object value) where T : IComponent
-        => Do(page, () => page.Find(".e-edit-dialog " + selector).Change(value));
+        => Act(() => page.Find(".e-edit-dialog " + selector).Change(value));
 
     /// <summary>Saves the edit dialog and waits until the grid has closed it and read its rows again.</summary>
     private static void Save<T>(IRenderedComponent<T> page) where T : IComponent
     {
-        Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        Act(() => page.Find(".e-edit-dialog button.e-update").Click());
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".e-edit-dialog")), Wait);
     }
 
     private static void SaveRefused<T>(IRenderedComponent<T> page) where T : IComponent
-        => Do(page, () => page.Find(".e-edit-dialog button.e-update").Click());
+        => Act(() => page.Find(".e-edit-dialog button.e-update").Click());
 
     private static void Delete<T>(IRenderedComponent<T> page, string text, string grid = "") where T : IComponent
     {
         Select(page, text, grid);
         Toolbar(page, "Delete", grid);
-        Do(page, () => page.Find(".e-confirm button.btn-danger").Click());
+        Act(() => page.Find(".e-confirm button.btn-danger").Click());
         page.WaitForAssertion(() => Assert.DoesNotContain(page.FindAll(grid + " " + Rows), r => r.TextContent.Contains(text)), Wait);
     }
 
@@ -72,7 +68,7 @@ public class CatalogueTests : AppTestContext
     }
 
     private static void Tab<T>(IRenderedComponent<T> page, string header) where T : IComponent
-        => Do(page, () => page.FindAll(".e-tab-header a").Single(a => a.TextContent.Contains(header)).Click());
+        => Act(() => page.FindAll(".e-tab-header a").Single(a => a.TextContent.Contains(header)).Click());
 
     [Fact]
     public void ManufacturerIsAddedWithAnImageThatIsRemovedOnEditAndIsDeleted()
@@ -92,7 +88,7 @@ public class CatalogueTests : AppTestContext
 
         page.WaitForAssertion(() => Assert.Equal(seeded + 1, page.FindAll(Rows).Count), Wait);
         Edit(page, "Geopoetika");
-        Do(page, () => page.Find(".e-edit-dialog .image button").Click());
+        Act(() => page.Find(".e-edit-dialog .image button").Click());
         page.WaitForAssertion(() => Assert.Null(Row("Autors", "Name", "Geopoetika")["AutorImage"]), Wait);
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".e-edit-dialog .image img")), Wait);
         Input(page, "input[placeholder=Autor_Description]", "Travel and maps");
@@ -179,13 +175,13 @@ public class CatalogueTests : AppTestContext
     {
         var page = Render<DocumentStatues>();
         page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(Rows)), Wait);
-        Do(page, () => page.Find(".e-pagesizes").Change("50"));
+        Act(() => page.Find(".e-pagesizes").Change("50"));
         page.WaitForAssertion(() => Assert.Equal(Count("documentstate"), page.FindAll(Rows).Count), Wait);
 
         Toolbar(page, "Add");
         Input(page, "input[name=name]", "Delivered");
         Input(page, "input[name=color]", "badge-light-success");
-        Do(page, () => page.Find(".e-edit-dialog select").Change("1"));   // ActAssigned
+        Act(() => page.Find(".e-edit-dialog select").Change("1"));   // ActAssigned
         Save(page);
         page.WaitForAssertion(() => Assert.Contains("ActAssigned", page.FindAll(Rows).Single(r => r.TextContent.Contains("Delivered")).TextContent), Wait);
         Assert.Equal("60", Text(Row("documentstate", "name", "Delivered")["type"]));
@@ -207,7 +203,7 @@ public class CatalogueTests : AppTestContext
 
         Toolbar(page, "Add");
         Assert.False(page.Find(".e-edit-dialog select").HasAttribute("disabled"));
-        Do(page, () => page.Find(".e-edit-dialog button.e-cancel").Click());
+        Act(() => page.Find(".e-edit-dialog button.e-cancel").Click());
 
         Edit(page, "Assigned to transport");
         var type = page.Find(".e-edit-dialog select");
@@ -248,7 +244,7 @@ public class CatalogueTests : AppTestContext
         Toolbar(page, "Add");
         Input(page, "input[name=name]", "Subotica");
         page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(".e-edit-dialog select option").Count), Wait);
-        Do(page, () => page.Find(".e-edit-dialog select").Change("3"));   // Nikola Ilić
+        Act(() => page.Find(".e-edit-dialog select").Change("3"));   // Nikola Ilić
         Save(page);
         page.WaitForAssertion(() => Assert.Contains("Nikola Ilić", page.FindAll(Rows).Single(r => r.TextContent.Contains("Subotica")).TextContent), Wait);
         var uid = Text(Row("Routes", "name", "Subotica")["uid"]);
@@ -276,12 +272,12 @@ public class CatalogueTests : AppTestContext
 
         Toolbar(page, "Toolbar_DeactivateRoute");
         dialogs.WaitForAssertion(() => Assert.Contains("Dialog_DeactivateRouteText", dialogs.Markup), Wait);
-        Do(dialogs, () => dialogs.FindAll("button").Single(b => b.TextContent == "Cancel").Click());
+        Act(() => dialogs.FindAll("button").Single(b => b.TextContent == "Cancel").Click());
         Assert.True(Active());
 
         Toolbar(page, "Toolbar_DeactivateRoute");
         dialogs.WaitForAssertion(() => Assert.Contains("Dialog_DeactivateRouteText", dialogs.Markup), Wait);
-        Do(dialogs, () => dialogs.FindAll("button").Single(b => b.TextContent == "OK").Click());
+        Act(() => dialogs.FindAll("button").Single(b => b.TextContent == "OK").Click());
         page.WaitForAssertion(() => Assert.False(Active()), Wait);
         page.WaitForAssertion(() => Assert.False(page.FindAll(Rows).Single(r => r.TextContent.Contains("Novi Sad")).QuerySelector("input[type=checkbox]")!.HasAttribute("checked")), Wait);
         Assert.False(Enabled("Toolbar_DeactivateRoute"));
@@ -291,7 +287,7 @@ public class CatalogueTests : AppTestContext
         Assert.False(Enabled("Toolbar_DeactivateRoute"));
         Toolbar(page, "Toolbar_ActivateRoute");
         dialogs.WaitForAssertion(() => Assert.Contains("Dialog_ActivateRouteText", dialogs.Markup), Wait);
-        Do(dialogs, () => dialogs.FindAll("button").Single(b => b.TextContent == "OK").Click());
+        Act(() => dialogs.FindAll("button").Single(b => b.TextContent == "OK").Click());
         page.WaitForAssertion(() => Assert.True(Active()), Wait);
     }
 

@@ -165,17 +165,6 @@ public class CmsTests : AppTestContext
         Assert.Equal("/news/warehouse", row["CustomLink"]!.ToString());
     }
 
-    private sealed class BrowserTokenProvider : IAccessTokenProvider
-    {
-        public async ValueTask<AccessTokenResult> RequestAccessToken()
-        {
-            await Task.Yield();
-            return new(AccessTokenResultStatus.Success, new AccessToken { Value = "test-token", Expires = DateTimeOffset.Now.AddHours(1) }, null, null);
-        }
-
-        public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options) => RequestAccessToken();
-    }
-
     /// <summary>The API can't be reached for a DELETE (the other calls go through).</summary>
     private sealed class OfflineForDeletes : DelegatingHandler
     {

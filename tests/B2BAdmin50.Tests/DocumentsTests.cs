@@ -21,9 +21,6 @@ public class DocumentsTests : AppTestContext
         lock (Store.Sync) return Store["document"].Single(d => d["Uid"]!.GetValue<string>() == uid).DeepClone().AsObject();
     }
 
-    /// <summary>Finds and triggers in one step on the renderer, so no render comes between them.</summary>
-    private static void On<T>(IRenderedComponent<T> page, Action action) where T : IComponent => page.InvokeAsync(action).Wait();
-
     private static int Column(IRenderedComponent<IComponent> page, string header) =>
         page.FindAll("thead tr:first-child th").ToList().FindIndex(h => h.TextContent.Contains(header));
 
@@ -36,21 +33,21 @@ public class DocumentsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Contains($"1 / 2 ({orders})", page.Find(".e-pagecountmsg").TextContent), Wait);
         Assert.Equal(15, page.FindAll(Rows).Count);
 
-        On(page, () => page.Find(".e-pager button.e-next").Click());
+        Act(() => page.Find(".e-pager button.e-next").Click());
         page.WaitForAssertion(() => Assert.Equal(orders - 15, page.FindAll(Rows).Count), Wait);
 
-        On(page, () => page.FindAll("thead tr:first-child th")[Column(page, "GRID_Reference")].QuerySelector(".e-headertext")!.Click());
+        Act(() => page.FindAll("thead tr:first-child th")[Column(page, "GRID_Reference")].QuerySelector(".e-headertext")!.Click());
         page.WaitForAssertion(() => Assert.Contains("WEB-1116", page.FindAll(Rows)[^1].TextContent), Wait);
 
-        On(page, () => page.FindAll(".e-filterbar th")[Column(page, "GRID_DocumentState")].QuerySelector("input")!.Change("Rejected"));
+        Act(() => page.FindAll(".e-filterbar th")[Column(page, "GRID_DocumentState")].QuerySelector("input")!.Change("Rejected"));
         page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(Rows).Count), Wait);
         Assert.All(page.FindAll(Rows), r => Assert.Contains("Rejected", r.TextContent));
 
-        On(page, () => page.FindAll(Rows).Single(r => r.TextContent.Contains("WEB-1105")).QuerySelector("span[style*=cursor]")!.Click());
+        Act(() => page.FindAll(Rows).Single(r => r.TextContent.Contains("WEB-1105")).QuerySelector("span[style*=cursor]")!.Click());
         page.WaitForAssertion(() => Assert.Equal(6, page.FindAll(".modal-body select option").Count), Wait);
         var closed = page.FindAll(".modal-body select option").Single(o => o.TextContent == "Closed").GetAttribute("value");
-        On(page, () => page.Find(".modal-body select").Change(closed));
-        On(page, () => page.Find(".modal-footer button").Click());
+        Act(() => page.Find(".modal-body select").Change(closed));
+        Act(() => page.Find(".modal-footer button").Click());
 
         page.WaitForAssertion(() => Assert.Equal("Closed", StoredDocument("11000000-0000-4000-8000-000000001005")["DocumentStateName"]!.GetValue<string>()), Wait);
         Assert.Equal(7, StoredDocument("11000000-0000-4000-8000-000000001005")["DocumentState"]!.GetValue<int>());
@@ -68,9 +65,9 @@ public class DocumentsTests : AppTestContext
         var claim = Render<DocumentEditPage>(p => p.Add(d => d.DocumentId, Guid.Parse(Claim)));
         claim.WaitForAssertion(() => Assert.Equal(6, claim.FindAll("select.e-dropdownlist option").Count), Wait);
         var approved = claim.FindAll("select.e-dropdownlist option").Single(o => o.TextContent == "Approved").GetAttribute("value");
-        On(claim, () => claim.Find("select.e-dropdownlist").Change(approved));
-        On(claim, () => claim.Find("#qtyInput").Change("1"));
-        On(claim, () => claim.FindAll("button").Single(b => b.TextContent.Contains("BTN_SAVE")).Click());
+        Act(() => claim.Find("select.e-dropdownlist").Change(approved));
+        Act(() => claim.Find("#qtyInput").Change("1"));
+        Act(() => claim.FindAll("button").Single(b => b.TextContent.Contains("BTN_SAVE")).Click());
 
         claim.WaitForAssertion(() => Assert.Contains("MSG_INFO_DATA_SAVED", claim.Markup), Wait);
         var stored = StoredDocument(Claim);
@@ -86,8 +83,8 @@ public class DocumentsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(6, page.FindAll("select.e-dropdownlist option").Count), Wait);
         Assert.Contains("Claim_EmptyNote", page.Find("textarea").TextContent);
 
-        On(page, () => page.Find("#qtyInput").Change("5"));
-        On(page, () => page.FindAll("div.btn").Single(b => b.TextContent == "POWEREDITOR_CLAIM_btnSubmit").Click());
+        Act(() => page.Find("#qtyInput").Change("5"));
+        Act(() => page.FindAll("div.btn").Single(b => b.TextContent == "POWEREDITOR_CLAIM_btnSubmit").Click());
 
         Eventually(() => Assert.Equal(5m, StoredDocument(Claim)["DocumentItems"]![0]!["Qty"]!.GetValue<decimal>()));
         Assert.Null(StoredDocument(Claim)["Note"]);
@@ -107,7 +104,7 @@ public class DocumentsTests : AppTestContext
         router.WaitForAssertion(() => Assert.Contains("DOCUMENT_TYPE_ORDER #WEB-112", router.Markup), Wait);
         Assert.NotNull(router.Find("fieldset[disabled]"));
 
-        On(router, () => router.FindAll("button").Single(b => b.TextContent.Contains("DocumentEdit_Provisioning")).Click());
+        Act(() => router.FindAll("button").Single(b => b.TextContent.Contains("DocumentEdit_Provisioning")).Click());
         Assert.EndsWith("/DocumentProvisioning/" + link.Split('/').Last(), nav.Uri);
     }
 
@@ -117,12 +114,12 @@ public class DocumentsTests : AppTestContext
         var page = Render<DocumentProvisioningPage>(p => p.Add(d => d.DocumentId, Guid.Parse(Order)));
         page.WaitForAssertion(() => Assert.Equal("{\"warehouse\":\"Central\",\"priority\":1}", page.Find("textarea").GetAttribute("value")), Wait);
 
-        On(page, () => page.Find("textarea").Change("{\"warehouse\":\"North\"}"));
-        On(page, () => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_SAVE")).Click());
+        Act(() => page.Find("textarea").Change("{\"warehouse\":\"North\"}"));
+        Act(() => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_SAVE")).Click());
         page.WaitForAssertion(() => Assert.Contains("MSG_INFO_DATA_SAVED", page.Markup), Wait);
         Assert.Equal("{\"warehouse\":\"North\"}", StoredDocument(Order)["ProvisioningSettings"]!.GetValue<string>());
 
-        On(page, () => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_PREVIEW")).Click());
+        Act(() => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_PREVIEW")).Click());
         Assert.EndsWith("/DocumentPreview/" + Order, Services.GetRequiredService<NavigationManager>().Uri);
     }
 
@@ -133,8 +130,8 @@ public class DocumentsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Contains("Central", page.Find("textarea").GetAttribute("value")), Wait);
         void Save(string text)
         {
-            On(page, () => page.Find("textarea").Change(text));
-            On(page, () => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_SAVE")).Click());
+            Act(() => page.Find("textarea").Change(text));
+            Act(() => page.FindAll("button").Single(b => b.TextContent.Contains("DOCUMENT_TYPE_SAVE")).Click());
         }
 
         Save("{broken");
@@ -155,18 +152,18 @@ public class DocumentsTests : AppTestContext
         var page = (IRenderedComponent<IComponent>)Render<DocumentQuery>();
         page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(Rows)), Wait);
 
-        On(page, () => page.Find("button.e-addrule").Click());
-        On(page, () => page.Find("select.e-rule-field").Change("ClientName"));
-        On(page, () => page.Find("input.e-rule-value").Change("Northwind Market"));
+        Act(() => page.Find("button.e-addrule").Click());
+        Act(() => page.Find("select.e-rule-field").Change("ClientName"));
+        Act(() => page.Find("input.e-rule-value").Change("Northwind Market"));
         int expected;
         lock (Store.Sync) expected = Store["document"].Count(d => d["ClientName"]?.GetValue<string>() == "Northwind Market");
         page.WaitForAssertion(() => Assert.Contains($"({expected})", page.Find(".e-pagecountmsg").TextContent), Wait);
         Assert.All(page.FindAll(Rows), r => Assert.Contains("Northwind Market", r.TextContent));
 
-        On(page, () => page.Find(".e-toolbar button").Click());
-        On(page, () => page.FindAll(".e-ccdlg label").Single(l => l.TextContent.Contains("DocumentQuery_ClientName")).QuerySelector("input")!.Change(false));
+        Act(() => page.Find(".e-toolbar button").Click());
+        Act(() => page.FindAll(".e-ccdlg label").Single(l => l.TextContent.Contains("DocumentQuery_ClientName")).QuerySelector("input")!.Change(false));
         page.WaitForAssertion(() => Assert.Equal(-1, Column(page, "DocumentQuery_ClientName")), Wait);
-        On(page, () => page.FindAll(".e-ccdlg label").Single(l => l.TextContent.Contains("DocumentQuery_ClientName")).QuerySelector("input")!.Change(true));
+        Act(() => page.FindAll(".e-ccdlg label").Single(l => l.TextContent.Contains("DocumentQuery_ClientName")).QuerySelector("input")!.Change(true));
         page.WaitForAssertion(() => Assert.Equal(3, Column(page, "DocumentQuery_ClientName")), Wait);
     }
 }
