@@ -10,10 +10,7 @@ public static class SalesListsApi
 {
     static List<JsonObject> Items(Store s, Guid list) => s["SalesListItems"].Where(i => Store.GuidOf(i, "SalesListUid") == list).ToList();
 
-    /// <summary>A list's Uid: text in the seeded rows, a Guid in those the entity set adds.</summary>
-    static Guid? Uid(JsonObject list) => Guid.TryParse(list["Uid"]?.ToJsonString().Trim('"'), out var uid) ? uid : null;
-
-    static JsonObject List(Store s, Guid list) => s["GetSalesList"].FirstOrDefault(l => Uid(l) == list);
+    static JsonObject List(Store s, Guid list) => s["GetSalesList"].FirstOrDefault(l => Store.GuidOf(l, "Uid") == list);
 
     static void Join(Store s)
     {
@@ -21,7 +18,7 @@ public static class SalesListsApi
         {
             var type = s["GetListTypeForCbx"].FirstOrDefault(t => (string)t["Id"] == (string)list["TypeUidString"]);
             if (type != null) list["TypeName"] = type["Name"]?.DeepClone();
-            list["SalesItemCount"] = Items(s, Uid(list) ?? Guid.Empty).Count;
+            list["SalesItemCount"] = Items(s, Store.GuidOf(list, "Uid") ?? Guid.Empty).Count;
         }
         foreach (var row in s["SalesListItems"])
             if (s["salesitemmodels"].FirstOrDefault(i => Store.GuidOf(i, "Uid") == Store.GuidOf(row, "Uid")) is { } item)
