@@ -85,14 +85,14 @@ public static class DiscountsApi
                 }
                 else
                 {
-                    campaign = new JsonObject { ["uid"] = Guid.NewGuid(), ["name"] = model.CampaignName, ["Discounts"] = new JsonArray() };
+                    campaign = new JsonObject { ["uid"] = Guid.NewGuid().ToString(), ["name"] = model.CampaignName, ["Discounts"] = new JsonArray() };
                     s["salesdiscount"].Add(campaign);
                 }
                 if (campaign["Discounts"] is not JsonArray discounts) campaign["Discounts"] = discounts = new JsonArray();
                 var options = new JsonSerializerOptions { PropertyNamingPolicy = null };
                 discounts.Add(new JsonObject
                 {
-                    ["uid"] = Guid.NewGuid(),
+                    ["uid"] = Guid.NewGuid().ToString(),
                     ["DiscountUsageTypeId"] = model.DiscountUsageTypeId.ToString(),
                     ["SelectAllProducts"] = model.SelectAllProducts,
                     ["AddedClients"] = JsonSerializer.SerializeToNode(model.AddedClients, options),

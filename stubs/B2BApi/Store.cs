@@ -1,12 +1,20 @@
 // Stands in for the B2B backend's database: an in-memory store of JSON rows, one entity set per seed/*.json file.
+using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 
 namespace B2BApi;
 
 public class Store
 {
     static readonly JsonDocumentOptions ReadOptions = new() { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
+
+    /// <summary>The day the seeds take as today.</summary>
+    public static readonly DateTime SeedDay = new(2026, 12, 13);
+
+    /// <summary>The whole days from SeedDay to the day the store starts: Load moves every seeded date by them.</summary>
+    public static readonly int DayShift = (DateTime.Today - SeedDay).Days;
 
     /// <summary>Entity sets by name (the seed file name without ".json"), case-insensitive.</summary>
     public Dictionary<string, List<JsonObject>> Sets { get; } = new(StringComparer.OrdinalIgnoreCase);
@@ -36,7 +44,9 @@ public class Store
         var store = new Store();
         foreach (var file in Directory.GetFiles(folder, "*.json"))
         {
-            var array = JsonNode.Parse(File.ReadAllText(file), documentOptions: ReadOptions)!.AsArray();
+            var text = Regex.Replace(File.ReadAllText(file), @"(?<="")\d{4}-\d{2}-\d{2}(?=[T""])", m =>
+                DateTime.ParseExact(m.Value, "yyyy-MM-dd", CultureInfo.InvariantCulture).AddDays(DayShift).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            var array = JsonNode.Parse(text, documentOptions: ReadOptions)!.AsArray();
             store.Sets[Path.GetFileNameWithoutExtension(file)] = array.Select(n => n!.AsObject().DeepClone().AsObject()).ToList();
         }
         return store;

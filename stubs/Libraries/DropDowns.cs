@@ -88,7 +88,7 @@ namespace Syncfusion.Blazor.DropDowns
         private object loadedSource, loadedQuery;
         private bool loaded;
         private int loads;
-        /// <summary>The text typed into a combo box or auto-complete over a data manager, and how it matches the Text field.</summary>
+        /// <summary>The text typed into a combo box or auto-complete, and how it matches the Text field.</summary>
         private string typed, typedOperator;
         private bool typedIgnoreCase;
 
@@ -128,10 +128,10 @@ namespace Syncfusion.Blazor.DropDowns
             if (load == loads) Items = items;
         }
 
-        /// <summary>Over a data manager, reads the rows whose Text field matches what the user typed.</summary>
+        /// <summary>Reads the rows whose Text field matches what the user typed, then applies the query (its Take).</summary>
         protected async Task TypedAsync(string text, string op, bool ignoreCase)
         {
-            if (string.IsNullOrEmpty(manager?.Url) || text == typed) return;
+            if (text == typed) return;
             (typed, typedOperator, typedIgnoreCase) = (text, op, ignoreCase);
             await LoadAsync();
             StateHasChanged();

@@ -493,12 +493,12 @@ namespace Syncfusion.Blazor.Grids
             if (!editing) return;
             var action = adding ? "Add" : "Edit";
             var begin = new ActionEventArgs<TValue> { RequestType = Action.Save, Action = action, Data = editRow };
-            await Raise(events?.OnActionBegin, begin);
-            if (begin.Cancel) return;
             editErrors = columns.Where(c => c.ValidationRules?.Required == true && (string.IsNullOrEmpty(Convert.ToString(FieldValue.Get(editRow, c.Field))) || clearedFields.Contains(c.Field)))
                 .Select(c => (c.HeaderText ?? c.Field) + ": required").ToList();
             if (EditsInForm && editContext != null && !editContext.Validate()) editErrors.AddRange(editContext.GetValidationMessages());
             if (editErrors.Count > 0) { StateHasChanged(); return; }
+            await Raise(events?.OnActionBegin, begin);
+            if (begin.Cancel) return;
             try
             {
                 if (adding) await DataAccess.InsertAsync(DataSource, DataManager, editRow);

@@ -80,7 +80,7 @@ public class AnalyticsTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("select.e-dropdownlist option").Count), Wait);
         Assert.Single(JSInterop.Invocations["initMap"]);
 
-        Act(() => page.Find("input.e-datepicker").Change("2026-12-12"));
+        Act(() => page.Find("input.e-datepicker").Change(SeedDay("2026-12-12").ToString("yyyy-MM-dd")));
         Act(() => page.Find("div.btn").Click());
         Assert.Empty(JSInterop.Invocations["AddMapLayers"]);
 
@@ -104,7 +104,7 @@ public class AnalyticsTests : AppTestContext
     {
         Services.AddSingleton<IAccessTokenProvider, BrowserTokenProvider>();   // the page shows its spinner while it loads
         var page = Render<Daily>();
-        Act(() => page.FindAll("input.e-datepicker")[1].Change("2026-12-13"));
+        Act(() => page.FindAll("input.e-datepicker")[1].Change(SeedDay("2026-12-13").ToString("yyyy-MM-dd")));
         Act(() => page.Find("button.test-daily-razor").Click());
 
         page.WaitForAssertion(() => Assert.Equal(["12", $"{58350m:N2}"], page.FindAll("h3").Select(h => h.TextContent)), Wait);

@@ -148,12 +148,15 @@ public class ErpTests : AppTestContext
 
         Act(() => page.FindAll(".dashboard-content-left tbody tr").Single(r => r.TextContent.Contains("dt-erp-7f3a9c")).Click());
         page.WaitForAssertion(() => Assert.Equal(5, page.FindAll(".modal-body tbody tr").Count), Wait);
-        Act(() => page.Find(".modal-body select").Change("3"));
-        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".modal-body tbody tr").Count), Wait);
-        Act(() => page.Find(".modal-body select").Change("4"));
-        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll(".modal-body tbody tr").Count), Wait);
+        // The key's calls are seeded on 03-03, 03-17, 04-02, 04-09 (GetInvoices) and 04-21; a month's rows are the calls the store holds in it.
+        int Calls(int month) { lock (Store.Sync) return Store["smartapicalls"].Count(c => (string)c["ApiKeyUid"] == "17000000-0000-4000-8000-000000000301" && c["CallDate"]!.GetValue<DateTime>().Month == month); }
+        int march = SeedDay("2026-03-03").Month, april = SeedDay("2026-04-09").Month;
+        Act(() => page.Find(".modal-body select").Change(march.ToString()));
+        page.WaitForAssertion(() => Assert.Equal(Calls(march), page.FindAll(".modal-body tbody tr").Count), Wait);
+        Act(() => page.Find(".modal-body select").Change(april.ToString()));
+        page.WaitForAssertion(() => Assert.Equal(Calls(april), page.FindAll(".modal-body tbody tr").Count), Wait);
         Assert.Contains("GetInvoices", page.Find(".modal-body tbody").TextContent);
-        Act(() => page.Find(".modal-body select").Change("5"));
+        Act(() => page.Find(".modal-body select").Change(SeedDay("2026-06-15").Month.ToString()));
         page.WaitForAssertion(() => Assert.Contains("Za odabani period ne postoje informacije!", page.Find(".modal-body").TextContent), Wait);
     }
 }

@@ -27,8 +27,8 @@ public class SellerVisitsTests : AppTestContext
 
     private static void Dates(IRenderedComponent<IComponent> page, string from, string to)
     {
-        if (from != null) Change(page, () => page.FindAll("input[type=date]")[0], from);
-        if (to != null) Change(page, () => page.FindAll("input[type=date]")[1], to);
+        if (from != null) Change(page, () => page.FindAll("input[type=date]")[0], SeedDay(from).ToString("yyyy-MM-dd"));
+        if (to != null) Change(page, () => page.FindAll("input[type=date]")[1], SeedDay(to).ToString("yyyy-MM-dd"));
     }
 
     private static void Click(IRenderedComponent<IComponent> page, string button)
