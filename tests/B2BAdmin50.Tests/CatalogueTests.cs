@@ -324,6 +324,14 @@ public class CatalogueTests : AppTestContext
     }
 
     [Fact]
+    public void ShippingMethodsListTheSeededMethodsEachNameLinkingToItsDetails()
+    {
+        var page = Render<ShippingMethods>();
+        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll(Rows).Count), Wait);
+        Assert.Equal($"/Settings/ShippingMethodDetails/Courier/{Courier}", page.FindAll(Rows + " a").Single(a => a.TextContent == "Courier").GetAttribute("href"));
+    }
+
+    [Fact]
     public void ShippingMethodGetsAPriceBandListsItsWarehousesAndGetsAClient()
     {
         var page = Render<ShippingMethodDetails>(p => p.Add(s => s.shippingMethodUid, Courier).Add(s => s.shippingMethodName, "Courier"));
