@@ -18,6 +18,8 @@ namespace B2BAdmin.Models
     /// <summary>The type of a structured content item; 0 and 1 are laid out differently.</summary>
     public class StructuredContentType
     {
+        public Guid Uid { get; set; }
+        public string Name { get; set; }
         public int structured_content_type { get; set; }
     }
 }

@@ -101,6 +101,7 @@ public static class EntitySets
         new("GetAllPages", typeof(AspnetPathModel)),
         new("structuredcontentheadernew", typeof(StructuredContentHeader), Segments: "TypeUid,Type",
             Map: "Type:Type.structured_content_type"),
+        new("structuredcontenttype", typeof(StructuredContentType)),
         new("report/bySalesPerson", typeof(ReportBySalesPersonModel)),
         new("PowerBIReports", typeof(PowerBIReportByClientModel)),
         new("ProjectManagment/Tasks", typeof(WtTask), Map: "CommercialistUid:CommercialistUid;ClientUid:ClientUid", Seed: "tasks"),

@@ -68,6 +68,17 @@ public class CmsTests : AppTestContext
     }
 
     [Fact]
+    public void TheNewsAndBannerTypesAreListedEachNameLinkingToItsContentList()
+    {
+        var page = Render<StructureContentTypes>(p => p.Add(t => t.Type, 0));
+        page.WaitForAssertion(() => Assert.Equal(["News", "Promotions"], page.FindAll("tbody tr.e-row a").Select(a => a.TextContent).ToArray()), Wait);
+        Assert.Equal($"/CMS/Headers/{NewsType}/0/News", page.Find("tbody tr.e-row a").GetAttribute("href"));
+
+        page.Render(p => p.Add(t => t.Type, 1));
+        page.WaitForAssertion(() => Assert.Equal($"/CMS/Headers/{BannerType}/1/Banners", Assert.Single(page.FindAll("tbody tr.e-row a")).GetAttribute("href")), Wait);
+    }
+
+    [Fact]
     public void TheNewsListShowsItsTypesRowsFiltersThemAndDeletesOne()
     {
         var banners = ContentList(BannerType, 1, "Banners");
