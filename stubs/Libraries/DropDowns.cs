@@ -174,7 +174,7 @@ namespace Syncfusion.Blazor.DropDowns
             builder.AddAttribute(4, "placeholder", Placeholder);
             builder.AddAttribute(5, "disabled", !Enabled);
             builder.AddAttribute(6, "style", Width == null ? null : $"width:{Width}");
-            builder.AddAttribute(7, "value", SelectedItem is { } selected ? ItemText(selected) : ValueText);
+            builder.AddAttribute(7, "value", SelectedItem is { } selected ? ItemText(selected) : Equals(Value, default(TValue)) ? "" : ValueText);
             builder.AddAttribute(8, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => onText(e.Value as string)));
             if (onTyped != null) builder.AddAttribute(9, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, e => onTyped(e.Value as string)));
             builder.CloseElement();
