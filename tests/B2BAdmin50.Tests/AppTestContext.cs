@@ -61,13 +61,13 @@ public abstract class AppTestContext : BunitContext
 
     private static AppTestContext current;
 
+    /// <summary>A seeded day (yyyy-MM-dd) as the API stand-in holds it: moved by Store.DayShift.</summary>
+    protected static DateTime SeedDay(string day) => DateTime.ParseExact(day, "yyyy-MM-dd", null).AddDays(B2BApi.Store.DayShift);
+
     /// <summary>
     /// Runs a UI action (find an element, trigger its event) on the renderer, so that no render (the API answers on
     /// other threads) comes between finding the element and triggering its event.
     /// </summary>
-    /// <summary>A seeded day (yyyy-MM-dd) as the API stand-in holds it: moved by Store.DayShift.</summary>
-    protected static DateTime SeedDay(string day) => DateTime.ParseExact(day, "yyyy-MM-dd", null).AddDays(B2BApi.Store.DayShift);
-
     protected static void Act(Action action) => current.Renderer.Dispatcher.InvokeAsync(action).Wait();
 
     /// <summary>
