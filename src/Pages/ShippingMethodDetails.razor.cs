@@ -31,7 +31,7 @@ public class ShippingMethodDetails : B2BAdmin50.Components.BaseGridComponent<Shi
         BreadcrumbService.SetBreadcrumbPath(new List<BreadcrumbPages>
         {
             new BreadcrumbPages {Name = Local["Breadcrumb_ShippingMethods"], Uri = $"/Settings/ShippingMethod"},
-            new BreadcrumbPages {Name = shippingMethodName, Uri = $"/Settings/ShippingMethodDetails/{shippingMethodUid.ToString()}"}
+            new BreadcrumbPages {Name = shippingMethodName, Uri = $"/Settings/ShippingMethodDetails/{shippingMethodName}/{shippingMethodUid.ToString()}"}
         });
         await base.OnInitializedAsync();
     }
