@@ -14,7 +14,20 @@ public class ShellTests : AppTestContext
 {
     private static readonly Guid NorthwindId = Guid.Parse("22222222-2222-4222-8222-222222222222");
     private static readonly Guid WebShopId = Guid.Parse("aaaaaaaa-0000-4000-8000-000000000001");
+    private const string Confirmation = ".modal-body > div > input[type=checkbox]";
     private NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    /// <summary>The bell, telling when its loads at start (OnInitializedAsync, then OnParametersSetAsync) are done.</summary>
+    private sealed class LoadedNotify : Notify
+    {
+        public volatile bool Loaded;
+
+        protected override async Task OnParametersSetAsync()
+        {
+            await base.OnParametersSetAsync();
+            Loaded = true;
+        }
+    }
 
     [Fact]
     public void SignedInUserAtStartGoesToDashboardAndLogoutSignsOut()
@@ -24,7 +37,7 @@ public class ShellTests : AppTestContext
 
         var display = Render<LoginDisplay>();
         display.WaitForAssertion(() => Assert.Contains("Ana Admin", display.Markup), Wait);
-        display.FindAll("a.dropdown-item").Single(a => a.TextContent.Contains("Logout")).Click();
+        Act(() => display.FindAll("a.dropdown-item").Single(a => a.TextContent.Contains("Logout")).Click());
         Assert.EndsWith("/authentication/logout", Navigation.Uri);
     }
 
@@ -52,7 +65,7 @@ public class ShellTests : AppTestContext
             dashboard.FindAll("h5").Select(h => h.TextContent));
         Assert.Contains("MENU_ITEM_Clients_AllClients", menu.Markup);
 
-        dashboard.FindAll("a").Single(a => a.TextContent.Contains("MENU_SECION_Settings_Name")).Click();
+        Act(() => dashboard.FindAll("a").Single(a => a.TextContent.Contains("MENU_SECION_Settings_Name")).Click());
         menu.WaitForAssertion(() => Assert.Contains("MENU_ITEM_Warehouses", menu.Markup), Wait);
         Assert.DoesNotContain("MENU_ITEM_Clients_AllClients", menu.Markup);
     }
@@ -65,7 +78,7 @@ public class ShellTests : AppTestContext
 
         var select = Render<SelectClient>();
         select.WaitForAssertion(() => Assert.Equal(2, select.FindAll("tbody tr").Count), Wait);
-        select.FindAll("tbody tr").Single(r => r.TextContent.Contains("Northwind Market")).QuerySelector("button").Click();
+        Act(() => select.FindAll("tbody tr").Single(r => r.TextContent.Contains("Northwind Market")).QuerySelector("button").Click());
         select.WaitForAssertion(() => Assert.Equal(NorthwindId, Store.SelectedClients[Guid.Parse(UserId)]), Wait);
         Assert.Equal("Northwind Market", Services.GetRequiredService<LocalState>().SelectedClientName);
 
@@ -76,12 +89,14 @@ public class ShellTests : AppTestContext
     [Fact]
     public void BellShowsNotificationsAndReadAllEmptiesIt()
     {
-        var bell = Render<Notify>();
+        var bell = Render<LoadedNotify>();
         var count = Store["notifications"].Count;
+        // Read all must come after the bell's second load at start, or that load's answer brings the list back.
+        bell.WaitForState(() => bell.Instance.Loaded, Wait);
         bell.WaitForAssertion(() => Assert.Equal(count.ToString(), bell.Find(".badge-up").TextContent), Wait);
         Assert.Equal(count, bell.FindAll(".media-heading").Count);
 
-        bell.FindAll("span.cursor-pointer").Single(s => s.TextContent == "NOTIFY_ReadAll").Click();
+        Act(() => bell.FindAll("span.cursor-pointer").Single(s => s.TextContent == "NOTIFY_ReadAll").Click());
         bell.WaitForAssertion(() => Assert.Empty(bell.FindAll(".media-heading")), Wait);
         Assert.Empty(bell.FindAll(".badge-up"));
     }
@@ -91,15 +106,17 @@ public class ShellTests : AppTestContext
     {
         var header = Render<Header>();
         header.WaitForAssertion(() => Assert.NotNull(header.Instance.ModalRemoveCache), Wait);
-        header.Find("li:has(i.bx-brush)").Click();
+        Act(() => header.Find("li:has(i.bx-brush)").Click());
         header.WaitForAssertion(() => Assert.Equal(2, header.FindAll(".e-multiselect input").Count), Wait);
         Assert.True(header.Find(".modal-footer button").HasAttribute("disabled"));
-        Assert.True(header.Find(".modal-body > div > input[type=checkbox]").HasAttribute("disabled"));
+        Assert.True(header.Find(Confirmation).HasAttribute("disabled"));
 
-        header.FindAll(".e-multiselect label").Single(l => l.TextContent.Contains("B2B Web Shop")).QuerySelector("input").Change(true);
+        Act(() => header.FindAll(".e-multiselect label").Single(l => l.TextContent.Contains("B2B Web Shop")).QuerySelector("input").Change(true));
+        header.WaitForAssertion(() => Assert.False(header.Find(Confirmation).HasAttribute("disabled")), Wait);
         Assert.True(header.Find(".modal-footer button").HasAttribute("disabled"));
-        header.Find(".modal-body > div > input[type=checkbox]").Change(true);
-        header.Find(".modal-footer button").Click();
+        Act(() => header.Find(Confirmation).Change(true));
+        header.WaitForAssertion(() => Assert.False(header.Find(".modal-footer button").HasAttribute("disabled")), Wait);
+        Act(() => header.Find(".modal-footer button").Click());
 
         header.WaitForAssertion(() => Assert.Contains("Successful", header.Markup), Wait);
         Assert.Equal(new[] { WebShopId }, Store.LastCalls["RemoveCache"]);
