@@ -3,6 +3,7 @@ using B2BAdmin50.Components.Authentication;
 using B2BAdmin50.Pages;
 using B2BAdmin50.Shared;
 using Bunit;
+using Bunit.TestDoubles;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.AspNetCore.Components;
 using Xunit;
@@ -80,6 +81,8 @@ public class ShellTests : AppTestContext
         select.WaitForAssertion(() => Assert.Equal(2, select.FindAll("tbody tr").Count), Wait);
         Act(() => select.FindAll("tbody tr").Single(r => r.TextContent.Contains("Northwind Market")).QuerySelector("button").Click());
         select.WaitForAssertion(() => Assert.Equal(NorthwindId, Store.SelectedClients[Guid.Parse(UserId)]), Wait);
+        // The choice is kept in LocalState once the post is answered, and the forced reload comes last.
+        select.WaitForState(() => Services.GetRequiredService<BunitNavigationManager>().History.Any(h => h.Options.ForceLoad), Wait);
         Assert.Equal("Northwind Market", Services.GetRequiredService<LocalState>().SelectedClientName);
 
         var reloaded = Render<LoginDisplay>();
