@@ -163,17 +163,31 @@ namespace B2BAdmin50.Components.Clients.Analytic
             HttpResponseMessage httpResponse = await http.SendAsync(requestMessageBC);
             try
             {
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    ErrorMessage = httpResponse.ReasonPhrase ?? httpResponse.StatusCode.ToString();
+                    return;
+                }
                 var data = await httpResponse.Content.ReadFromJsonAsync<List<BestClient>>();
+                if (data == null)
+                {
+                    ErrorMessage = "No data";
+                    return;
+                }
                 Data = data;
                 // The list is reversed in place, likely because a bar chart draws the first
                 // category at the bottom, so the server's first row ends up on top.
                 Data.Reverse();
                 Console.WriteLine(Data);
             }
+            catch (System.Text.Json.JsonException ex)
+            {
+                ErrorMessage = ex.Message;
+            }
             finally
             {
-                // The response is disposed even when JSON reading throws; a null or non-list body
-                // makes Reverse throw here.
+                // The response is disposed even when JSON reading throws; an unreadable body
+                // leaves Data null and sets ErrorMessage.
                 httpResponse?.Dispose();
             }
         }
