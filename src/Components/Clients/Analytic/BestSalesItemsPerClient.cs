@@ -169,11 +169,14 @@ namespace B2BAdmin50.Components.Clients.Analytic
             HttpResponseMessage httpResponse = await http.SendAsync(requestMessageBC);
             try
             {
-                var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientBestSalesItemsModel>>();
-                Data = data;
-                // Reversing in place flips the server order so the first row appears at the top of
-                // the bar chart; a null body throws here.
-                Data.Reverse();
+                if (httpResponse.IsSuccessStatusCode)
+                {
+                    var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientBestSalesItemsModel>>();
+                    Data = data;
+                    // Reversing in place flips the server order so the first row appears at the top of
+                    // the bar chart; a null body leaves Data null.
+                    Data?.Reverse();
+                }
             }
             finally
             {
