@@ -158,11 +158,16 @@ namespace B2BAdmin50.Components.Clients.Analytic
             HttpResponseMessage httpResponse = await http.SendAsync(requestMessageBC);
             try
             {
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    ErrorMessage = httpResponse.StatusCode.ToString();
+                    return;
+                }
                 var data = await httpResponse.Content.ReadFromJsonAsync<List<ReportBySalesItemAutorModel>>();
                 Data = data;
                 // The in-place reverse puts the server's first row at the top of the bar chart; a
-                // null body makes this throw.
-                Data.Reverse();
+                // null body leaves Data null and no chart is drawn.
+                Data?.Reverse();
                 Console.WriteLine(Data);
             }
             finally
