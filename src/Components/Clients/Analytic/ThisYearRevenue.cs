@@ -167,11 +167,16 @@ namespace B2BAdmin50.Components.Clients.Analytic
             // The token is set on this request only, so the injected HttpClient's default headers
             // are left unchanged.
             request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", tokenString);
-            // SendAsync returns non-success status codes without throwing, so the body is read
-            // whatever the status.
+            // SendAsync returns non-success status codes without throwing, so the status is
+            // checked before the body is read.
             HttpResponseMessage httpResponse = await http.SendAsync(request);
             try
             {
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    ErrorMessage = httpResponse.StatusCode.ToString();
+                    return;
+                }
                 var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientThisYearRevenueModel>>();
                 Data = data;
                 // Sorting by Month makes the line join points in calendar order, whatever order
