@@ -190,7 +190,15 @@ namespace B2BAdmin50.Components.Clients.Analytic
             HttpResponseMessage httpResponse = await http.SendAsync(request);
             try
             {
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    return;
+                }
                 var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientThisYearRevenueModel>>();
+                if (data == null)
+                {
+                    return;
+                }
                 Data = data;
                 // Newest year first, so the chart data runs from the current year backwards.
                 Data = Data.OrderByDescending(ex => ex.Year).ToList();
@@ -213,6 +221,10 @@ namespace B2BAdmin50.Components.Clients.Analytic
                     Percente = decimal.Zero;
                 }
 
+            }
+            catch (System.Text.Json.JsonException)
+            {
+                Data = null;
             }
             finally
             {
