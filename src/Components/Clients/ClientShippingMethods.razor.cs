@@ -141,13 +141,17 @@ namespace B2BAdmin50.Components.Clients
             // The base initialization runs before the header and URL are set here.
             await base.OnInitializedAsync();
 
-            // OnInitializedAsync runs once per component instance, so a later change to ClientId
-            // does not reach this header. The header is added only once, which avoids a
-            // duplicate-key exception from Dictionary.Add.
-            HeaderData.Add("ClientId", ClientId.ToString());
+            // The ClientId header is set in OnParametersSet, so a later change to ClientId
+            // reaches it. The indexer avoids a duplicate-key exception from Dictionary.Add.
 
             // The path is appended directly, so BasePath must end with a slash.
             ApiUrl = Configuration["BasePath"] + "api/ShippingMethodBySpecificClient";
+        }
+
+        protected override void OnParametersSet()
+        {
+            base.OnParametersSet();
+            HeaderData["ClientId"] = ClientId.ToString();
         }
 
         protected async Task GetShippingMethods()
