@@ -102,11 +102,16 @@ namespace B2BAdmin50.Components
                 Message = newReply.new_replay,
                 UserId = new Guid(UserId)
             };
-            await Http.PostAsJsonAsync( 
+            var response = await Http.PostAsJsonAsync( 
                 SendReplyUrl
 
                 ,reply
                 , tokenString);
+            if (!response.IsSuccessStatusCode)
+            {
+                Console.WriteLine("SendReply failed: " + response.StatusCode);
+                return;
+            }
 
 
             // The list is reloaded from the server rather than patched locally, so the reply box
@@ -118,11 +123,16 @@ namespace B2BAdmin50.Components
         {
 
             // The body is the bare Guid serialized as JSON, not an object wrapping it.
-            await Http.PostAsJsonAsync(
+            var response = await Http.PostAsJsonAsync(
                 DeleteCommentUrl
 
                 , CommentUid
                 , tokenString);
+            if (!response.IsSuccessStatusCode)
+            {
+                Console.WriteLine("DeleteComment failed: " + response.StatusCode);
+                return;
+            }
 
           
             await LoadComments();
@@ -142,11 +152,16 @@ namespace B2BAdmin50.Components
             }
             NewComment.UserId = new Guid(UserId);
             NewComment.ClientId = ClientId;
-            await Http.PostAsJsonAsync( 
+            var response = await Http.PostAsJsonAsync( 
                 SendReplyUrl
 
                 ,NewComment
                 , tokenString);
+            if (!response.IsSuccessStatusCode)
+            {
+                Console.WriteLine("SendNewComment failed: " + response.StatusCode);
+                return;
+            }
 
 
             // A fresh model clears the bound textarea and drops the previous type choice.
