@@ -233,6 +233,7 @@ namespace B2BAdmin50.Components.ConfigSettings
             set
             {
                 model = JsonSerializer.Deserialize<InterfaceConfig>(value);
+                editContext = new EditContext(model);
             }
         }
 
