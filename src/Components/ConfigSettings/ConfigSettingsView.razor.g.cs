@@ -904,7 +904,7 @@ namespace B2BAdmin50.Components.ConfigSettings
                 __builder2.AddAttribute(353, "class", "col-md-12");
                 __builder2.OpenElement(354, "div");
                 __builder2.AddAttribute(355, "class", "form-group");
-                __builder2.AddMarkupContent(356, "<label>B2B price list</label>\n                                            ");
+                __builder2.AddMarkupContent(356, "<label>B2C price list</label>\n                                            ");
                 __builder2.OpenComponent<Syncfusion.Blazor.DropDowns.SfComboBox<System.String, B2BAdmin.ViewModels.KeyValueModel>>(357);
                 __builder2.AddAttribute(358, "Placeholder", "Select B2C price list");
                 __builder2.AddAttribute(359, "DataSource", 
@@ -955,7 +955,7 @@ namespace B2BAdmin50.Components.ConfigSettings
                 __builder2.AddAttribute(374, "class", "col-md-12");
                 __builder2.OpenElement(375, "div");
                 __builder2.AddAttribute(376, "class", "form-group");
-                __builder2.AddMarkupContent(377, "<label>B2C price list</label>\n                                            ");
+                __builder2.AddMarkupContent(377, "<label>B2B price list</label>\n                                            ");
                 __builder2.OpenComponent<Syncfusion.Blazor.DropDowns.SfComboBox<System.String, B2BAdmin.ViewModels.KeyValueModel>>(378);
                 __builder2.AddAttribute(379, "Placeholder", "Select B2B price list");
                 __builder2.AddAttribute(380, "DataSource", 
