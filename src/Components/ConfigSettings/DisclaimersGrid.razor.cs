@@ -358,9 +358,9 @@ public class DisclaimersGrid : BaseGridComponent<Disclaimer>
     private void BuildEditorSettings(RenderTreeBuilder builder)
     {
         builder.OpenComponent<RichTextEditorImageSettings>(0);
-        // Images inserted in the editor are kept as blob references, not inlined as base64 in the
-        // saved text.
-        builder.AddAttribute(1, "SaveFormat", SaveFormat.Blob);
+        // Images inserted in the editor are inlined as base64 in the saved text, so they still
+        // show after reload and for other viewers.
+        builder.AddAttribute(1, "SaveFormat", SaveFormat.Base64);
         builder.CloseComponent();
         builder.OpenComponent<RichTextEditorToolbarSettings>(2);
         builder.AddAttribute(3, "Type", Tooltype);
