@@ -143,7 +143,7 @@ namespace B2BAdmin50.Components.Discounts.Wizard
             //spisak uid-ova svih artikala koji se pojavljuju u dodavanju popusta
             List<Guid> uids = Model.ProductList.Select(x => x.uid).ToList();
             var response = await Http.PostAsJsonAsync(uriCheckItems, uids, tokenString);
-            var result = await response.Content.ReadFromJsonAsync<List<SalesItem>>();
+            var result = response.IsSuccessStatusCode ? await response.Content.ReadFromJsonAsync<List<SalesItem>>() : new List<SalesItem>();
             if (result.Count > 0)
             {
                 discountedItems = result;
