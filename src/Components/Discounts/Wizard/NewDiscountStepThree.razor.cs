@@ -154,7 +154,7 @@ namespace B2BAdmin50.Components.Discounts.Wizard
         {
             if (Model.ProductList.Any(x=>x.uid == item.uid))
             {
-                Model.ProductList.Remove(item);
+                Model.ProductList.Remove(Model.ProductList.First(x=>x.uid == item.uid));
             }
             RefreshCanWizardContinue();
 
@@ -199,6 +199,7 @@ namespace B2BAdmin50.Components.Discounts.Wizard
                 .Where(x => !Model.ProductList.Any(pl => pl.uid == x.uid))
                 .ToList()
                 .ForEach(x => Model.ProductList.Add(x));
+            Grid.Refresh();
 
             RefreshCanWizardContinue();
         }
