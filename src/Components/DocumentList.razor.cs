@@ -411,6 +411,8 @@ namespace B2BAdmin50.Components
             var request = new HttpRequestMessage(HttpMethod.Post, url);
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", tokenString);
             using var response = await http.SendAsync(request);
+            if (!response.IsSuccessStatusCode)
+                return;
 
             // Refetches the current page from ApiUrl, so the row shows its new state badge.
             await Grid.Refresh();
