@@ -51,7 +51,8 @@ namespace B2BAdmin50.Components.Documents.DocumentTypes
             ApiUrl = Configuration["BasePath"] + "api/UpdateDocumentStateAndQty";
             // Posts the whole DocumentData, including the quantities and state edited on this
             // screen.
-            http.PostAsJsonAsync(ApiUrl, DocumentData, tokenString);
+            var response = await http.PostAsJsonAsync(ApiUrl, DocumentData, tokenString);
+            response.EnsureSuccessStatusCode();
         } 
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
