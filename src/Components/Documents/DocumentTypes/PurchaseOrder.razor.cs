@@ -119,7 +119,7 @@ namespace B2BAdmin50.Components.Documents.DocumentTypes
                 builder.AddContent(62, Local["DOCUMENT_TYPE_BILLING_ADDRESS"].Value);
                 builder.CloseElement();
                 builder.AddMarkupContent(63, "\n                        ");
-                builder.AddContent(64, new MarkupString(DocumentData.BillAddress));
+                builder.AddContent(64, new MarkupString(Regex.Replace(HttpUtility.HtmlEncode(DocumentData.BillAddress) ?? string.Empty, "\r?\n|\r", "<br />")));
                 builder.CloseElement();
                 builder.AddMarkupContent(65, "\n                    ");
                 builder.OpenElement(66, "div");
@@ -129,7 +129,7 @@ namespace B2BAdmin50.Components.Documents.DocumentTypes
                 builder.AddContent(70, Local["DOCUMENT_TYPE_SHIPPING_ADDRESS"].Value);
                 builder.CloseElement();
                 builder.AddMarkupContent(71, "\n                        ");
-                builder.AddContent(72, new MarkupString(DocumentData.ShipAddress));
+                builder.AddContent(72, new MarkupString(Regex.Replace(HttpUtility.HtmlEncode(DocumentData.ShipAddress) ?? string.Empty, "\r?\n|\r", "<br />")));
                 builder.CloseElement();
             }
             else
@@ -141,7 +141,7 @@ namespace B2BAdmin50.Components.Documents.DocumentTypes
                 builder.AddContent(77, Local["DOCUMENT_TYPE_BILLING_ADDRESS/SHIPPING_ADDRESS"].Value);
                 builder.CloseElement();
                 builder.AddMarkupContent(78, "\n                        ");
-                builder.AddContent(79, new MarkupString(DocumentData.BillAddress));
+                builder.AddContent(79, new MarkupString(Regex.Replace(HttpUtility.HtmlEncode(DocumentData.BillAddress) ?? string.Empty, "\r?\n|\r", "<br />")));
                 builder.CloseElement();
             }
             builder.CloseElement();
