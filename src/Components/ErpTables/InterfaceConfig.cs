@@ -242,6 +242,8 @@ public class InterfaceConfig : ComponentBase
         var config =
             await Http.GetFromJsonAsync<InterfaceConfigurationModel>(Configuration["BasePath"] + "api/GetCalculusConfig");
         Config = config;
+        Master = config.MasterSalesItemAttribute == null ? new List<string>() : new List<string> { config.MasterSalesItemAttribute };
+        OrderDocument = config.OrderDocument == null ? new List<string>() : new List<string> { config.OrderDocument };
 
     }
 
