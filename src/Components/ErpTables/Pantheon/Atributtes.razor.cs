@@ -39,9 +39,14 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         /// Authorization entry is added to it once, during initialization.
         /// </summary>
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
+        private bool tokenRequested;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_AtributtesModel>>(0);
             builder.AddAttribute(1, "ID", "AtributtesGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -141,6 +146,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // case-insensitive, so "bearer" matches "Bearer".
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
         }
     }
