@@ -46,6 +46,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         private string tokenString = "";
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
+        private bool tokenRequested;
 
         public string ApiAddNewSettingsUrl { get; set; }
 
@@ -53,6 +54,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         {
             // Sequence numbers are fixed literals so the renderer can match frames between
             // renders. AddColumn reuses 0 to 4 on every call inside the loop.
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_CassascontoModel>>(0);
             builder.AddAttribute(1, "ID", "CassacontoGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -81,8 +86,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<SfDataManager>(17);
-                // This is the same dictionary instance that OnInitializedAsync fills, so it can
-                // still be empty if the grid renders before the token arrives.
+                // This is the same dictionary instance that OnInitializedAsync fills; the grid is
+                // only rendered after the token request has completed.
                 gridContent.AddAttribute(18, "Headers", HeaderData);
                 gridContent.AddAttribute(19, "Url", ApiAddNewSettingsUrl);
                 // The OData v4 adaptor sends paging, sorting and filtering to the endpoint as
@@ -147,6 +152,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // OnInitializedAsync runs once per component instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
         } 
     }
