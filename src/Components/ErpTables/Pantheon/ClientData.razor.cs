@@ -34,6 +34,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         public string ApiAddNewSettingsUrl { get; set; }
 
         string tokenString = "";
+        bool tokenRequested;
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         [Inject]
         private IConfiguration Configuration { get; set; }
@@ -62,6 +63,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested) return;
             builder.OpenComponent<SfGrid<B2BAdmin.ViewModels.Pantheon_ClientDataModel>>(0);
             builder.AddAttribute(1, "ID", "ClientDataGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -149,6 +151,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // the data manager. If no token is obtained, no Authorization header is added.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
 
     }
