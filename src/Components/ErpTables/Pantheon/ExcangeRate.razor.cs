@@ -50,6 +50,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             }
         }
         private string tokenString = "";
+        private bool tokenRequested;
         private SfGrid<Pantheon_ExchangeRateModel> ExchangeRateGrid;
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         protected override async Task OnInitializedAsync()
@@ -58,7 +59,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             // before the first await so that the first render already has it.
             ApiAddNewSettingsUrl = Configuration["BasePath"] + $"api/GetPantheonExchangeRate";
             // Blazor renders once when this await yields, so that first render can run before the
-            // Authorization header is added.
+            // Authorization header is added; the grid is only built once this request completes.
             AccessTokenResult get_token = await this.TokenProvider.RequestAccessToken();
             tokenString = string.Empty;
             // If no token is returned, HeaderData stays empty and the service is called without an
@@ -71,11 +72,15 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // requests.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
-
+            tokenRequested = true;
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             // Sequence numbers must be unique and fixed for each call site, because Blazor diffs
             // renders by them.
             builder.OpenComponent<SfGrid<Pantheon_ExchangeRateModel>>(0);
