@@ -59,6 +59,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (ApiAddNewSettingsUrl == null)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_PantheonDokumentiHeadModel>>(0);
             builder.AddAttribute(1, "ID", "PanteonDocumentHeadGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -131,15 +135,11 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             }
         }
         /// <summary>
-        /// The URL is set before the await so it is already in place when Blazor renders while the
-        /// token request is still pending.
+        /// The URL is set after the token request, so the grid is not rendered and sends no request
+        /// until the header is in place.
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            // BasePath is joined without a separator, so it must end with "/" for the path to come
-            // out right.
-            ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonDokumentiHead";
-
             var result = await TokenProvider.RequestAccessToken();
 
             // If no token is obtained, no Authorization header is added and requests go out
@@ -151,6 +151,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 HeaderData.Add("Authorization", "bearer " + tokenString);
 
             }
+
+            // BasePath is joined without a separator, so it must end with "/" for the path to come
+            // out right.
+            ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonDokumentiHead";
         }
     }
 }
