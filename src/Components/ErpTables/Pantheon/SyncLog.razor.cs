@@ -40,9 +40,13 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // Sequence numbers 0 to 57 must stay unique and fixed in source order, because the
+            // Sequence numbers 0 to 59 must stay unique and fixed in source order, because the
             // renderer diffs render trees by them. Adding a column means giving it new numbers
             // rather than reusing old ones.
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_SyncLogModel>>(0);
             builder.AddAttribute(1, "ID", "SyncGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -153,7 +157,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         {
             this.ApiAddNewSettingsUrl = this.Configuration["BasePath"] + "api/GetPantheonSyncLog";
             
-            // Awaiting the token here means the header is in place before the grid asks for data.
+            // The grid is rendered only after the token is awaited here, so the header is in
+            // place before the grid asks for data.
             var tokenResult = await this.TokenProvider.RequestAccessToken();
             
             tokenString = string.Empty;
@@ -167,9 +172,13 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // OnInitializedAsync runs once per component instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            
+            tokenRequested = true;
         }
         
         private string tokenString = "";
+        
+        private bool tokenRequested;
         
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; }
