@@ -65,6 +65,7 @@ namespace B2BAdmin50.Components.ErpTables
         [Inject]
         private IConfiguration Configuration { get; set; }
         private string tokenString = "";
+        private bool tokenRequested;
         /// <summary>
         /// This dictionary is handed to the data manager by reference and filled only after the
         /// token arrives, so it must stay the same instance.
@@ -74,6 +75,10 @@ namespace B2BAdmin50.Components.ErpTables
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Calculus_PodaciArtiklaModel>>(0);
             // The toolbar item id checked in ToolbarClick is built from this grid ID, so renaming
             // it stops Excel export from firing.
@@ -168,6 +173,7 @@ namespace B2BAdmin50.Components.ErpTables
                 tokenString = token.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }
 }
