@@ -144,7 +144,7 @@ namespace B2BAdmin50.Components
             // The parent may therefore receive ItemAdded for items it already holds.
             if (args.IsHeaderCheckboxClicked)
             {
-                foreach (var item in SelectedItems)
+                foreach (var item in await Grid.GetSelectedRecordsAsync())
                     await ItemAdded.InvokeAsync(item);
             }
             else
@@ -175,7 +175,7 @@ namespace B2BAdmin50.Components
         {
             if (args.IsHeaderCheckboxClicked)
             {
-                foreach (var item in SelectedItems)
+                foreach (var item in await Grid.GetSelectedRecordsAsync())
                     await ItemRemoved.InvokeAsync(item);
             }
             StateHasChanged();
