@@ -275,9 +275,9 @@ namespace B2BAdmin50.Components
         {
             if (args.IsHeaderCheckboxClicked)
             {
-                // SelectedItems holds every ticked row, including rows reported earlier, so the
+                // The selected records hold every ticked row, including rows reported earlier, so the
                 // parent can receive ItemAdded for an item it already holds.
-                foreach (var item in SelectedItems)
+                foreach (var item in await Grid.GetSelectedRecordsAsync())
                 {
                     await ItemAdded.InvokeAsync((SalesItem)item);
                 }
@@ -296,8 +296,18 @@ namespace B2BAdmin50.Components
         public async Task OnSubRowDeselecting(RowDeselectEventArgs<SalesItem> args)
         {
             // Reported on deselecting, before the row is unticked.
-            var data = (SalesItem)args.Data;
-            await ItemRemoved.InvokeAsync(data);
+            if (args.IsHeaderCheckboxClicked && args.Datas != null)
+            {
+                foreach (var item in args.Datas)
+                {
+                    await ItemRemoved.InvokeAsync((SalesItem)item);
+                }
+            }
+            else
+            {
+                var data = (SalesItem)args.Data;
+                await ItemRemoved.InvokeAsync(data);
+            }
 
             StateHasChanged();
         }
@@ -305,11 +315,11 @@ namespace B2BAdmin50.Components
         //row deselected event
         public async Task OnRowDeselecting(RowDeselectEventArgs<SalesItem> args)
         {
-            // This runs before the deselection is applied, so SelectedItems still holds every row
+            // This runs before the deselection is applied, so the selected records still hold every row
             // the header checkbox is about to untick.
             if (args.IsHeaderCheckboxClicked)
             {
-                foreach (var item in SelectedItems)
+                foreach (var item in await Grid.GetSelectedRecordsAsync())
                 {
                     await ItemRemoved.InvokeAsync((SalesItem)item);
                 }

@@ -49,6 +49,7 @@ namespace Syncfusion.Blazor.Grids
     public class RowDeselectEventArgs<T>
     {
         public T Data { get; set; }
+        public List<T> Datas { get; set; }
         public bool IsHeaderCheckboxClicked { get; set; }
     }
 
@@ -417,7 +418,7 @@ namespace Syncfusion.Blazor.Grids
             }
             else
             {
-                await Raise(events?.RowDeselecting, new RowDeselectEventArgs<TValue> { Data = row, IsHeaderCheckboxClicked = header });
+                await Raise(events?.RowDeselecting, new RowDeselectEventArgs<TValue> { Data = row, Datas = header ? SelectedRecords.ToList() : new List<TValue> { row }, IsHeaderCheckboxClicked = header });
                 SelectedRecords.RemoveAll(s => Equals(Key(s), Key(row)));
                 await Raise(events?.RowDeselected, new RowDeselectEventArgs<TValue> { Data = row, IsHeaderCheckboxClicked = header });
             }
