@@ -44,6 +44,11 @@ namespace B2BAdmin50.Components.SalesItems
         /// </summary>
         private Query QueryData = new Query();
 
+        /// <summary>
+        /// The sales item UId that QueryData was last built for.
+        /// </summary>
+        private System.Guid? QueriedSalesItemUid;
+
         #region Layout
         /// <summary>
         /// Builds the comments grid with its columns and the state edit template.
@@ -117,7 +122,7 @@ namespace B2BAdmin50.Components.SalesItems
                     columns.OpenComponent<GridColumn>(45);
                     columns.AddAttribute(46, "Width", "180");
                     columns.AddAttribute(47, "Field", "date");
-                    columns.AddAttribute(48, "Format", "d HH:mm");
+                    columns.AddAttribute(48, "Format", "g");
                     columns.AddAttribute(49, "HeaderText", (string)Local["SalesItemDetails_Comments_Date"]);
                     // An empty edit template leaves the date cell blank in the edit dialog, so the
                     // style block below hides that row instead of showing an editable date.
@@ -216,11 +221,16 @@ namespace B2BAdmin50.Components.SalesItems
         {
             // Without an item the query carries no filter parameter and the grid requests comments
             // without that restriction.
-            if (SalesItemUid != null)
+            if (SalesItemUid != QueriedSalesItemUid)
             {
-                // Runs on every parameter set, so the parameter is re-added to the same shared
-                // query each time parameters are applied.
-                QueryData = QueryData.AddParams("sales_item_uid", SalesItemUid);
+                // A new query is built only when the item changes, so the grid sees a new
+                // reference and reloads.
+                QueriedSalesItemUid = SalesItemUid;
+                QueryData = new Query();
+                if (SalesItemUid != null)
+                {
+                    QueryData = QueryData.AddParams("sales_item_uid", SalesItemUid);
+                }
             }
 
             // BasePath is expected to end with a slash, since the route is appended directly.
