@@ -75,6 +75,7 @@ public class SalesItemsTests : AppTestContext
         Act(() => card.Find("div.btn-success").Click());
         card.WaitForAssertion(() => Assert.NotEmpty(card.FindAll(".validation-message")), Wait);
         Assert.Equal("Apple Juice 1L", StoreRow("salesitemmodels", "Uid", AppleJuice)["Name"]!.ToString());
+        Assert.DoesNotContain("/SalesItems", Services.GetRequiredService<NavigationManager>().Uri);
 
         var prices = Card(AppleJuice, "Apple Juice 1L", "SalesItemDetails_ProductPrices");
         prices.WaitForAssertion(() => Assert.Single(prices.FindAll("#PricesGrid " + Rows)), Wait);

@@ -268,9 +268,9 @@ namespace B2BAdmin50.Components.SalesItems
         private void BuildDescriptionEditor(RenderTreeBuilder builder)
         {
             builder.OpenComponent<SfRichTextEditor>(0);
-            // With the sanitizer off, the description HTML is stored and sent exactly as the
-            // editor produces it.
-            builder.AddAttribute(1, "EnableHtmlSanitizer", false);
+            // With the sanitizer on, script markup is removed from the description HTML before the
+            // editor shows or returns it.
+            builder.AddAttribute(1, "EnableHtmlSanitizer", true);
             builder.AddAttribute(2, "Height", "400px");
             builder.AddAttribute(3, "Value", model.Description);
             builder.AddAttribute(4, "ValueChanged", EventCallback.Factory.Create<string>(this, value => model.Description = value));
@@ -278,9 +278,9 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(6, "ChildContent", (RenderFragment)(settings =>
             {
                 settings.OpenComponent<RichTextEditorImageSettings>(0);
-                // Images inserted into the editor are kept as blobs rather than embedded as Base64
-                // in the HTML.
-                settings.AddAttribute(1, "SaveFormat", SaveFormat.Blob);
+                // Images inserted into the editor are embedded as Base64 in the HTML rather than
+                // kept as blobs.
+                settings.AddAttribute(1, "SaveFormat", SaveFormat.Base64);
                 settings.CloseComponent();
                 settings.OpenComponent<RichTextEditorToolbarSettings>(2);
                 settings.AddAttribute(3, "Type", Tooltype);
@@ -400,14 +400,16 @@ namespace B2BAdmin50.Components.SalesItems
                 // The save posts the whole model back to the same URL it was read from.
                 var hr = await Http.PostAsJsonAsync(ApiGetUrl, model, tokenString);
                 if (hr.IsSuccessStatusCode == true)
+                {
                     InfoMessage = Local["MSG_INFO_DATA_SAVED"];
+                    // The screen leaves only after a successful save, so failed validation or a
+                    // failed post keeps the edits and shows the message.
+                    NavigationManager.NavigateTo("/SalesItems");
+                }
                 else
                     ErrorMessage = Local["DOCUMENT_TYPE_ERROR_MESSAGE"];
             }
 
-            // This navigation runs on every path: after a failed validation, a failed post or a
-            // success. The messages set above are assigned just before the screen leaves.
-            NavigationManager.NavigateTo("/SalesItems");
         }
     }
 }
