@@ -189,13 +189,13 @@ namespace B2BAdmin50.Components.SalesItems
             builder.OpenComponent<SfUploader>(44);
             builder.AddAttribute(45, "AutoUpload", true);
             builder.AddAttribute(46, "DirectoryUpload", false);
-            builder.AddAttribute(47, "Multiple", "false");
+            builder.AddAttribute(47, "Multiple", false);
             builder.AddAttribute(48, "AllowedExtensions", ".jpg, .png");
             builder.AddAttribute(49, "ChildContent", (RenderFragment)(content =>
             {
                 content.OpenComponent<UploaderEvents>(0);
                 content.AddAttribute(1, "ValueChange", EventCallback.Factory.Create<UploadChangeEventArgs>(this, OnUploaderChange));
-                content.AddAttribute(2, "OnFailured", "OnUploaderFailure");
+                content.AddAttribute(2, "OnFailured", EventCallback.Factory.Create<FailureEventArgs>(this, OnUploaderFailure));
                 content.AddAttribute(3, "OnActionComplete", EventCallback.Factory.Create<ActionCompleteEventArgs>(this, OnUploaderActionComplete));
                 content.CloseComponent();
             }));
@@ -434,6 +434,7 @@ namespace B2BAdmin50.Components.SalesItems
             if (SalesItemUid == null || !SalesItemUid.HasValue)
             {
                 itemModel = new SalesItemEditModel();
+                editContext = new Microsoft.AspNetCore.Components.Forms.EditContext(itemModel);
             }
             else
             {
