@@ -432,6 +432,7 @@ namespace B2BAdmin50.Components.SalesItems
             // never shows.
             CurrentGroup = null;
             await GetCurrentGroup();
+            QueryData = new Query();
             if (SalesItemId.HasValue)
             {
                 // This filter restricts the grid to groups of the given sales item.
