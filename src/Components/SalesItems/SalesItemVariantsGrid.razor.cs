@@ -159,6 +159,7 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(76, "DisplayAsCheckBox", true);
             builder.AddAttribute(77, "Type", ColumnType.Boolean);
             builder.AddAttribute(78, "Width", "10");
+            builder.AddAttribute(79, "Field", "IsActive");
             builder.CloseComponent();
 
             builder.OpenComponent<GridColumn>(80);
