@@ -141,7 +141,13 @@ namespace B2BAdmin50.Components
             VisitsUrl = ApiVisitsUrl + "/" + ClientId.ToString();
             // A non-success status throws here, so the field keeps the empty list it started with
             // and the grid shows no rows.
-            visits = await Http.GetFromJsonAsync<List<VisitModel>>(VisitsUrl, tokenString);
+            try
+            {
+                visits = await Http.GetFromJsonAsync<List<VisitModel>>(VisitsUrl, tokenString);
+            }
+            catch (HttpRequestException)
+            {
+            }
 
         }
     }
