@@ -201,8 +201,8 @@ public class DocumentQuery : ComponentBase
                 {
                     sortColumns.OpenComponent<GridSortColumn>(0);
                     sortColumns.AddAttribute(1, "Field", InitialSortColumn);
-                    // The initial sort is always descending, whatever column is given.
-                    sortColumns.AddAttribute(2, "Direction", Syncfusion.Blazor.Grids.SortDirection.Descending);
+                    // The initial sort follows InitialSortDirection and is descending when it is not given.
+                    sortColumns.AddAttribute(2, "Direction", System.Enum.TryParse<Syncfusion.Blazor.Grids.SortDirection>(InitialSortDirection, true, out var direction) ? direction : Syncfusion.Blazor.Grids.SortDirection.Descending);
                     sortColumns.CloseComponent();
                 }));
                 sortSettings.CloseComponent();
