@@ -264,10 +264,15 @@ namespace B2BAdmin50.Pages.CMS
                         // model's Uid is not the one the entry is stored under.
                         newStructureContentNewsModel.Uid = Guid.NewGuid();
 
-                        // The response is not inspected, so navigation below happens whatever
-                        // status the service returns. An exception skips navigation, but the
-                        // finally block still hides the spinner.
-                        await this.Http.PostAsJsonAsync(Stringurl, newStructureContentNewsModel, tokenString);
+                        // Navigation below happens only when the service reports success;
+                        // otherwise the entry stays on the form. An exception skips navigation,
+                        // but the finally block still hides the spinner.
+                        var response = await this.Http.PostAsJsonAsync(Stringurl, newStructureContentNewsModel, tokenString);
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            Console.WriteLine("save failed: " + (int)response.StatusCode);
+                            return;
+                        }
 
                 // Returns to the header list for the same type, using the same route shape as the
                 // Back link in the markup.
