@@ -219,6 +219,12 @@ namespace B2BAdmin50.Pages.CMS
             // The send is awaited before navigating, because a forced reload would otherwise
             // cancel the request in flight.
             using var httpResponse = await Http.SendAsync(request);
+            if (!httpResponse.IsSuccessStatusCode)
+            {
+                LastSubmitResult = "Save failed: " + (int)httpResponse.StatusCode;
+                StateHasChanged();
+                return;
+            }
             StateHasChanged();
             ViewContent();
         }
@@ -272,6 +278,10 @@ namespace B2BAdmin50.Pages.CMS
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", tokenString);
                       
             using var httpResponse = await Http.SendAsync(request);
+            if (!httpResponse.IsSuccessStatusCode)
+            {
+                return;
+            }
             // A body that is not JSON makes this throw, and a JSON null leaves the model null.
             aspnetPathModel = await httpResponse.Content.ReadFromJsonAsync<AspnetPathModel>();
 
