@@ -137,10 +137,14 @@ namespace B2BAdmin50.Pages.CMS
             {
                 string url = Configuration["BasePath"];
                 string uri = $"api/PostStructuredContentHeader/";
-                // Navigation follows any completed request, whatever status the service returns.
-                // Only a thrown exception, such as a network failure, keeps the user on the page,
-                // and the finally block hides the spinner in both cases.
-                await Http.PostAsJsonAsync(url + uri, newStructureContentNewsModel, tokenString);
+                // Navigation follows a completed request only when the service reports success.
+                // An error status or a thrown exception, such as a network failure, keeps the user
+                // on the page, and the finally block hides the spinner in every case.
+                var response = await Http.PostAsJsonAsync(url + uri, newStructureContentNewsModel, tokenString);
+                if (!response.IsSuccessStatusCode)
+                {
+                    return;
+                }
 
                 // The list route is built from the TypeUid on the saved model, while the back
                 // button uses the route parameter. The two match only if the loaded entry belongs
