@@ -89,6 +89,7 @@ namespace B2BAdmin50.Pages.CMS
                 var requestMessage = new HttpRequestMessage(HttpMethod.Delete, url);
                 requestMessage.Headers.Authorization = new AuthenticationHeaderValue("Bearer", tokenString);
                 using var responseMessage = await Http.SendAsync(requestMessage);
+                responseMessage.EnsureSuccessStatusCode();
 
                 await Grid.Refresh();
                 StopSpinner();
