@@ -863,8 +863,15 @@ namespace B2BAdmin50.Pages
             {
                 // A failed response body is read as a JSON list of KeyValueModel, and only the
                 // first Name is shown. An empty body deserializes to null and shows nothing. A
-                // body that is not JSON makes DeserializeObject throw.
-                var errors = JsonConvert.DeserializeObject<List<KeyValueModel>>(await response.Content.ReadAsStringAsync());
+                // body that is not JSON is treated like an empty one.
+                List<KeyValueModel> errors = null;
+                try
+                {
+                    errors = JsonConvert.DeserializeObject<List<KeyValueModel>>(await response.Content.ReadAsStringAsync());
+                }
+                catch (JsonException)
+                {
+                }
                 if (errors != null && errors.Any())
                 {
                     ToastObjFail.Content = errors.First().Name;
@@ -960,10 +967,12 @@ namespace B2BAdmin50.Pages
             // The update endpoint is addressed by the row's Uid, and the body is the whole
             // remapped model.
             string url = Configuration["BasePath"] + "api/UpdateDispatchDocument/" + selectedDispatchDocument.Uid;
-            HttpResponseMessage response = new HttpResponseMessage();
+            HttpResponseMessage response = new HttpResponseMessage(System.Net.HttpStatusCode.InternalServerError);
             try
             {
+                preventClosing = true;
                 response = await http.PatchAsJsonAsync(url, selectedDispatchDocument, tokenString);
+                preventClosing = false;
                 
             }
             catch (Exception ex)
