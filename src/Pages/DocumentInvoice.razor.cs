@@ -177,8 +177,8 @@ namespace B2BAdmin50.Pages
         private async void DeleteInvoice()
         {
             StartSpinner();
-            // A new HttpResponseMessage reports status 200. If the request is never sent,
-            // handleResponse in finally takes the success path with this object.
+            // A new HttpResponseMessage reports status 200. If the request throws, the response
+            // is cleared and handleResponse is skipped.
             var response = new HttpResponseMessage();
             try
             {
@@ -196,14 +196,18 @@ namespace B2BAdmin50.Pages
             }
             catch (Exception Ex)
             {
+                response = null;
                 ToastObjFail.Content = "An error occurred. Please try again.";
                 await ToastObjFail.ShowAsync();
             }
             finally
             {
                 StopSpinner();
-                // This runs even after an exception, after the spinner has been stopped.
-                await handleResponse(response);
+                // This runs after the spinner has been stopped, only when no exception occurred.
+                if (response != null)
+                {
+                    await handleResponse(response);
+                }
             }
         }
 
@@ -216,8 +220,8 @@ namespace B2BAdmin50.Pages
             // Close the modal first, so that it is closed whatever the outcome of the request.
             assignInvoiceModal.Close();
             StartSpinner();
-            // A new HttpResponseMessage reports status 200. If the inputs are missing or the send
-            // throws, finally still passes this object to handleResponse as a success.
+            // A new HttpResponseMessage reports status 200. If the inputs are missing, finally
+            // still passes this object to handleResponse as a success.
             var response = new HttpResponseMessage();
             try
             {
@@ -240,13 +244,17 @@ namespace B2BAdmin50.Pages
             }
             catch (Exception Ex)
             {
+                response = null;
                 ToastObjFail.Content = "An error occurred. Please try again.";
                 await ToastObjFail.ShowAsync();
             }
             finally
             {
                 StopSpinner();
-                await handleResponse(response);
+                if (response != null)
+                {
+                    await handleResponse(response);
+                }
             }
         }
 
@@ -268,7 +276,16 @@ namespace B2BAdmin50.Pages
             else
             {
                 // Chyba
-                var errors = JsonConvert.DeserializeObject<List<KeyValueModel>>(await response.Content.ReadAsStringAsync());
+                List<KeyValueModel> errors = null;
+                try
+                {
+                    errors = JsonConvert.DeserializeObject<List<KeyValueModel>>(await response.Content.ReadAsStringAsync());
+                }
+                catch (JsonException)
+                {
+                    ToastObjFail.Content = "An error occurred. Please try again.";
+                    await ToastObjFail.ShowAsync();
+                }
                 if (errors != null && errors.Any())
                 {
                     ToastObjFail.Content = errors.First().Name;
