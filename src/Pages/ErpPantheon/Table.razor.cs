@@ -142,8 +142,14 @@ namespace B2BAdmin50.Pages.ErpPantheon
             return builder =>
             {
                 // Type.GetType returns null when no type of that name exists in the namespace, so
-                // a TableName matching no component fails here at render time.
-                builder.OpenComponent(0, Type.GetType("B2BAdmin50.Components.ErpTables.Pantheon." + TableName)); 
+                // a TableName matching no component shows a message instead of a component.
+                var componentType = Type.GetType("B2BAdmin50.Components.ErpTables.Pantheon." + TableName);
+                if (componentType == null)
+                {
+                    builder.AddContent(1, "Table not found: " + TableName);
+                    return;
+                }
+                builder.OpenComponent(0, componentType);
 
                 builder.CloseComponent();
             };
