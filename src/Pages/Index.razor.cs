@@ -20,7 +20,7 @@ namespace B2BAdmin50.Pages
     /// </summary>
     [Authorize]
     [Route("/dashboard")]
-    public class Index : BaseComponent
+    public class Index : BaseComponent, IDisposable
     {
         #region INJECT
         [Inject] LocalState localState { get; set; }
@@ -97,13 +97,18 @@ namespace B2BAdmin50.Pages
             });
 
             // Re-renders when the menu changes. The handler is added on every initialization and
-            // is never removed here.
+            // removed when the component is disposed.
             MenuService.OnChange += OnDataChanged;
         }
 
         private void OnDataChanged()
         {
             StateHasChanged();
+        }
+
+        public void Dispose()
+        {
+            MenuService.OnChange -= OnDataChanged;
         }
     }
 }
