@@ -348,7 +348,19 @@ namespace B2BAdmin50.Pages
             // post twice; every branch below turns them back on.
             discountWizard.TabsActive = false;
             StartSpinner();
-            using HttpResponseMessage rsp = await Http.PostAsJsonAsync<CreateDiscountWizardModel>(uriPostWizardData, WizardModel, tokenString);
+            HttpResponseMessage response;
+            try
+            {
+                response = await Http.PostAsJsonAsync<CreateDiscountWizardModel>(uriPostWizardData, WizardModel, tokenString);
+            }
+            catch (Exception ex) when (ex is HttpRequestException || ex is TaskCanceledException)
+            {
+                errorMessage = Local["DOCUMENT_TYPE_ERROR_MESSAGE"];
+                StopSpinner();
+                discountWizard.TabsActive = true;
+                return;
+            }
+            using HttpResponseMessage rsp = response;
             if (rsp.IsSuccessStatusCode)
             {
                 // The draft is cleared only after a successful post; if the request fails, the
@@ -367,8 +379,8 @@ namespace B2BAdmin50.Pages
             else
             {
                 // A non-success status keeps the entered data and the draft; only a message is
-                // shown. An exception from the call itself is not caught here, so the spinner
-                // would keep running and the tabs would stay locked.
+                // shown. A network failure or timeout of the call itself is handled above in the
+                // same way.
                 errorMessage = Local["DOCUMENT_TYPE_ERROR_MESSAGE"];
                 StopSpinner();
                 discountWizard.TabsActive = true;
