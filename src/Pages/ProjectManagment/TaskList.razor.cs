@@ -102,7 +102,9 @@ namespace B2BAdmin50.Pages.ProjectManagment
         public async Task Submit(EditContext editContext)
         {
             Console.WriteLine(JsonConvert.SerializeObject(NewTask));
-            await Http.PostAsJsonAsync<PMNewTask>($"{Configuration["BasePath"]}api/ProjectManagment/NewTask/", NewTask, tokenString);
+            var response = await Http.PostAsJsonAsync<PMNewTask>($"{Configuration["BasePath"]}api/ProjectManagment/NewTask/", NewTask, tokenString);
+            if (!response.IsSuccessStatusCode)
+                return;
             // Submit relies on the sidebar being open, because CloseSidebar toggles its
             // visibility.
             await CloseSidebar();
@@ -151,10 +153,12 @@ namespace B2BAdmin50.Pages.ProjectManagment
 
         private async Task FilterTasks(short? type = null)
         {
-            // Only the dropdown bindings are cleared here. CommercialistUid, ClientUid and ApiUrl
-            // keep their current values.
+            // The dropdown bindings, CommercialistUid, ClientUid and ApiUrl are all cleared here.
             TaskFiltered.UserUid = null;
             TaskFiltered.ClientUid = null;
+            CommercialistUid = null;
+            ClientUid = null;
+            ApiUrl = $"{Configuration["BasePath"]}api/ProjectManagment/Tasks?CommercialistUid={CommercialistUid}&ClientUid={ClientUid}";
             selFilter = type;
             if (type.HasValue)
             {
@@ -174,7 +178,7 @@ namespace B2BAdmin50.Pages.ProjectManagment
             NewTask.StartDate = Task.post_date;
             NewTask.DueDate = Task.limit_date;
             // Only the first section's text is loaded into the editor.
-            NewTask.Description = Task.TaskSections.FirstOrDefault().text;
+            NewTask.Description = Task.TaskSections.FirstOrDefault()?.text;
             // Only the first assigned user is shown in the form.
             NewTask.UserUid = Task.TaskAssignedUsers.Select(ex => ex.user_uid).FirstOrDefault();
             NewTask.ClientUid = Task.client_uid;
