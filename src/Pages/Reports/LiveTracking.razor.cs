@@ -34,8 +34,9 @@ namespace B2BAdmin50.Pages.Reports
 {
     [Authorize]
     [Route("/analytic/live")]
-    public class LiveTracking : BaseComponent
+    public class LiveTracking : BaseComponent, IDisposable
     {
+        private System.Timers.Timer aTimer;
         [Inject] private IJSRuntime JSRuntime { get; set; }
         [Inject] private HttpClient Http { get; set; }
         [Inject] private IStringLocalizer<Localization.Admin> Local { get; set; }
@@ -297,7 +298,7 @@ namespace B2BAdmin50.Pages.Reports
         public async Task StasrtTimer()
         {
             // 60000 ms, so the list, the map and the notifications refresh once a minute.
-            var aTimer = new System.Timers.Timer(60000);
+            aTimer = new System.Timers.Timer(60000);
             // Elapsed is raised on a thread-pool callback, outside the component's render context;
             // the handler does not go through InvokeAsync.
             aTimer.Elapsed += new ElapsedEventHandler(TimerOnElapsed);
@@ -315,6 +316,12 @@ namespace B2BAdmin50.Pages.Reports
 
             Map.RenderUsers();
             Notifications.Get();
+        }
+
+        public void Dispose()
+        {
+            aTimer?.Stop();
+            aTimer?.Dispose();
         }
     }
 }
