@@ -103,6 +103,7 @@ public class SellerVisitsTests : AppTestContext
         Assert.Equal(4, page.FindAll("tr.enter-to-scenario-review").Count);
         Assert.Single(page.FindAll("tr.not-done"));
         Assert.Single(page.FindAll("tr.not-scheduled"));
+        Assert.Equal("4", page.FindAll(".card-body").Single(c => c.QuerySelector(".line-ellipsis")?.TextContent == "Ukupno poseta").QuerySelector("h3")!.TextContent);
 
         Click(page, () => page.FindAll("tr.enter-to-scenario-review").Single(r => r.TextContent.Contains("09:40")));
         page.WaitForAssertion(() => Assert.Contains("Winter promotion agreed with the buyer.", page.Markup), Wait);

@@ -103,7 +103,7 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
                 RenderSummaryCard(builder, 38, "Ukupno trebovanja", Data.Sum(ex => ex.Clients.FirstOrDefault().TotalOrders), false);
                 RenderSummaryCard(builder, 39, "Posete van rutinga", Data.Sum(ex => ex.Clients.Count(ex1 => !ex1.Planned)), false);
                 RenderSummaryCard(builder, 40, "Trebovanja u poseti", Data.Sum(ex => ex.Clients.Count(ex1 => ex1.Order)), false);
-                RenderSummaryCard(builder, 41, "Ukupno poseta", Data.Sum(ex => ex.Clients.Count(ex1 => ex1.Done)), false);
+                RenderSummaryCard(builder, 41, "Ukupno poseta", Data.Sum(ex => ex.Clients.Count()), false);
 
                 builder.OpenElement(42, "div");
                 builder.AddAttribute(43, "class", "col-12");
@@ -258,9 +258,9 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
             // PrepareResult, that is the earliest finished visit when the day has one.
             RenderDayCard(builder, 15, "Ukupno trebovanja", day.Clients.FirstOrDefault().TotalOrders, false);
             RenderDayCard(builder, 16, "Trebovanja u poseti", day.Clients.Count(ex => ex.Order), false);
-            // This takes .Value on a single visit's TotalOrdered, so it needs that value to be
-            // present. Math.Round to two places rounds half to even, so 12.345 shows as 12.34.
-            RenderDayCard(builder, 17, "Trebovano", Math.Round(day.Clients.FirstOrDefault().TotalOrdered.Value, 2), true);
+            // This reads a single visit's TotalOrdered and shows 0 when that value is missing.
+            // Math.Round to two places rounds half to even, so 12.345 shows as 12.34.
+            RenderDayCard(builder, 17, "Trebovano", Math.Round(day.Clients.FirstOrDefault().TotalOrdered ?? 0, 2), true);
             builder.CloseElement();
             builder.CloseElement();
 
