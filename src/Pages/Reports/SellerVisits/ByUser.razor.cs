@@ -160,6 +160,12 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
                 var httpRequest = new HttpRequestMessage(HttpMethod.Get, Configuration["BasePath"] + "api/ByUser/" + DateValueFrom.Value.ToString("yyyy-MM-dd") + "/" + DateValueTo.Value.ToString("yyyy-MM-dd") + "/" + SelectedUser);
                 httpRequest.Headers.Authorization = new AuthenticationHeaderValue("Bearer", tokenString);
                 using var httpResponse = await http.SendAsync(httpRequest);
+                if (!httpResponse.IsSuccessStatusCode)
+                {
+                    LoadingReport.Hide();
+                    StateHasChanged();
+                    return;
+                }
                 var result = await httpResponse.Content.ReadFromJsonAsync<List<DocumentAnswerClient>>();
                 this.Result = result;
                 PrepareResult();
