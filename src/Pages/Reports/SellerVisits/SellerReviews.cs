@@ -91,6 +91,14 @@ namespace B2BAdmin50.Pages.Reports.SellerVisits
 
                 using (HttpResponseMessage httpResponse = await http.SendAsync(request))
                 {
+                    if (!httpResponse.IsSuccessStatusCode)
+                    {
+                        LoadingReport.Hide();
+                        Console.WriteLine("Report failed: {0}", httpResponse.StatusCode);
+                        StateHasChanged();
+                        return;
+                    }
+
                     Result = await httpResponse.Content.ReadFromJsonAsync<List<SellersReview>>();
 
                     PrepareData();
