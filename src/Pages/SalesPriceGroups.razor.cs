@@ -65,6 +65,7 @@ namespace B2BAdmin50.Pages
                 gridBuilder.AddAttribute(18, "AllowAdding", true);
                 gridBuilder.AddAttribute(19, "AllowEditing", true);
                 gridBuilder.AddAttribute(20, "Mode", (object)EditMode.Dialog);
+                gridBuilder.AddAttribute(21, "AllowDeleting", true);
                 gridBuilder.CloseComponent();
 
                 gridBuilder.OpenComponent<GridEvents<SalesPriceGroupModel>>(22);
@@ -267,7 +268,7 @@ namespace B2BAdmin50.Pages
         /// Runs before each grid action, but only add and edit are handled. The currency list is
         /// fetched again so that each new dialog offers the current currencies.
         /// </summary>
-        public async void OnActionBegin(ActionEventArgs<SalesPriceGroupModel> Args)
+        public async Task OnActionBegin(ActionEventArgs<SalesPriceGroupModel> Args)
         {
             if (Args.RequestType == Syncfusion.Blazor.Grids.Action.BeginEdit || Args.RequestType == Syncfusion.Blazor.Grids.Action.Add)
             {

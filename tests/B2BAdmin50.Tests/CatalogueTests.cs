@@ -120,6 +120,10 @@ public class CatalogueTests : AppTestContext
         Save(page);
         page.WaitForAssertion(() => Assert.Contains("USD", page.FindAll(Rows).Single(r => r.TextContent.Contains("Distributor")).TextContent), Wait);
         Assert.Equal(5, Count("PriceGroup"));
+
+        Select(page, "Distributor");
+        Toolbar(page, "Delete");
+        page.WaitForAssertion(() => Assert.Equal(4, Count("PriceGroup")), Wait);
     }
 
     [Fact]
