@@ -165,7 +165,12 @@ namespace B2BAdmin50.Pages
                     // is not in GUID form.
                     val = user.Claims.Where(x => x.Type == "oid").FirstOrDefault().Value;
                     SelectClientCommand clientCommand = new SelectClientCommand { UserId = new Guid(val), ClientId = clientId };
-                    await Http.PostAsJsonAsync(uriSelectClient, clientCommand);
+                    var response = await Http.PostAsJsonAsync(uriSelectClient, clientCommand);
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        Console.WriteLine("Select client failed: " + (int)response.StatusCode);
+                        return;
+                    }
 
                     LocalState.SelectedClientId = clientId;
                     LocalState.SelectedClientName = clientName;
