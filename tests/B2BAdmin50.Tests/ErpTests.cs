@@ -155,7 +155,7 @@ public class ErpTests : AppTestContext
         page.WaitForAssertion(() => Assert.Equal(Calls(march), page.FindAll(".modal-body tbody tr").Count), Wait);
         Act(() => page.Find(".modal-body select").Change(april.ToString()));
         page.WaitForAssertion(() => Assert.Equal(Calls(april), page.FindAll(".modal-body tbody tr").Count), Wait);
-        Assert.Contains("GetInvoices", page.Find(".modal-body tbody").TextContent);
+        Assert.Contains("/smartapi/v1/invoices", page.Find(".modal-body tbody").TextContent);
         Act(() => page.Find(".modal-body select").Change(SeedDay("2026-06-15").Month.ToString()));
         page.WaitForAssertion(() => Assert.Contains("Za odabani period ne postoje informacije!", page.Find(".modal-body").TextContent), Wait);
     }

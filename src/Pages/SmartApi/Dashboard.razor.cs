@@ -311,7 +311,7 @@ namespace B2BAdmin50.Pages.SmartApi
                     body.AddContent(17, call.ClientName);
                     body.CloseElement();
                     body.OpenElement(18, "td");
-                    body.AddContent(19, call.Function);
+                    body.AddContent(19, call.Url);
                     body.CloseElement();
                     body.CloseElement();
                 }
