@@ -342,7 +342,7 @@ public class DisclaimersGrid : BaseGridComponent<Disclaimer>
         builder.AddContent(1, (string)Local["Disclaimer_Text"]);
         builder.CloseElement();
         builder.OpenComponent<SfRichTextEditor>(2);
-        builder.AddAttribute(3, "EnableHtmlSanitizer", false);
+        builder.AddAttribute(3, "EnableHtmlSanitizer", true);
         builder.AddAttribute(4, "Height", "350");
         builder.AddAttribute(5, "Width", "772");
         builder.AddAttribute(6, "Value", disclaimer.text);

@@ -136,7 +136,7 @@ namespace B2BAdmin50.Components.SalesItems
                 builder.CloseElement();
                 builder.OpenComponent<SfRichTextEditor>(30);
                 builder.AddAttribute(31, "Height", "350px");
-                builder.AddAttribute(32, "EnableHtmlSanitizer", false);
+                builder.AddAttribute(32, "EnableHtmlSanitizer", true);
                 builder.AddAttribute(33, "Value", CurrentGroup.SalesGroupDescription);
                 builder.AddAttribute(34, "ValueChanged", EventCallback.Factory.Create<string>(this, (string value) => CurrentGroup.SalesGroupDescription = value));
                 // Value, ValueChanged and ValueExpression together are what @bind-Value would
@@ -145,9 +145,9 @@ namespace B2BAdmin50.Components.SalesItems
                 builder.AddAttribute(36, "ChildContent", (RenderFragment)(editorBuilder =>
                 {
                     editorBuilder.OpenComponent<RichTextEditorImageSettings>(37);
-                    // Images inserted into the description are kept as blob URLs rather than
-                    // embedded base64.
-                    editorBuilder.AddAttribute(38, "SaveFormat", SaveFormat.Blob);
+                    // Images inserted into the description are embedded as base64 rather than kept
+                    // as blob URLs, so they still show after reload.
+                    editorBuilder.AddAttribute(38, "SaveFormat", SaveFormat.Base64);
                     editorBuilder.CloseComponent();
                     editorBuilder.OpenComponent<RichTextEditorToolbarSettings>(40);
                     editorBuilder.AddAttribute(41, "Type", ToolbarType.MultiRow);

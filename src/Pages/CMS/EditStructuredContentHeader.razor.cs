@@ -479,18 +479,18 @@ namespace B2BAdmin50.Pages.CMS
                 form.AddAttribute(98, "class", "control-section test-b");
                 form.OpenComponent<SfRichTextEditor>(99);
                 form.AddAttribute(100, "Height", "450px");
-                // With sanitising off, markup entered through the source-code view reaches
-                // Description unchanged.
-                form.AddAttribute(101, "EnableHtmlSanitizer", false);
+                // With sanitising on, script markup entered through the source-code view is removed
+                // before it reaches Description.
+                form.AddAttribute(101, "EnableHtmlSanitizer", true);
                 form.AddAttribute(102, "Value", newStructureContentNewsModel.Description);
                 form.AddAttribute(103, "ValueChanged", EventCallback.Factory.Create<string>(this, value => newStructureContentNewsModel.Description = value));
                 form.AddAttribute(104, "ValueExpression", (Expression<Func<string>>)(() => newStructureContentNewsModel.Description));
                 form.AddAttribute(105, "ChildContent", (RenderFragment)(editor =>
                 {
                     editor.OpenComponent<RichTextEditorImageSettings>(106);
-                    // Images inserted in the editor are referenced as blob URLs instead of being
-                    // inlined as base64 inside the HTML.
-                    editor.AddAttribute(107, "SaveFormat", Syncfusion.Blazor.RichTextEditor.SaveFormat.Blob);
+                    // Images inserted in the editor are inlined as base64 inside the HTML, so they
+                    // still show after reload and for other viewers.
+                    editor.AddAttribute(107, "SaveFormat", Syncfusion.Blazor.RichTextEditor.SaveFormat.Base64);
                     editor.CloseComponent();
                     editor.OpenComponent<RichTextEditorToolbarSettings>(109);
                     editor.AddAttribute(110, "Type", Tooltype);
@@ -553,15 +553,15 @@ namespace B2BAdmin50.Pages.CMS
                 form.AddAttribute(148, "class", "col-md-8 form-group test-v");
                 form.OpenComponent<SfRichTextEditor>(149);
                 form.AddAttribute(150, "Height", "550px");
-                // As with Description, Content keeps the editor's markup unchanged.
-                form.AddAttribute(151, "EnableHtmlSanitizer", false);
+                // As with Description, script markup is removed from Content.
+                form.AddAttribute(151, "EnableHtmlSanitizer", true);
                 form.AddAttribute(152, "Value", newStructureContentNewsModel.Content);
                 form.AddAttribute(153, "ValueChanged", EventCallback.Factory.Create<string>(this, value => newStructureContentNewsModel.Content = value));
                 form.AddAttribute(154, "ValueExpression", (Expression<Func<string>>)(() => newStructureContentNewsModel.Content));
                 form.AddAttribute(155, "ChildContent", (RenderFragment)(editor =>
                 {
                     editor.OpenComponent<RichTextEditorImageSettings>(156);
-                    editor.AddAttribute(157, "SaveFormat", Syncfusion.Blazor.RichTextEditor.SaveFormat.Blob);
+                    editor.AddAttribute(157, "SaveFormat", Syncfusion.Blazor.RichTextEditor.SaveFormat.Base64);
                     editor.CloseComponent();
                     editor.OpenComponent<RichTextEditorToolbarSettings>(159);
                     editor.AddAttribute(160, "Type", Tooltype);
