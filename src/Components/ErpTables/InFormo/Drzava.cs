@@ -38,6 +38,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         private IConfiguration Configuration { get; set; }
 
         string tokenString = "";
+        private bool tokenRequested;
 
         public string ApiAddNewSettingsUrl { get; set; }
 
@@ -45,6 +46,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_DrzavaModel>>(0);
             builder.AddAttribute(1, "ID", "DrzavaGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -132,6 +137,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 // per instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
 
 
