@@ -27,6 +27,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         [Inject] private IConfiguration Configuration { get; set; }
 
         string tokenString = "";
+        private bool tokenRequested;
 
         public string ApiAddNewSettingsUrl { get; set; }
 
@@ -70,6 +71,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             // The sequence numbers are fixed literals so Blazor can match frames between renders.
             // The column loop reuses 27 to 31 on every pass, which is allowed inside a loop.
             builder.OpenComponent<SfGrid<InFormo_KomitentModel>>(0);
@@ -162,6 +167,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 // once per component instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
         }
     }
