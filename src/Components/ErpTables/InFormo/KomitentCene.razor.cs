@@ -49,6 +49,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; } 
         string tokenString = "";
+        private bool tokenRequested;
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         public string ApiAddNewSettingsUrl { get; set; }
         /// <summary>
@@ -72,6 +73,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 // Authorization header.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
         SfGrid<InFormo_KomitentCeneModel>? KomitentCeneGrid;
         public async Task ToolbarClick(ClickEventArgs args)
@@ -84,6 +86,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_KomitentCeneModel>>(0);
             builder.AddAttribute(1, "ID", "KomitentCeneGrid");
             builder.AddAttribute(2, "AllowResizing", true);
