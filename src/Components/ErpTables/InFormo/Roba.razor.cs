@@ -27,6 +27,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
     {
 
         string tokenString = "";
+        private bool tokenRequested;
         public string ApiAddNewSettingsUrl { get; set; }
 
 
@@ -49,6 +50,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_RobaModel>>(0);
             // The built-in ExcelExport toolbar item gets the id "RobaGrid_excelexport", which is
             // this ID plus "_excelexport". ToolbarClick compares against that, so renaming this ID
@@ -142,6 +147,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 // existing key.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }   
     /// <summary>
@@ -153,6 +159,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
     {
 
         string tokenString = "";
+        private bool tokenRequested;
         public string ApiAddNewSettingsUrl { get; set; }
 
 
@@ -170,6 +177,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_RobaKompozitniModel>>(0);
             builder.AddAttribute(1, "ID", "RobaKompozitniGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -242,6 +253,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 tokenString = accessToken.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }   
 }
