@@ -31,6 +31,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_MestoIsporukeModel>>(0);
             builder.AddAttribute(1, "ID", "MestoIsporukeGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -115,6 +119,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 // and this method runs once per component instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
 
         [Inject]
@@ -125,6 +130,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         private IConfiguration Configuration { get; set; }
 
         private string tokenString = "";
+        private bool tokenRequested;
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
 
     }
