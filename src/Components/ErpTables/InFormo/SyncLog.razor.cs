@@ -26,6 +26,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         [Inject]
         IAccessTokenProvider TokenProvider { get; set; }
         string tokenString = "";
+        private bool tokenRequested;
         public string ApiAddNewSettingsUrl { get; set; }
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         SfGrid<InFormo_SyncLogModel> SyncLogGrid;
@@ -48,6 +49,10 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<InFormo_SyncLogModel>>(0);
             // Toolbar item ids are built from this ID, so the check on "SyncLogGrid_excelexport"
             // in ToolbarClick stops matching if it changes.
@@ -133,6 +138,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
                 tokenString = token.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
         #endregion
 
