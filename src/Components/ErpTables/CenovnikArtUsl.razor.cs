@@ -28,10 +28,15 @@ namespace B2BAdmin50.Components.ErpTables
         public string ApiAddNewSettingsUrl { get; set; }
         private SfGrid<Calculus_CenovnikArtUslModel> Grid;
         private string tokenString = "";
+        private bool tokenRequested;
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Calculus_CenovnikArtUslModel>>(0);
             builder.AddAttribute(1, "ID", "CenovnikArtUslGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -59,8 +64,8 @@ namespace B2BAdmin50.Components.ErpTables
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<SfDataManager>(17);
-                // The same dictionary instance is passed to the data manager, so the Authorization
-                // header added after the token arrives is used by later requests.
+                // The same dictionary instance is passed to the data manager, and the grid is built
+                // only after the token request, so its first request already carries the header.
                 gridContent.AddAttribute(18, "Headers", HeaderData);
                 // Empty until OnInitializedAsync sets it, so the first render may carry no URL
                 // yet.
@@ -127,6 +132,7 @@ namespace B2BAdmin50.Components.ErpTables
                 // second Add with the same key would throw.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }
 
