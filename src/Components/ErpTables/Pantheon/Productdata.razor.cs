@@ -30,6 +30,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         [Inject]
         private IConfiguration Configuration { get; set; }
         string tokenString = "";
+        private bool tokenRequested;
         SfGrid<Pantheon_ProductdataModel> ProductdataGrid;
 
         public string ApiAddNewSettingsUrl { get; set; }
@@ -57,6 +58,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_ProductdataModel>>(0);
             builder.AddAttribute(1, "ID", "ProductdataGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -130,7 +135,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         protected override async Task OnInitializedAsync()
         {
             // The endpoint is set before the first await because the component renders while the
-            // token request is pending. The grid then already has its URL.
+            // token request is pending; the grid itself is built only after that request completes.
             ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonProductData";
 
             var accessTokenResult = await TokenProvider.RequestAccessToken();
@@ -142,6 +147,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // token is obtained, requests go out without an Authorization header.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
         }
 
