@@ -45,12 +45,17 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         private IConfiguration Configuration { get; set; }
 
         private string tokenString = "";
+        private bool tokenRequested;
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
 
         public string ApiAddNewSettingsUrl { get; set; }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             // Keep the sequence numbers as constant literals so renders diff correctly. AddColumn
             // restarting at 0 for every column is allowed because each call sits in the same loop.
             builder.OpenComponent<SfGrid<Pantheon_CategoryDefinitionModel>>(0);
@@ -80,8 +85,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<SfDataManager>(17);
-                // The grid gets this dictionary before the token request may have finished, so it
-                // can hold no Authorization entry yet.
+                // The grid gets this dictionary only after the token request has finished, so it
+                // already holds the Authorization entry if a token was obtained.
                 gridContent.AddAttribute(18, "Headers", HeaderData);
                 gridContent.AddAttribute(19, "Url", ApiAddNewSettingsUrl);
                 // With the OData v4 adaptor the server does the paging, sorting and filtering from
@@ -144,6 +149,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // "Authorization" key. The scheme name is case-insensitive, so "bearer" matches.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
 
         } 
     }
