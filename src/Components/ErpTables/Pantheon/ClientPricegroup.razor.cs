@@ -24,6 +24,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         public string ApiAddNewSettingsUrl { get; set; }
         private SfGrid<Pantheon_ClientPricegroupModel> ClientPricegroupGrid { get; set; }
         private string tokenString = "";
+        private bool tokenRequested;
 
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
 
@@ -53,6 +54,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_ClientPricegroupModel>>(0);
             builder.AddAttribute(1, "ID", "ClientPricegroupGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -129,8 +134,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override async Task OnInitializedAsync()
         {
-            // Set before the token await, because Blazor renders once while that await is pending
-            // and the data manager needs the URL.
+            // Set before the token await. Blazor renders once while that await is pending, but the
+            // grid and its data manager are only built after it completes.
             ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonClientPricegroup";
 
             var tokenResult = await TokenProvider.RequestAccessToken();
@@ -142,6 +147,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 HeaderData.Add("Authorization", "bearer " + tokenString);
 
             }
+            tokenRequested = true;
 
         }
     }
