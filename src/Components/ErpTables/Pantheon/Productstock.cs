@@ -46,6 +46,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_ProductstockModel>>(0);
             // ToolbarClick expects the export item id "ProductstockGrid" + "_excelexport", so keep
             // the two in step.
@@ -74,8 +78,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<SfDataManager>(16);
-                // OnInitializedAsync fills this dictionary only after an await, so the first
-                // render can pass it empty with a null Url.
+                // OnInitializedAsync fills this dictionary after an await; the grid is only built
+                // once that await has completed, so even its first request has the header and Url.
                 gridContent.AddAttribute(17, "Headers", HeaderData);
                 gridContent.AddAttribute(18, "Url", ApiAddNewSettingsUrl);
                 // UrlAdaptor posts paging, sorting and filtering to the server, so rows are loaded
@@ -116,6 +120,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         public string ApiAddNewSettingsUrl { get; set; }
         private string tokenString = "";
+        private bool tokenRequested;
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         public async Task ToolbarClick(Syncfusion.Blazor.Navigations.ClickEventArgs args)
         {
@@ -137,6 +142,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 tokenString = token.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
         #endregion
     }
