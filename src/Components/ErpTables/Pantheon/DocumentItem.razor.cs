@@ -25,12 +25,17 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         private Microsoft.Extensions.Configuration.IConfiguration Configuration { get; set; }
 
         string tokenString = "";
+        private bool tokenRequested;
         public string ApiAddNewSettingsUrl { get; set; }
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         private SfGrid<Pantheon_DocumentItemModel> DocumentItemGrid;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_DocumentItemModel>>(0);
             builder.AddAttribute(1, "ID", "DocumentItemGrid");
             builder.AddAttribute(2, "AllowResizing", true);
@@ -140,6 +145,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // "bearer <token>".
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }
 }
