@@ -38,6 +38,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         [Inject] private IConfiguration Configuration { get; set; }
 
         private string tokenString = "";
+        private bool tokenRequested;
         public string ApiAddNewSettingsUrl { get; set; }
         protected SfGrid<Pantheon_ClientMovementsModel> ClientMovementsGrid;
         private IDictionary<string, string> HeaderData = new Dictionary<string, string>();
@@ -49,6 +50,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_ClientMovementsModel>>(0);
             builder.AddAttribute(1, "ID", "ClientMovementsGrid");
             builder.AddAttribute(2, "AllowPaging", true);
@@ -78,8 +83,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<SfDataManager>(17);
-                // The same dictionary instance is passed on every render, so the header added
-                // after the token arrives reaches the data manager on the next render.
+                // The same dictionary instance is passed on every render; the grid is only built
+                // after the token request, so its first request already carries the header.
                 gridContent.AddAttribute(18, "Headers", HeaderData);
                 gridContent.AddAttribute(19, "Url", ApiAddNewSettingsUrl);
                 // UrlAdaptor sends paging, filtering and sorting to the API, so the server does
@@ -139,7 +144,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
             // A missing key leaves just the relative path.
             ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonClientMovements";
             
-            // A render can happen during this await, with Url null and HeaderData empty.
+            // A render can happen during this await, but the grid is only built after it completes.
             var tokenResult = await TokenProvider.RequestAccessToken();
             tokenString = "";
             // If no token is obtained, no Authorization header is sent.
@@ -148,6 +153,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 tokenString = token.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
     }
 }
