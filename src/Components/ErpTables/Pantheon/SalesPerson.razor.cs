@@ -40,6 +40,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             // Sequence numbers 0 to 44 must stay unique and fixed in source order. The renderer
             // uses them to diff render trees, so reusing or reordering them breaks incremental
             // updates.
@@ -139,7 +143,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         {
             this.ApiAddNewSettingsUrl = this.Configuration["BasePath"] + "api/GetPantheonSalesPerson";
             
-            // The token is awaited before the first render that has data, so the grid's data
+            // The grid is only built once this await completes, so its data
             // manager gets the header dictionary already filled in.
             var tokenResult = await this.TokenProvider.RequestAccessToken();
             
@@ -155,10 +159,12 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 // once per component instance.
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
             
         }
         
         private string tokenString = "";
+        private bool tokenRequested;
         
         [Inject]
         private IAccessTokenProvider TokenProvider { get; set; }
