@@ -46,6 +46,10 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
+            if (!tokenRequested)
+            {
+                return;
+            }
             builder.OpenComponent<SfGrid<Pantheon_ProductpriceModel>>(0);
             // ToolbarClick builds the export item id from this value ("ProductpriceGrid" +
             // "_excelexport"), so a rename must be made in both places.
@@ -76,8 +80,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
                 gridContent.OpenComponent<SfDataManager>(17);
                 // The same dictionary instance is handed over on every render. OnInitializedAsync
-                // fills it only after the token request returns, so the first render can see it
-                // empty and ApiAddNewSettingsUrl still null.
+                // fills it after the token request returns, and the grid is only built after that,
+                // so its first request already carries the header.
                 gridContent.AddAttribute(18, "Headers", HeaderData);
                 gridContent.AddAttribute(19, "Url", ApiAddNewSettingsUrl);
                 // UrlAdaptor sends paging, sorting and filtering to the server, so only one page
@@ -118,6 +122,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
         private IConfiguration Configuration { get; set; }
         public string ApiAddNewSettingsUrl { get; set; }
         private string tokenString = "";
+        private bool tokenRequested;
         IDictionary<string, string> HeaderData = new Dictionary<string, string>();
         public async Task ToolbarClick(Syncfusion.Blazor.Navigations.ClickEventArgs args)
         {
@@ -140,6 +145,7 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
                 tokenString = token.Value;
                 HeaderData.Add("Authorization", "bearer " + tokenString);
             }
+            tokenRequested = true;
         }
         #endregion
     }
