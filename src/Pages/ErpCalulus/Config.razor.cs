@@ -28,7 +28,7 @@ namespace B2BAdmin50.Pages.ErpCalulus
         [Parameter]
         public int idType { get; set; }
         public SfDataManager dm { get; set; }
-        private SfGrid<InterfaceConfigModel> bbw;
+        private SfGrid<InterfaceConfigModel> ConfigGrid;
         private bool isVisible { get; set; }
         private bool DeleteConfirm { get; set; }
         public void ToolbarClick(ClickEventArgs args)
@@ -37,7 +37,7 @@ namespace B2BAdmin50.Pages.ErpCalulus
             // this ID.
             if (args.Item.Id == "Grid_excelexport")
             {
-                this.bbw.ExcelExport();
+                this.ConfigGrid.ExcelExport();
             }
         }
         protected override async Task OnInitializedAsync()
