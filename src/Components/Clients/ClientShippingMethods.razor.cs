@@ -176,7 +176,7 @@ namespace B2BAdmin50.Components.Clients
 
         public async Task ToolbarClickHandler(ClickEventArgs args)
         {
-            // The toolbar item ID is the grid ID at line 39 plus "_add", so renaming the grid
+            // The toolbar item ID is the grid ID set in BuildRenderTree plus "_add", so renaming the grid
             // means changing this string too, or the drop-down list will never be loaded.
             if (args.Item.Id == "ClientShippingMethodsGrid_add")
             {

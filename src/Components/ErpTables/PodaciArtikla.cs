@@ -153,7 +153,7 @@ namespace B2BAdmin50.Components.ErpTables
         public async Task ToolbarClick(Syncfusion.Blazor.Navigations.ClickEventArgs args)
         {
             // Syncfusion gives toolbar items the id of the grid, then an underscore, then the
-            // lowercase item name, so this string depends on the ID on line 74.
+            // lowercase item name, so this string depends on the grid ID set in BuildRenderTree.
             if (args.Item.Id == "PodaciArtiklaGrid_excelexport")
             {
                 await this.PodaciArtiklaGrid.ExportToExcelAsync();

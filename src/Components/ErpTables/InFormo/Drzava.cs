@@ -112,7 +112,7 @@ namespace B2BAdmin50.Components.ErpTables.InFormo
         public async Task ToolbarClick(ClickEventArgs args)
         {
             // Syncfusion builds the export button's id as the grid ID plus "_excelexport", so this
-            // string must match the ID set at 49.
+            // string must match the grid ID set in BuildRenderTree.
             if (args.Item.Id == "DrzavaGrid_excelexport")
             {
                 await this.DrzavaGrid.ExportToExcelAsync();
