@@ -171,8 +171,7 @@ namespace B2BAdmin50.Components.Clients.Analytic
             {
                 if (httpResponse.IsSuccessStatusCode)
                 {
-                    var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientBestSalesItemsModel>>();
-                    Data = data;
+                    Data = await httpResponse.Content.ReadFromJsonAsync<List<ClientBestSalesItemsModel>>();
                     // Reversing in place flips the server order so the first row appears at the top of
                     // the bar chart; a null body leaves Data null.
                     Data?.Reverse();

@@ -163,8 +163,7 @@ namespace B2BAdmin50.Components.Clients.Analytic
                     ErrorMessage = httpResponse.StatusCode.ToString();
                     return;
                 }
-                var data = await httpResponse.Content.ReadFromJsonAsync<List<ReportBySalesItemAutorModel>>();
-                Data = data;
+                Data = await httpResponse.Content.ReadFromJsonAsync<List<ReportBySalesItemAutorModel>>();
                 // The in-place reverse puts the server's first row at the top of the bar chart; a
                 // null body leaves Data null and no chart is drawn.
                 Data?.Reverse();

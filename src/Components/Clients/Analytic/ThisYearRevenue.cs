@@ -177,8 +177,7 @@ namespace B2BAdmin50.Components.Clients.Analytic
                     ErrorMessage = httpResponse.StatusCode.ToString();
                     return;
                 }
-                var data = await httpResponse.Content.ReadFromJsonAsync<List<ClientThisYearRevenueModel>>();
-                Data = data;
+                Data = await httpResponse.Content.ReadFromJsonAsync<List<ClientThisYearRevenueModel>>();
                 // Sorting by Month makes the line join points in calendar order, whatever order
                 // the server returns them in.
                 Data = Data.OrderBy(ex=>ex.Month).ToList();
