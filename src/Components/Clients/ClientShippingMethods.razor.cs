@@ -138,11 +138,8 @@ namespace B2BAdmin50.Components.Clients
 
         protected override async Task OnInitializedAsync()
         {
-            // The base initialization runs before the header and URL are set here.
+            // The base initialization runs before the URL is set here.
             await base.OnInitializedAsync();
-
-            // The ClientId header is set in OnParametersSet, so a later change to ClientId
-            // reaches it. The indexer avoids a duplicate-key exception from Dictionary.Add.
 
             // The path is appended directly, so BasePath must end with a slash.
             ApiUrl = Configuration["BasePath"] + "api/ShippingMethodBySpecificClient";
@@ -151,6 +148,8 @@ namespace B2BAdmin50.Components.Clients
         protected override void OnParametersSet()
         {
             base.OnParametersSet();
+            // Set on every parameter change, so a later ClientId reaches the header. The indexer
+            // avoids a duplicate-key exception from Dictionary.Add.
             HeaderData["ClientId"] = ClientId.ToString();
         }
 
