@@ -345,7 +345,9 @@ namespace B2BAdmin50.Pages
                     {
                         rowBuilder.OpenElement(167, "p");
                         rowBuilder.AddAttribute(168, "class", "card-text");
-                        rowBuilder.AddContent(169, new MarkupString(salesitem.Description));
+                        // The description is rich text HTML: the sanitizer keeps its formatting
+                        // and drops scripts and event attributes.
+                        rowBuilder.AddContent(169, new MarkupString(new Ganss.Xss.HtmlSanitizer().Sanitize(salesitem.Description)));
                         rowBuilder.CloseElement();
                     }
                     rowBuilder.OpenElement(170, "div");
