@@ -525,11 +525,15 @@ namespace B2BAdmin50.Pages
         /// </summary>
         public async Task ValueChanged(Guid value)
         {
+            // The previous application's form is hidden until this one's settings have loaded, and
+            // stays hidden if they fail, so its values cannot be saved to this application.
+            PlatformConfValues = null;
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, ApiSettingsUrlBase + "/" + value.ToString());
             request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", tokenString);
             HttpResponseMessage httpResponse = await Http.SendAsync(request);
             using (httpResponse)
             {
+                if (!httpResponse.IsSuccessStatusCode) return;
                 var oInformationlst = await httpResponse.Content.ReadFromJsonAsync<B2BAdmin.ViewModels.PlatformConfiguration>();
                 PlatformConfValues = oInformationlst;
 
@@ -541,10 +545,10 @@ namespace B2BAdmin50.Pages
                 var oInformationlst2 = await httpResponse2.Content.ReadFromJsonAsync<List<string>>();
                 paths = oInformationlst2;
 
-                // The mail fields are stored as ';'-separated strings. Splitting assumes both are
-                // non-null in the returned configuration.
-                BCCMails = PlatformConfValues.BCCMail.Split(';').ToList();
-                CCMails = PlatformConfValues.CCMail.Split(';').ToList();
+                // The mail fields are stored as ';'-separated strings. A missing one gives an empty
+                // list.
+                BCCMails = (PlatformConfValues.BCCMail ?? "").Split(';').ToList();
+                CCMails = (PlatformConfValues.CCMail ?? "").Split(';').ToList();
 
                 // Empty pieces and duplicates are removed. For example, "a;;b;a;" becomes
                 // ["a","b"].

@@ -122,6 +122,10 @@ public class SettingsAreaTests : AppTestContext
         Assert.Equal("12", Field("MinimumStockToShow").GetAttribute("value"));
         Assert.True(Field("MailToAgent").HasAttribute("checked"));
         Assert.False(Field("ShowOnlyItemsOnStock").HasAttribute("checked"));
+
+        lock (Store.Sync) Store["applications"].RemoveAll(a => Is(a, "ApplicationId", MobileApp));
+        Enter(page, "#basicSelect", MobileApp);
+        Assert.DoesNotContain(page.FindAll("button"), b => b.TextContent == "PlatformSettings_SaveBtn");
     }
 
     [Fact]
