@@ -125,9 +125,14 @@ public class SalesItemsTests : AppTestContext
             Assert.Equal("Beverages", group.FindAll("input.form-control")[0].GetAttribute("value"));
             Assert.Equal(new[] { "Juices", "Water" }, group.FindAll(Rows).Select(r => r.QuerySelector("td")!.TextContent.Trim()));
         }, Wait);
+        Act(() => group.FindAll("input.form-control")[0].Change(""));
+        Act(() => group.Find("button.btn-success").Click());
+        group.WaitForAssertion(() => Assert.Contains("ErrorOccurred", group.Find(".alert-danger").TextContent), Wait);
+
         Act(() => group.FindAll("input.form-control")[0].Change("Drinks"));
         Act(() => group.Find("button.btn-success").Click());
 
         Eventually(() => Assert.Equal("Drinks", StoreRow("salesitemgroup", "Uid", Beverages)["SalesGroupName"]!.ToString()));
+        group.WaitForAssertion(() => Assert.Empty(group.FindAll(".alert-danger")), Wait);
     }
 }

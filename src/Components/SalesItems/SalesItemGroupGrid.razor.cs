@@ -94,6 +94,8 @@ namespace B2BAdmin50.Components.SalesItems
             builder.AddAttribute(1, "Visible", SpinnerVisible);
             builder.AddAttribute(2, "VisibleChanged", EventCallback.Factory.Create<bool>(this, (bool value) => SpinnerVisible = value));
             builder.CloseComponent();
+            if (editing)
+                builder.AddContent(3, InfoPanelContent);
 
             builder.OpenElement(4, "div");
             builder.AddAttribute(5, "class", "card SalesItemGroupGrid mt-1");
@@ -513,12 +515,14 @@ namespace B2BAdmin50.Components.SalesItems
         /// <summary>
         /// Save the current group
         /// </summary>
-        public async void Save()
+        public async Task Save()
         {
             Console.WriteLine(CurrentGroup);
             string Url = Configuration["BasePath"] + $"api/PostSalesItemGroup";
-            // This posts the whole group, including the image bytes and the description HTML.
-            await Http.PostAsJsonAsync(Url, CurrentGroup, tokenString);
+            // This posts the whole group, including the image bytes and the description HTML. A
+            // refused save shows the error banner and leaves the entered values in the form.
+            var response = await Http.PostAsJsonAsync(Url, CurrentGroup, tokenString);
+            ErrorMessage = response.IsSuccessStatusCode ? "" : Local["ErrorOccurred"];
         }
     }
 }
