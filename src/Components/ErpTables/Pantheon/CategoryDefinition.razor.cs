@@ -134,7 +134,8 @@ namespace B2BAdmin50.Components.ErpTables.Pantheon
 
         protected override async Task OnInitializedAsync()
         {
-            // The URL is assigned before awaiting the token so the first render already has it.
+            // The URL is assigned before awaiting the token, and the grid first renders once the
+            // token request has finished.
             // BasePath needs a trailing slash, because "api/..." is appended directly.
             ApiAddNewSettingsUrl = Configuration["BasePath"] + "api/GetPantheonCategoryDefinition";
             var tokenResult = await TokenProvider.RequestAccessToken();
